@@ -133,6 +133,17 @@ namespace Common
     }
 
     /// <summary>
+    /// get the licence type: 0 for the evaluation licence, -1 enterprise, else the user count
+    /// </summary>
+    public Int16 Level
+    {
+      get
+      {
+        return this.licenseType;
+      }
+    }
+
+    /// <summary>
     /// get Evverio version
     /// </summary>
     /// <remarks>

@@ -264,6 +264,24 @@ namespace MPPDataLayer {
             }
         }
         
+        int INode.Depth {
+            get {
+                return FormatCode;
+            }
+        }
+        
+        bool INode.IsVisible {
+            get {
+                return IsActive;
+            }
+        }
+        
+        bool INode.IsExpanded {
+            get {
+                return IsDeleted;
+            }
+        }
+        
         public int CompareTo(object obj) {
             // A null argument fails this test too, so it throws instead of sorting first.
             if (obj is BinaryRecord) {

@@ -298,8 +298,11 @@ namespace MPPDataLayer
 			{
 				int size = reader.ReadInt32 ();
 				int offset = reader.ReadInt32 ();
-				// Entries pointing past the end of the data stream are dropped, which also leaves
-				// no meta block for them.
+				// Each meta entry is Depth bytes long, of which the size and offset just read take
+				// 8.
+				byte[] metaBlock = reader.ReadBytes (record.Depth - 8);
+				// Entries pointing past the end of the data stream are dropped with their meta
+				// block.
 				if (offset > dataLength)
 				{
 					continue;
@@ -312,9 +315,7 @@ namespace MPPDataLayer
 					size = remaining;
 				}
 				locations.Add (new RecordLocation (offset, size));
-				// Each meta entry is Depth bytes long, of which the size and offset just read take
-				// 8.
-				metaBlocks.Add (reader.ReadBytes (record.Depth - 8));
+				metaBlocks.Add (metaBlock);
 			}
 
 			int index = 0;

@@ -23,5 +23,47 @@ namespace ProtoTypeGant1
     public delegate void NodeEventHandler(object sender, ColumnEventArgs e);
     public delegate void TaskEventHandler(object sender, TaskEventArgs e);
 
+    /// <summary>
+    /// A double-clicked image in a grid cell: its row, column and image id.
+    /// </summary>
+    public class ColumnEventArgs : EventArgs
+    {
+        private int row;
+        private int column;
+        private int icon;
+
+        public ColumnEventArgs(int row, int column, int icon)
+        {
+            this.row = row;
+            this.column = column;
+            this.icon = icon;
+        }
+
+        public int Row { get { return row; } }
+        public int Column { get { return column; } }
+        public int Icon { get { return icon; } }
+    }
+
+    /// <summary>
+    /// A hovered image in a grid cell: its row, column and image id.
+    /// </summary>
+    public class TaskEventArgs : EventArgs
+    {
+        private int row;
+        private int column;
+        private int icon;
+
+        public TaskEventArgs(int row, int column, int icon)
+        {
+            this.row = row;
+            this.column = column;
+            this.icon = icon;
+        }
+
+        public int Row { get { return row; } }
+        public int Column { get { return column; } }
+        public int Icon { get { return icon; } }
+    }
+
     #endregion
 }

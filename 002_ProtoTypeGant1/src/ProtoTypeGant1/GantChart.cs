@@ -150,6 +150,62 @@ namespace ProtoTypeGant1
 
 		static readonly Font tooltipFont = new Font("Tahoma",8,FontStyle.Regular);
 
+		public GantChart()
+		{
+			InitializeComponent();
+
+			tasks = new ItemCollection();
+			clippedTasks = new ItemCollection();
+
+			captionHeight = 20;
+			dayBarHeight = 19;
+			dataRowHeight = 20;
+			dayWidth = 30;
+			weekendFillWidth = 1;
+			fillWeekends = true;
+			captionBackColor = Color.RoyalBlue;
+			captionGradientColor = Color.MidnightBlue;
+			captionTextColor = Color.White;
+			gridColor = Color.Black;
+			controlBackColor = Color.Silver;
+			chartBackColor = Color.White;
+			alternateBackColor = Color.WhiteSmoke;
+			taskBackColor = Color.RoyalBlue;
+			taskGradientColor = Color.DodgerBlue;
+			taskBorderColor = Color.Black;
+			weekendColor = Color.WhiteSmoke;
+			verticalLineColor = Color.Gainsboro;
+			rowLineColor = Color.Silver;
+
+			captionPen = new Pen(gridColor);
+			textBrush = new SolidBrush(captionTextColor);
+			linePen = new Pen(gridColor);
+			borderPen = new Pen(taskBorderColor);
+		}
+
+		/// <summary>
+		/// Draws the chart scrolled by the horizontal scroll bar, in the order GantControl draws:
+		/// background, grid, bars, links, captions, then the tooltip.
+		/// </summary>
+		public void DrawChart(Graphics g, Rectangle rectangle)
+		{
+			visibleStart = GetVisibleStart();
+			visibleEnd = GetVisibleEnd(visibleStart);
+			int rows = 0;
+			if(projectData != null)
+				rows = projectData.RowCount + 1;
+
+			GraphicsContainer container = g.BeginContainer();
+			g.TranslateTransform(-hScrollBar1.Value, 0);
+			DrawWaitPanel(g, rectangle);
+			DrawClippedRender(g, rectangle, rows * dataRowHeight, visibleStart, visibleEnd, rows);
+			DrawGantts(g, rectangle);
+			DrawLinks(g, rectangle);
+			DrawDayCaptions(g, rectangle, visibleStart, visibleEnd);
+			g.EndContainer(container);
+			DrawToolTip(g, rectangle);
+		}
+
 		/// <summary>
 		/// Sizes both scroll bars from the current date range, day width and row count. Call it
 		/// again whenever any of these change.
@@ -239,7 +295,7 @@ namespace ProtoTypeGant1
 					// are dropped.
 					int minutes = placement.Task.Start.Hour * 60 + placement.Task.Start.Minute;
 
-					if(placement.Task.Type == RowKind.Milestone)
+					if(placement.Task.Type == RowKind.MileStone)
 					{
 						// A milestone gets a square box 80% of the row height, with no width from
 						// its duration. At dataRowHeight 20 the box is 16 x 16 with a 2 px margin.
@@ -322,7 +378,7 @@ namespace ProtoTypeGant1
 				StringBuilder sb = new StringBuilder();
 				SolidBrush solidBrush=new SolidBrush(Color.Black);
 
-				if(placement.Task.Type == RowKind.Milestone) 
+				if(placement.Task.Type == RowKind.MileStone) 
 					sb.Append("Milestone\r\n");
 				else if(placement.Task.Type == RowKind.Header) 
 					sb.Append("Summary\r\n");
@@ -402,7 +458,7 @@ namespace ProtoTypeGant1
 			// present, is drawn 20 px to the right of any of them.
 			foreach(ItemPlacement placement in tasks) 
 			{
-				if(placement.Task.Type == RowKind.Milestone) 
+				if(placement.Task.Type == RowKind.MileStone) 
 				{
 					DrawMilestone(g, placement.Bounds, Color.Black);
 				}
@@ -474,7 +530,7 @@ namespace ProtoTypeGant1
 			// Draws the same shapes as DrawGantts.
 			foreach(ItemPlacement placement in tasks) 
 			{
-				if(placement.Task.Type == RowKind.Milestone) 
+				if(placement.Task.Type == RowKind.MileStone) 
 				{
 					DrawMilestone(g, placement.Bounds, Color.Black);
 				}
@@ -681,7 +737,7 @@ namespace ProtoTypeGant1
 				if((To=tasks.FindByKey(link.Task2UniqueID))==null)
 					continue;
 
-				// The link type picks how the connector is routed. Milestone links are drawn with
+				// The link type picks how the connector is routed. Inline links are drawn with
 				// a 10 px offset instead of 5.
 				switch(link.Type)
 				{
@@ -694,7 +750,7 @@ namespace ProtoTypeGant1
 					case ItemType.Blank:
 						DrawResourceRelationLink(g, pen, From, To, yBuffer);
 						break;
-					case ItemType.Milestone:
+					case ItemType.Inline:
 						DrawMileToGantLine(g, pen, From, To, yBuffer+5);
 						break;
 				}
@@ -1088,7 +1144,11 @@ namespace ProtoTypeGant1
 		{
 			PointF[] points = {px};
 			// Converts world coordinates to device coordinates through the current transform.
-			g.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
+			// Inverts the world transform, which for screen drawing is the whole device mapping;
+			// Graphics.TransformPoints is not implemented by Mono's libgdiplus.
+			System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
+			toWorld.Invert();
+			toWorld.TransformPoints(points);
 			return points[0];
 		}
 

@@ -114,6 +114,85 @@ namespace ProtoTypeGant1
         }
         #endregion
 
+        public GantControl()
+        {
+            InitializeComponent();
+            InitializePens();
+            renderer = new GanttChart();
+            Tasks = new ItemCollection();
+        }
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.VerticalScrollBar = new System.Windows.Forms.VScrollBar();
+            this.HorizontalScrollBar = new System.Windows.Forms.HScrollBar();
+            this.ActionButton = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            this.Size = new System.Drawing.Size(512, 488);
+            // 
+            // VerticalScrollBar
+            // 
+            this.VerticalScrollBar.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                | System.Windows.Forms.AnchorStyles.Right)));
+            this.VerticalScrollBar.Location = new System.Drawing.Point(495, 0);
+            this.VerticalScrollBar.Name = "VerticalScrollBar";
+            this.VerticalScrollBar.Size = new System.Drawing.Size(17, 471);
+            this.VerticalScrollBar.TabIndex = 0;
+            this.VerticalScrollBar.Scroll += new System.Windows.Forms.ScrollEventHandler(this.VerticalScrollBar_Scroll);
+            // 
+            // HorizontalScrollBar
+            // 
+            this.HorizontalScrollBar.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right)));
+            this.HorizontalScrollBar.Location = new System.Drawing.Point(0, 471);
+            this.HorizontalScrollBar.Name = "HorizontalScrollBar";
+            this.HorizontalScrollBar.Size = new System.Drawing.Size(495, 17);
+            this.HorizontalScrollBar.TabIndex = 1;
+            this.HorizontalScrollBar.Scroll += new System.Windows.Forms.ScrollEventHandler(this.HorizontalScrollBar_Scroll);
+            // 
+            // ActionButton
+            // 
+            this.ActionButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.ActionButton.Location = new System.Drawing.Point(495, 471);
+            this.ActionButton.Name = "ActionButton";
+            this.ActionButton.Size = new System.Drawing.Size(17, 17);
+            this.ActionButton.TabIndex = 2;
+            // 
+            // GantControl
+            // 
+            this.Controls.Add(this.ActionButton);
+            this.Controls.Add(this.HorizontalScrollBar);
+            this.Controls.Add(this.VerticalScrollBar);
+            this.Name = "GantControl";
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnGanttMouseMove);
+            this.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.OnGanttMouseWheel);
+            this.Resize += new System.EventHandler(this.GantControl_Resize);
+            this.ResumeLayout(false);
+        }
+
+        private void GantControl_Resize(object sender, EventArgs e)
+        {
+            UpdateScrollBars();
+        }
+
+        /// <summary>
+        /// Scrolls the drawing by the scroll bars, across in pixels and down in whole rows, the
+        /// offsets the tooltip and the mouse hit test use.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            // The whole control is drawn; without this Mono's libgdiplus drops what is drawn in a
+            // container, such as the tooltip, once the graphics are both clipped and scrolled.
+            e.Graphics.ResetClip();
+            e.Graphics.TranslateTransform(-HorizontalScrollBar.Value, -VerticalScrollBar.Value * RowBandHeight);
+            DrawGraphics(e.Graphics, e.ClipRectangle);
+            base.OnPaint(e);
+        }
+
         #region Paint
         private void InitializePens()
         {
@@ -212,7 +291,7 @@ namespace ProtoTypeGant1
 
                 switch (item.Task.Type)
                 {
-                    case RowKind.Milestone:
+                    case RowKind.MileStone:
                         DrawMilestone(g, item.Bounds, selected);
                         break;
                     case RowKind.Header:
@@ -258,7 +337,7 @@ namespace ProtoTypeGant1
                     case ItemType.Blank:
                         DrawStartToFinishLink(g, linkPen, fromItem, toItem, gap);
                         break;
-                    case ItemType.Milestone:
+                    case ItemType.Inline:
                         // Start-to-start links get a wider gap of 10 so their vertical leg clears
                         // the milestone diamonds, which reach 8 pixels beyond the centre.
                         DrawStartToStartLink(g, linkPen, fromItem, toItem, gap+5);
@@ -305,7 +384,7 @@ namespace ProtoTypeGant1
 
                 switch (item.Task.Type)
                 {
-                    case RowKind.Milestone:
+                    case RowKind.MileStone:
                         sb.Append("Milestone\r\n");
                         break;
                     case RowKind.Header:
@@ -890,7 +969,11 @@ namespace ProtoTypeGant1
             PointF[] points = { point };
             //  Translate the point from device to world coordinates.
             //
-            c.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
+            // Inverts the world transform, which for screen drawing is the whole device mapping;
+            // Graphics.TransformPoints is not implemented by Mono's libgdiplus.
+            System.Drawing.Drawing2D.Matrix toWorld = c.Transform;
+            toWorld.Invert();
+            toWorld.TransformPoints(points);
             return points[0];
 
         }
@@ -1398,7 +1481,7 @@ namespace ProtoTypeGant1
         {
             try
             {
-                DataGridCell c = ((GanttView)Parent).Grid.hy();
+                DataGridCell c = ((GanttView)Parent).Grid.GetCurrentCell();
                 // A RowNumber of -1 means no grid row is current, so the chart keeps its scroll
                 // position.
                 if (c.RowNumber != -1)

@@ -120,10 +120,21 @@ namespace ProtoTypeGant1
 			{
 			Paint(g, bounds, source, rowNum, false);
 			}
+		/// <summary>
+		/// Mono's grid paints cells through this overload, whose base draws nothing; .NET's base
+		/// hands on to the overload below, as this does.
+		/// </summary>
+		protected override void Paint(Graphics g, Rectangle bounds, System.Windows.Forms.CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
+			{
+			Paint(g, bounds, source, rowNum, alignToRight);
+			}
 		protected override void Paint(Graphics g, Rectangle bounds, System.Windows.Forms.CurrencyManager source, int rowNum, bool alignToRight)
 			{
 			// Throws if the vector has fewer than four entries or the first three do not parse.
-			string[] stateVector = (string[])GetColumnValueAtRow(source, rowNum);
+			// A row that Mono's grid paints after the list has shrunk has no vector and is skipped.
+			string[] stateVector = GetColumnValueAtRow(source, rowNum) as string[];
+			if (stateVector == null)
+				return;
 			int nestingLevel = int.Parse(stateVector[0]);
 			bool loosened = bool.Parse(stateVector[1]);
 			bool visible = bool.Parse(stateVector[2]);
@@ -270,7 +281,7 @@ namespace ProtoTypeGant1
 			// as the press.
 			if (hitInfo.Column == loosenBoxClicked_tableColumn && hitInfo.Row == loosenBoxClicked_currentRow && e.X <= boxRight && BarClicked != null)
 			{
-				BarClicked(this, new CellLocation(loosenBoxClicked_currentRow, loosenBoxClicked_tableColumn));
+				BarClicked(this, new CellEventArgs(loosenBoxClicked_currentRow, loosenBoxClicked_tableColumn));
 			}
 			loosenBoxClicked_currentRow = -1;
 		}

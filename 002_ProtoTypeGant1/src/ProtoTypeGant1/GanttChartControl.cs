@@ -136,7 +136,7 @@ namespace ProtoTypeGant1 {
             idColumn.ReadOnly = true;
             idColumn.Width = 20;
             tableStyle.GridColumnStyles.Add(idColumn);
-            IconColumn iconColumn = new IconColumn();
+            ImageSequenceColumn iconColumn = new ImageSequenceColumn();
             iconColumn.HeaderText = "Info";
             iconColumn.MappingName = "Icons";
             iconColumn.ReadOnly = true;
@@ -145,27 +145,27 @@ namespace ProtoTypeGant1 {
             // stream is null and creating the Bitmap fails. The numbers 1 to 3 are the icon ids.
             // OnIconClicked treats 1 as the notes icon.
             Stream stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.note.jpg");
-            iconColumn.SetIcon(1, new Bitmap(stream));
+            iconColumn.AddBitmap(1, new Bitmap(stream));
             stream.Close();
             stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.tick.jpg");
-            iconColumn.SetIcon(2, new Bitmap(stream));
+            iconColumn.AddBitmap(2, new Bitmap(stream));
             stream.Close();
             stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.constraint.jpg");
-            iconColumn.SetIcon(3, new Bitmap(stream));
+            iconColumn.AddBitmap(3, new Bitmap(stream));
             stream.Close();
             // Handlers are attached here once per control, so building the columns again would add
             // a second handler.
-            iconColumn.IconClicked += new NodeEventHandler(this.OnIconClicked);
+            iconColumn.CellDoubleClicked += new NodeEventHandler(this.OnIconClicked);
             tableStyle.GridColumnStyles.Add(iconColumn);
-            ExpanderColumn taskNameColumn = new ExpanderColumn();
+            GanttBarColumn taskNameColumn = new GanttBarColumn();
             taskNameColumn.HeaderText = "Task Name";
             taskNameColumn.MappingName = "Details";
-            taskNameColumn.ExpandImageFile = "Evverio.Gant.expand.bmp";
-            taskNameColumn.ExpandedImageFile = "Evverio.Gant.expand.bmp";
-            taskNameColumn.ContractImageFile = "Evverio.Gant.contract.bmp";
-            taskNameColumn.ContractedImageFile = "Evverio.Gant.contract.bmp";
+            taskNameColumn.StartImageResource = "Evverio.Gant.expand.bmp";
+            taskNameColumn.EndImageResource = "Evverio.Gant.expand.bmp";
+            taskNameColumn.MiddleImageResource = "Evverio.Gant.contract.bmp";
+            taskNameColumn.OverlayImageResource = "Evverio.Gant.contract.bmp";
             taskNameColumn.Width = 300;
-            taskNameColumn.ToggleClicked += new GanttEventHandler(this.OnNodeToggled);
+            taskNameColumn.BarClicked += new GanttEventHandler(this.OnNodeToggled);
             tableStyle.GridColumnStyles.Add(taskNameColumn);
             DataGridTextBoxColumn column = new DataGridTextBoxColumn();
             column.HeaderText = "Type";
@@ -369,7 +369,7 @@ namespace ProtoTypeGant1 {
                 GanttRow row = (GanttRow)rows[e.Row];
                 NotesForm notesForm = new NotesForm();
                 notesForm.Text = String.Format("{0} - Notes", row.TaskName);
-                notesForm.RtfText = row.Record.Notes;
+                notesForm.RtfText = row.Record.Description;
                 // The dialog is modal and owned by the parent form, so the task list can't change
                 // while the notes are open.
                 notesForm.ShowDialog(this.ParentForm);

@@ -39,7 +39,7 @@ namespace ProtoTypeGant1
 			mDataRowHeight = dataRowHeight;
 			mCaptionHeight = captionHeight;
 			mGridSectionWidth = gridSectionWidth;
-			Mode = GanttViewMode.Days;
+			Mode = GanttViewMode.Detailed;
 		}
 		public GanttViewMode Mode
 		{

@@ -87,7 +87,11 @@ namespace ProtoTypeGant1
 		protected override void Paint(Graphics g, Rectangle bounds, System.Windows.Forms.CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
 		{
 			g.FillRegion(backBrush, new Region(bounds));
-			string cellValue = (string) this.GetColumnValueAtRow(source, rowNum);
+			// Mono's grid can paint a row the list no longer holds while it catches up with a
+			// shorter list; that row has no value and stays blank.
+			string cellValue = this.GetColumnValueAtRow(source, rowNum) as string;
+			if (cellValue == null)
+				return;
 			string[] imageIds = cellValue.Split(new char[1] {','});
 			if (imageIds[0] != "")
 			{
@@ -187,6 +191,20 @@ namespace ProtoTypeGant1
            
 		}
 
+		/// <summary>
+		/// Keeps the pointer and, while it is over one of this column's cells, the grid's hit test
+		/// for the hover and double-click handlers; elsewhere the hit test is dropped.
+		/// </summary>
+		private void dataGrid_MouseMove(object sender, MouseEventArgs e)
+		{
+			this.point = new Point(e.X, e.Y);
+			DataGrid.HitTestInfo hit = this.dataGrid.HitTest(this.point);
+			if (hit.Type == DataGrid.HitTestType.Cell && hit.Column == DataGridTableStyle.GridColumnStyles.IndexOf(this))
+				this.hitTestInfo = hit;
+			else
+				this.hitTestInfo = null;
+		}
+
 		private void dataGrid_MouseHover(object sender, EventArgs e)
 		{
 			// No hit test has been recorded yet, so there is no cell to report.
@@ -205,7 +223,7 @@ namespace ProtoTypeGant1
 				return;
 			}
 
-			cellHovered(this, new CellHoverEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
+			cellHovered(this, new TaskEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
 		}
 
 		private void dataGrid_DoubleClick(object sender, EventArgs e)
@@ -219,7 +237,7 @@ namespace ProtoTypeGant1
 				int sum = GetImageIndexAtPoint();
 				if (sum!=-1)
 				{
-					cellDoubleClicked(this, new CellDoubleClickEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
+					cellDoubleClicked(this, new ColumnEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
 				}
 			}
 			}

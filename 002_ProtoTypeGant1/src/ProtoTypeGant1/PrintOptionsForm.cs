@@ -290,7 +290,7 @@ namespace ProtoTypeGant1
 		}
 
 		/// <summary>
-		/// Hides Form.Scale. The landscape radio maps to Overview and portrait to Detailed; any
+		/// Hides Form.Scale. The landscape radio maps to Compact and portrait to Detailed; any
 		/// value other than Detailed selects landscape.
 		/// </summary>
 		public new GanttViewMode Scale
@@ -298,7 +298,7 @@ namespace ProtoTypeGant1
 			get
 			{
 				if( radioLandscape.Checked )
-					return GanttViewMode.Overview;
+					return GanttViewMode.Compact;
 				else
 					return GanttViewMode.Detailed;
 			}

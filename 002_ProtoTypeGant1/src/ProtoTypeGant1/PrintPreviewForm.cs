@@ -407,14 +407,14 @@ namespace ProtoTypeGant1
 				return;
 			}
 			System.Drawing.RectangleF rect = GetMargins(ev, firstsel);
-			rect = GetPrintableArea(grph, System.Drawing.Rectangle.Truncate(rect));
+			rect = GanttView.ClipArea(grph, System.Drawing.Rectangle.Truncate(rect));
 			m_rect = rect;
 			pgSettings.GridSectionWidth = contentview.ComputeTotalWidth();
-			if( pgSettings.Mode == GanttViewMode.Overview )
+			if( pgSettings.Mode == GanttViewMode.Compact )
 			{
 				float width = (float)pgSettings.GridSectionWidth + (float)gantview.GetTotalWidth();
 				width = width * pgSettings.ScaleX;
-				// Overview mode derives the page counts from the fixed scale. For example, a
+				// Compact (overview) mode derives the page counts from the fixed scale. For example, a
 				// scaled width of 2500 on a 1000-wide area gives Ceiling(2.5) = 3 pages across.
 				if( width > m_rect.Width )
 				{
@@ -458,7 +458,10 @@ namespace ProtoTypeGant1
 			}
 
 			grph.DrawRectangle(Pens.Black, rect.X, rect.Y, rect.Width, rect.Height); 
-			grph.SetClip(rect);
+			// Mono's libgdiplus shifts a clip by the transform in force when a graphics container
+			// begins, which would cut the page's top and left away; there the page goes unclipped.
+			if( Type.GetType("Mono.Runtime") == null )
+				grph.SetClip(rect);
 			grph.TranslateTransform(rect.X, rect.Y);
 			System.Drawing.Rectangle bounds = new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height);
 			label3.Text = string.Format("{0} by {1}", pgSettings.ZoomLevel, pgSettings.DayWidthUnits);
@@ -576,7 +579,7 @@ namespace ProtoTypeGant1
 		{
 			PrintOptionsForm psd = new PrintOptionsForm(this, pd);
 			psd.Scale = pgSettings.Mode;
-			if( pgSettings.Mode == GanttViewMode.Overview )
+			if( pgSettings.Mode == GanttViewMode.Compact )
 			{
 				psd.ScalePercent = (int)(pgSettings.ScaleX * 100);
 			}

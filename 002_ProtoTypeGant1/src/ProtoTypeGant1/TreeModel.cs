@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using MPPDataLayer;
+using Storage;
 using TreeModel;
 using TreeNode = TreeModel.TreeNode;
 
@@ -26,7 +27,7 @@ public class GanttDataSource : GanttGridBase
    DateTime projectStart = DateTime.Now ;
    DateTime projectFinish = DateTime.Now ;
 
-   ItemCollection    visibleList = null;
+   ItemCollection    visibleList = new ItemCollection();
    ArrayList  visibleRows = new ArrayList();
    ITaskRelation[]  relations = null ;
    ArrayList  allRows = new ArrayList();
@@ -213,6 +214,58 @@ public class GanttDataSource : GanttGridBase
 
       GanttRow first = new GanttRow( t , icons.ToString() , resourceNames.ToString() );
       this.allRows.Add( first );
+   }
+
+   /// <summary>
+   /// Reads a schedule file: its tasks become the rows in sequence order, its constraints the
+   /// links. A file that cannot be read throws MppDataException.
+   /// </summary>
+   public void Load( string fileName )
+   {
+      Reset();
+      using ( ProjectStorage file = ProjectStorage.Open( fileName ) )
+      {
+         ProjectStorage data = file.OpenStorage( "   19" );
+         RecordCollection tasks = new RecordCollection( data.OpenStorage( "TBkndTask" ) );
+         resources   = new RecordCollection( data.OpenStorage( "TBkndRsc" ) );
+         assignments = new RecordCollection( data.OpenStorage( "TBkndAssn" ) );
+         links       = new RecordCollection( data.OpenStorage( "TBkndCons" ) );
+         linkTargets = tasks;
+         foreach ( BinaryRecord t in tasks )
+            AddRow( t );
+         ArrayList relationList = new ArrayList();
+         foreach ( ConstraintRecord c in links )
+            relationList.Add( new TaskLink( c ) );
+         relations = (ITaskRelation[])relationList.ToArray( typeof( ITaskRelation ) );
+      }
+      Rebuild();
+      RaiseRowChanged();
+   }
+
+   /// <summary>
+   /// Shows the rows whose task name contains the filter as a flat list in row order; an empty
+   /// filter gives the tree back.
+   /// </summary>
+   public void RebuildFlatList( string filter )
+   {
+      if ( filter == null || filter.Length == 0 )
+      {
+         Rebuild();
+      }
+      else
+      {
+         visibleList.Clear();
+         visibleRows.Clear();
+         foreach ( GanttRow t in allRows )
+         {
+            if ( !t.TaskName.Contains( filter ) )
+               continue;
+            visibleList.Add( new ItemPlacement( t , new Rectangle() ) );
+            visibleRows.Add( t );
+         }
+         rowCount = visibleList.Count;
+      }
+      RaiseRowChanged();
    }
 
    public TaskTree Tree
@@ -927,6 +980,14 @@ public partial class GanttView : System.Windows.Forms.UserControl
       bounds.Offset(-1 * (graphicWidth * 100  / hres), -1 * (graphicHeight * 100  / vres));
       return bounds;
    }
+   /// <summary>
+   /// The part of the rectangle that the Graphics can draw on.
+   /// </summary>
+   public static RectangleF ClipArea( Graphics g , Rectangle r )
+   {
+      return RectangleF.Intersect( r , g.VisibleClipBounds );
+   }
+
    private enum DeviceCap : int
    {
       PhysicalOffsetX = 112,

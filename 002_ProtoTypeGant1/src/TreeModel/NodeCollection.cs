@@ -104,15 +104,15 @@ namespace TreeModel
             // appended and never removed or reordered.
             c.Path = string.Concat(c.Parent.Path, PathSeparator, ElementName, result);
 
-            // UpdateNode copies the parent's model onto the node, which the lookup below needs;
-            // moving this line after the lookup would read a missing model.
+            // UpdateNode copies the parent's tree onto the node, which the lookup below needs;
+            // moving this line after the lookup would read a missing tree.
             UpdateNode(c);
 
-            System.Collections.Hashtable lookUp = c.Model.TaskLookup;
+            System.Collections.Hashtable lookUp = c.Tree.Nodes;
 
-            // Data must be a BinaryRecord; any other payload throws here after the node is already
+            // Record must be a BinaryRecord; any other payload throws here after the node is already
             // in the list.
-            int taskId = ((MPPDataLayer.BinaryRecord)c.Data).SequenceNumber;
+            int taskId = ((MPPDataLayer.BinaryRecord)c.Record).SequenceNumber;
             // A second node with the same sequence number replaces the earlier lookup entry.
             lookUp[taskId.ToString()] = c;
         }
@@ -148,16 +148,16 @@ namespace TreeModel
 
         private void UpdateNode(TreeNode item)
         {
-            // A parent without a model leaves the child's existing model untouched.
-            if (item.Parent.Model != null)
+            // A parent without a tree leaves the child's existing tree untouched.
+            if (item.Parent.Tree != null)
             {
-                item.Model = item.Parent.Model;
+                item.Tree = item.Parent.Tree;
             }
 
             item.Level = item.Parent.Level + 1;
             // Levels are recomputed down the whole subtree, so moving a branch keeps depths
             // consistent.
-            foreach(TreeNode c in item.Nodes)
+            foreach(TreeNode c in item.Children)
                 UpdateNode(c);
         }
 
