@@ -71,7 +71,7 @@ namespace Evverio.Tests
                         }
                         catch (TargetInvocationException e)
                         {
-                            throw e.InnerException;
+                            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                         }
             throw new MissingMethodException(target.GetType().Name, method);
         }
@@ -91,16 +91,21 @@ namespace Evverio.Tests
         /// </summary>
         public static string WhileModal<T>(Action action, Func<T, string> read) where T : Form
         {
+            return WhileModal(typeof(T).Name, action, f => read((T)f));
+        }
+
+        public static string WhileModal(string formType, Action action, Func<Form, string> read)
+        {
             string seen = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 50;
             timer.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f is T && f.Visible)
+                    if (f.GetType().Name == formType && f.Visible)
                     {
                         timer.Stop();
-                        seen = read((T)f);
+                        seen = read(f);
                         f.Close();
                         return;
                     }

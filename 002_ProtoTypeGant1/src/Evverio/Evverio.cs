@@ -70,6 +70,11 @@ namespace Evverio
 		public Evverio()
 		{
 			InitializeComponent();
+			// The grid starts bound to an empty schedule: Mono's grid fails when the focus leaves
+			// it unbound.
+			GanttDataSource empty = new GanttDataSource();
+			view.SetData(ref empty);
+			view.Grid.BindData();
 			license = (Common.EncryptedLicense)LicenseManager.Validate(typeof(Evverio), this);
 			UpdateTitle();
 		}

@@ -200,7 +200,6 @@ namespace ProtoTypeGant1
             this.pd.DefaultPageSettings.Landscape = true;
             this.pd.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(100, 100, 100, 100);
             this.pd.DocumentName = "Project Schedule";
-            this.pd.PrinterSettings.PrinterName = "BullZip PDF Printer";
             // 
             // chkAutoFit
             // 
