@@ -97,6 +97,43 @@ namespace Evverio.Tests
         }
 
         [Fact]
+        public void WheelAndCornerButtonMoveChartAndGridTogetherAndHoveringShowsTheTooltip()
+        {
+            DateTime day = new DateTime(2026, 11, 30, 8, 0, 0);
+            ScheduleFileBuilder builder = new ScheduleFileBuilder();
+            for (int i = 1; i <= 40; i++)
+                builder.Task(i * 10, i, 1, "Task " + i, day.AddDays(i % 7), day.AddDays(i % 7 + 1), 0, 7, 0, 0, 0, false, null);
+            using (Viewer viewer = new Viewer(TestSupport.Save(builder)))
+            {
+                GantControl chart = viewer.View.Chart;
+                ScrollBar rows = (ScrollBar)TestSupport.Get(chart, "VerticalScrollBar");
+                Rectangle firstRow = viewer.Grid.GetCellBounds(0, 0);
+                Func<int> gridTop = () => viewer.Grid.HitTest(firstRow.X + 2, firstRow.Y + 2).Row;
+
+                // One notch down moves three rows.
+                TestSupport.Call(chart, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 100, 100, -120));
+                Assert.Equal(3, rows.Value);
+                Assert.Equal(3, gridTop());
+
+                chart.ScrollLeft = 60;
+                ((Button)TestSupport.Get(chart, "ActionButton")).PerformClick();
+                Assert.Equal(0, rows.Value);
+                Assert.Equal(0, ((ScrollBar)TestSupport.Get(chart, "HorizontalScrollBar")).Value);
+                Assert.Equal(0, gridTop());
+
+                Rectangle bar = viewer.Source.VisibleList.FindByKey(20).Bounds;
+                Point pointer = new Point(bar.X + bar.Width / 2, bar.Y + bar.Height / 2);
+                TestSupport.Call(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, pointer.X, pointer.Y, 0));
+                using (Bitmap bitmap = new Bitmap(chart.Width, chart.Height))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    chart.DrawGraphics(g, chart.ClientRectangle);
+                    Assert.Equal(Color.Cornsilk.ToArgb(), bitmap.GetPixel(pointer.X + 22, pointer.Y + 22).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
         public void DatesSnapToMondaysAndPagesCountWholePages()
         {
             using (GantControl control = new GantControl())

@@ -224,9 +224,9 @@ namespace ProtoTypeGant1
             this.Controls.Add(this.nudPageSplit);
             this.Controls.Add(this.nudToSecs);
             this.Controls.Add(this.nudFromSecs);
-            this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.radioPortrait);
             this.Controls.Add(this.radioLandscape);
+            this.Controls.Add(this.groupBox1);
             this.MaximumSize = new System.Drawing.Size(584, 232);
             this.MinimumSize = new System.Drawing.Size(584, 232);
             this.Name = "PrintSetupDlg";
