@@ -68,6 +68,19 @@ namespace Evverio.Tests
             return new PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new PageSettings());
         }
 
+        /// <summary>
+        /// Page Setup..., with the choices made in the dialog and OK pressed.
+        /// </summary>
+        static void PageSetup(PrintPreviewForm preview, Action<PrintOptionsForm> choose)
+        {
+            TestSupport.WhileModal<PrintOptionsForm>(() => TestSupport.Call(preview, "btnSetup_Click", null, EventArgs.Empty), f =>
+            {
+                choose(f);
+                f.DialogResult = DialogResult.OK;
+                return null;
+            });
+        }
+
         [Fact]
         public void PrintPreviewCountsItsPagesAndShowsOneAtATime()
         {
@@ -84,13 +97,11 @@ namespace Evverio.Tests
                 Assert.False(e.HasMorePages);
 
                 // Page Setup, detailed: two pages across and three down; the preview steps across.
-                TestSupport.WhileModal<PrintOptionsForm>(() => TestSupport.Call(preview, "btnSetup_Click", null, EventArgs.Empty), f =>
+                PageSetup(preview, f =>
                 {
                     f.Scale = GanttViewMode.Detailed;
                     f.Columns = 2;
                     f.Rows = 3;
-                    f.DialogResult = DialogResult.OK;
-                    return null;
                 });
                 TestSupport.Call(preview, "prevpage_Click", null, EventArgs.Empty);
                 e = Page();
@@ -100,12 +111,10 @@ namespace Evverio.Tests
                 Assert.False(e.HasMorePages);
 
                 // Page Setup, overview at 100 percent: as many pages across as the grid and chart need.
-                TestSupport.WhileModal<PrintOptionsForm>(() => TestSupport.Call(preview, "btnSetup_Click", null, EventArgs.Empty), f =>
+                PageSetup(preview, f =>
                 {
                     f.Scale = GanttViewMode.Compact;
                     f.ScalePercent = 100;
-                    f.DialogResult = DialogResult.OK;
-                    return null;
                 });
                 preview.DrawPage(Page(), true, 0);
                 int width = viewer.View.Grid.ComputeTotalWidth() + viewer.View.Chart.GetTotalWidth();

@@ -120,13 +120,10 @@ namespace Evverio
 			this.menuView.Text = "&View";
 			this.menuView.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.menuZoomIn, this.menuZoomOut, this.menuResetZoom, this.menuColumns });
 			this.menuZoomIn.Text = "Zoom &In";
-			this.menuZoomIn.Enabled = false;
 			this.menuZoomIn.Click += new System.EventHandler(this.menuZoomIn_Click);
 			this.menuZoomOut.Text = "Zoom &Out";
-			this.menuZoomOut.Enabled = false;
 			this.menuZoomOut.Click += new System.EventHandler(this.menuZoomOut_Click);
 			this.menuResetZoom.Text = "&Reset Zoom";
-			this.menuResetZoom.Enabled = false;
 			this.menuResetZoom.Click += new System.EventHandler(this.menuResetZoom_Click);
 			this.menuColumns.Text = "&Columns";
 			for (int i = 0; i < ColumnNames.Length; i++)
@@ -189,9 +186,6 @@ namespace Evverio
 			dataSource = source;
 			fileName = path;
 			menuPrintPreview.Enabled = true;
-			menuZoomIn.Enabled = true;
-			menuZoomOut.Enabled = true;
-			menuResetZoom.Enabled = true;
 			UpdateTitle();
 		}
 
@@ -272,7 +266,7 @@ namespace Evverio
 
 		private void filterBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if (e.KeyCode == Keys.Enter && dataSource != null)
+			if (e.KeyCode == Keys.Enter)
 			{
 				view.FilterModel(filterBox.Text);
 				e.Handled = true;

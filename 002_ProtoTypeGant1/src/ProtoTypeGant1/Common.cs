@@ -26,43 +26,26 @@ namespace ProtoTypeGant1
     /// <summary>
     /// A double-clicked image in a grid cell: its row, column and image id.
     /// </summary>
-    public class ColumnEventArgs : EventArgs
+    public class ColumnEventArgs : CellEventArgs
     {
-        private int row;
-        private int column;
         private int icon;
 
-        public ColumnEventArgs(int row, int column, int icon)
+        public ColumnEventArgs(int row, int column, int icon) : base(row, column)
         {
-            this.row = row;
-            this.column = column;
             this.icon = icon;
         }
 
-        public int Row { get { return row; } }
-        public int Column { get { return column; } }
         public int Icon { get { return icon; } }
     }
 
     /// <summary>
     /// A hovered image in a grid cell: its row, column and image id.
     /// </summary>
-    public class TaskEventArgs : EventArgs
+    public class TaskEventArgs : ColumnEventArgs
     {
-        private int row;
-        private int column;
-        private int icon;
-
-        public TaskEventArgs(int row, int column, int icon)
+        public TaskEventArgs(int row, int column, int icon) : base(row, column, icon)
         {
-            this.row = row;
-            this.column = column;
-            this.icon = icon;
         }
-
-        public int Row { get { return row; } }
-        public int Column { get { return column; } }
-        public int Icon { get { return icon; } }
     }
 
     #endregion
