@@ -414,8 +414,8 @@ namespace ProtoTypeGant1
 			{
 				float width = (float)pgSettings.GridSectionWidth + (float)gantview.GetTotalWidth();
 				width = width * pgSettings.ScaleX;
-				// Compact (overview) mode derives the page counts from the fixed scale. For example, a
-				// scaled width of 2500 on a 1000-wide area gives Ceiling(2.5) = 3 pages across.
+				// Compact (overview) mode derives the page counts from the fixed scale. For example,
+				// a scaled width of 2500 on a 1000-wide area gives Ceiling(2.5) = 3 pages across.
 				if( width > m_rect.Width )
 				{
 					double pt = System.Math.Ceiling((double)(width / m_rect.Width));
