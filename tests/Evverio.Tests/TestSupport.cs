@@ -46,20 +46,6 @@ namespace Evverio.Tests
             throw new MissingFieldException(target.GetType().Name, field);
         }
 
-        public static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, Any);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
         public static object Call(object target, string method, params object[] args)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)

@@ -28,7 +28,6 @@ namespace Evverio
 
 		private Common.EncryptedLicense license;
 		private string fileName = "";
-		private GanttDataSource dataSource;
 
 		private GanttView view;
 		private System.Windows.Forms.Panel filterPanel;
@@ -183,7 +182,6 @@ namespace Evverio
 			// The chart lays its bars out when the rows change.
 			source.RaiseRowChanged();
 			view.Grid.BindData();
-			dataSource = source;
 			fileName = path;
 			menuPrintPreview.Enabled = true;
 			UpdateTitle();
@@ -220,7 +218,7 @@ namespace Evverio
 
 		private void menuPrintPreview_Click(object sender, System.EventArgs e)
 		{
-			PrintPreviewForm preview = new PrintPreviewForm(this, view.Chart, view.Chart.Renderer, view.Grid, dataSource);
+			PrintPreviewForm preview = new PrintPreviewForm(this, view.Chart, view.Chart.Renderer, view.Grid, view.Chart.ProjectData);
 			preview.ShowDialog(this);
 		}
 

@@ -36,11 +36,7 @@ namespace Storage
 				OpenMcdf.RootStorage file = OpenMcdf.RootStorage.OpenRead(fileName);
 				return new ProjectStorage(file, Path.GetFileName(fileName), file);
 			}
-			catch (IOException e)
-			{
-				throw new MppDataException(string.Format("{0} is not a schedule file", Path.GetFileName(fileName)), e);
-			}
-			catch (OpenMcdf.FileFormatException e)
+			catch (Exception e) when (e is IOException || e is OpenMcdf.FileFormatException)
 			{
 				throw new MppDataException(string.Format("{0} is not a schedule file", Path.GetFileName(fileName)), e);
 			}
