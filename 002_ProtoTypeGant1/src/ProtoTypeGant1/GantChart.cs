@@ -1144,11 +1144,7 @@ namespace ProtoTypeGant1
 		{
 			PointF[] points = {px};
 			// Converts world coordinates to device coordinates through the current transform.
-			// Inverts the world transform, which for screen drawing is the whole device mapping;
-			// Graphics.TransformPoints is not implemented by Mono's libgdiplus.
-			System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
-			toWorld.Invert();
-			toWorld.TransformPoints(points);
+			GanttView.DeviceToWorld(g, points);
 			return points[0];
 		}
 

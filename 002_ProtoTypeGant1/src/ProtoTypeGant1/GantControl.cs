@@ -969,11 +969,7 @@ namespace ProtoTypeGant1
             PointF[] points = { point };
             //  Translate the point from device to world coordinates.
             //
-            // Inverts the world transform, which for screen drawing is the whole device mapping;
-            // Graphics.TransformPoints is not implemented by Mono's libgdiplus.
-            System.Drawing.Drawing2D.Matrix toWorld = c.Transform;
-            toWorld.Invert();
-            toWorld.TransformPoints(points);
+            GanttView.DeviceToWorld(c, points);
             return points[0];
 
         }

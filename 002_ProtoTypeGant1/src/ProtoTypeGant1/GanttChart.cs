@@ -437,11 +437,7 @@ namespace ProtoTypeGant1
         {
             PointF[] pts = {pt};
             // Inverts the current Graphics transform: maps a device point to world space.
-            // Inverts the world transform, which for screen drawing is the whole device mapping;
-            // Graphics.TransformPoints is not implemented by Mono's libgdiplus.
-            System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
-            toWorld.Invert();
-            toWorld.TransformPoints(pts);
+            GanttView.DeviceToWorld(g, pts);
 
             return pts[0];            
         }

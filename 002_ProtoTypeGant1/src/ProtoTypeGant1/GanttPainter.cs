@@ -273,11 +273,7 @@ namespace ProtoTypeGant1
 			System.Drawing.PointF[] mousePts = new System.Drawing.PointF[1];
 			mousePts[0] = pt;
 			// Converts from device to world space, the reverse of the current Graphics transform.
-			// Inverts the world transform, which for screen drawing is the whole device mapping;
-			// Graphics.TransformPoints is not implemented by Mono's libgdiplus.
-			System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
-			toWorld.Invert();
-			toWorld.TransformPoints(mousePts);
+			GanttView.DeviceToWorld(g, mousePts);
 			return mousePts[0];
 		}
 

@@ -384,11 +384,7 @@ namespace ProtoTypeGant1 {
 
 			// Converts a device point to world coordinates, so with a scroll transform on g the
 			// screen origin maps to the visible logical top-left.
-			// Inverts the world transform, which for screen drawing is the whole device mapping;
-			// Graphics.TransformPoints is not implemented by Mono's libgdiplus.
-			System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
-			toWorld.Invert();
-			toWorld.TransformPoints(tempPt);
+			GanttView.DeviceToWorld(g, tempPt);
 
 			return tempPt[0];
 		}

@@ -987,6 +987,17 @@ public partial class GanttView : System.Windows.Forms.UserControl
    {
       return RectangleF.Intersect( r , g.VisibleClipBounds );
    }
+   /// <summary>
+   /// Maps device points to world space in place by inverting the Graphics' world transform,
+   /// which for screen drawing is the whole device mapping; Graphics.TransformPoints is not
+   /// implemented by Mono's libgdiplus.
+   /// </summary>
+   public static void DeviceToWorld( Graphics g , PointF[] points )
+   {
+      System.Drawing.Drawing2D.Matrix toWorld = g.Transform;
+      toWorld.Invert();
+      toWorld.TransformPoints( points );
+   }
 
    private enum DeviceCap : int
    {
