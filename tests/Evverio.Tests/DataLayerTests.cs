@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using MPPDataLayer;
 using ProtoTypeGant1;
+using TreeModel;
 using Xunit;
 
 namespace Evverio.Tests
@@ -162,9 +163,9 @@ namespace Evverio.Tests
                 .Resource(2, "Short").Entry(100, 188)
                 .Assignment(1, 10, 1)
                 .Assignment(2, 50, 2)
-                // Constraint blocks are read only when reported with size 0.
+                // A constraint block reported shorter than its 20 bytes is skipped.
                 .Link(10, 30, 0)
-                .Link(30, 50, 0).Entry(20, 20);
+                .Link(30, 50, 0).Entry(0, 20);
 
             GanttDataSource source = Load(TestSupport.Save(builder));
 
@@ -175,6 +176,43 @@ namespace Evverio.Tests
             ITaskRelation link = Assert.Single(source.Links);
             Assert.Equal(30, link.Task2UniqueID);
             Assert.Equal("3", Row(source, 0).Icons);
+        }
+
+        [Fact]
+        public void NamesKeepCharactersWithAZeroByteAndATaskWithoutNameLoads()
+        {
+            DateTime day = new DateTime(2026, 11, 30, 8, 0, 0);
+            ScheduleFileBuilder builder = new ScheduleFileBuilder()
+                // U+0100 and U+4E00 have a zero low byte; only a two-byte zero ends a name.
+                .Task(10, 1, 1, "\u0100 plan \u4E00", day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)
+                // A task with no variable data keeps an empty name.
+                .Task(20, 2, 1, null, day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)
+                .Resource(1, "Z\u0100")
+                .Assignment(1, 10, 1);
+
+            GanttDataSource source = Load(TestSupport.Save(builder));
+
+            Assert.Equal("\u0100 plan \u4E00", Row(source, 0).TaskName);
+            Assert.Equal("Z\u0100", Row(source, 0).Resource);
+            Assert.Equal("", Row(source, 1).TaskName);
+        }
+
+        [Fact]
+        public void AppendAndInsertMakeTheCollectionsOwnerTheParent()
+        {
+            TaskTree tree = new TaskTree();
+            TreeNode branch = new TreeNode(), leaf = new TreeNode();
+            Assert.Equal(0, tree.Root.Children.Append(branch));
+            branch.Children.Insert(0, leaf);
+            Assert.Same(tree.Root, branch.Parent);
+            Assert.Same(branch, leaf.Parent);
+            Assert.Equal(2, leaf.Level);
+            Assert.Same(tree, leaf.Tree);
+
+            // A node moved from another branch takes its new parent and level.
+            tree.Root.Children.Append(leaf);
+            Assert.Same(tree.Root, leaf.Parent);
+            Assert.Equal(1, leaf.Level);
         }
     }
 }

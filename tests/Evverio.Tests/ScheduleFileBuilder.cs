@@ -108,7 +108,8 @@ namespace Evverio.Tests
             byte[] meta = new byte[Depth["TBkndTask"] - 8];
             meta[0] = (byte)(milestone ? 0x20 : 0);
             Block block = Add("TBkndTask", data.ToArray(), meta);
-            block.Var.Add(Tuple.Create(uid, 11, Encoding.Unicode.GetBytes(name + "\0")));
+            if (name != null)
+                block.Var.Add(Tuple.Create(uid, 11, Encoding.Unicode.GetBytes(name + "\0")));
             if (notes != null)
                 block.Var.Add(Tuple.Create(uid, 144, Encoding.ASCII.GetBytes(notes + "\0")));
             return this;
@@ -153,7 +154,7 @@ namespace Evverio.Tests
             w.Write(toUid);
             w.Write(type);
             w.Write(new byte[6]);
-            Add("TBkndCons", data.ToArray(), new byte[Depth["TBkndCons"] - 8]).Size = 0;
+            Add("TBkndCons", data.ToArray(), new byte[Depth["TBkndCons"] - 8]);
             return this;
         }
 

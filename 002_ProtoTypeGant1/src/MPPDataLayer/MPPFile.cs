@@ -364,7 +364,8 @@ namespace MPPDataLayer
 				Hashtable varData = LoadVarData (ref storage);
 				foreach (INode item in records)
 				{
-					foreach (RecordData data in (ArrayList)varData[item.SiblingIndex])
+					// A record with no variable-data entry keeps its defaults.
+					foreach (RecordData data in (ArrayList)varData[item.SiblingIndex] ?? new ArrayList ())
 					{
 						item.SetBytes (data.Type, data.Data);
 					}
@@ -597,8 +598,8 @@ namespace MPPDataLayer
 		{}
 		public bool HasFlag(int size)
 		{
-			// Only blocks whose reported size is zero are read.
-			return size == 0;
+			// Blocks shorter than the 20 bytes SaveTo reads are skipped.
+			return size >= 20;
 		}
 
 		public int Size

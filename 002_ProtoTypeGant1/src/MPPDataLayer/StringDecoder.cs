@@ -8,7 +8,7 @@ namespace MPPDataLayer
 		{}
 
 		/// <summary>
-		/// Stops at the first two-byte character whose first byte is zero.
+		/// Stops at the first two-byte character whose two bytes are both zero.
 		/// </summary>
 		public static string DecodeUnicode (byte[] data)
 		{
@@ -20,15 +20,15 @@ namespace MPPDataLayer
 			return Decode (data, Encoding.ASCII, 1);
 		}
 
-		// Decodes up to the first zero byte found at a character boundary.
+		// Decodes up to the first null character.
 		private static string Decode (byte[] data, Encoding encoding, int charSize)
 		{
 			int length = data.Length;
-			// Only bytes at character boundaries are tested, so for Unicode a zero high byte such
-			// as in 'A' (41 00) does not end the string.
+			// Only characters whose bytes are all zero end the string, so for Unicode a zero byte
+			// such as in 'A' (41 00) or U+0100 (00 01) does not.
 			for (int i = 0; i < length; i += charSize)
 			{
-				if (data[i] == 0)
+				if (data[i] == 0 && (charSize == 1 || i + 1 == length || data[i + 1] == 0))
 				{
 					length = i;
 					break;

@@ -142,6 +142,7 @@ namespace TreeModel
             }
 
             // Unlike AddNode, this path sets no Path and adds no lookup entry.
+            item.Parent = owner;
             UpdateNode(item);
             return result;
         }
