@@ -29,39 +29,39 @@ namespace Storage
 		/// explicit cast. All values fit in int.
 		/// </summary>
 		DefaultAccess = 0x0,
-		ReadOnly = 0x1,
-		WriteOnly = 0x2,
+		ReadOnly = 0x0,
+		WriteOnly = 0x1,
 		/// <summary>
-		/// ShareDenyWrite is 0x40 and sits apart from the other share values. Check the combined
-		/// bits whenever share modes are mixed.
+		/// The share modes are values of one field, not bits: ShareExclusive | ShareDenyWrite
+		/// gives 0x30, which denies reading instead.
 		/// </summary>
-		ShareDenyWrite = 0x40,
+		ShareDenyWrite = 0x20,
 		/// <summary>
-		/// Transacted shares bits with ShareExclusive (0x10) and ShareDenyNone (0x20), since 0x30 =
-		/// 0x10 | 0x20. A mode containing Transacted therefore also contains both of those bits.
+		/// Transacted is a bit of its own; a mode without it is direct.
 		/// </summary>
-		Transacted = 0x30,
-		ShareDenyNone = 0x20,
+		Transacted = 0x10000,
+		ShareDenyNone = 0x40,
 		ShareExclusive = 0x10,
 		PriorityAccess = 0x40000,
-		DirectAccess = 0x1000,
-		NoScratchSpace = 0x20000,
+		DirectAccess = 0x0,
+		NoScratchSpace = 0x100000,
 		/// <summary>
-		/// DefaultAccess, ReadDefault and AccessDefault all equal 0. Enum.ToString and parsing
-		/// cannot tell them apart, and OR-ing any of them into a mode changes nothing.
+		/// DefaultAccess, ReadOnly, DirectAccess, ReadDefault, AccessDefault and FailIfThere all
+		/// equal 0. Enum.ToString and parsing cannot tell them apart, and OR-ing any of them into
+		/// a mode changes nothing.
 		/// </summary>
 		ReadDefault = 0x0,
 		AccessDefault = 0x0,
 		/// <summary>
-		/// The enum has no [Flags] attribute, so a combined value such as ReadOnly | ShareExclusive
+		/// The enum has no [Flags] attribute, so a combined value such as WriteOnly | ShareExclusive
 		/// (0x11) prints as a bare number rather than as member names.
 		/// </summary>
-		ConvertToFormat = 0x10000,
-		FailIfThere = 0x100000,
+		ConvertToFormat = 0x20000,
+		FailIfThere = 0x0,
 		SaveOnClose = 0x200000,
-		DeleteOnRelease = 0x8000000,
-		NoSnapshot = 0x400000,
-		DirectOnly = 0x4000000
+		DeleteOnRelease = 0x4000000,
+		NoSnapshot = 0x200000,
+		DirectOnly = 0x400000	// direct mode, single writer and several readers
 	}
 
 	#endregion
@@ -95,7 +95,7 @@ namespace Storage
 		/// <param name="stream">A pointer to a pointer for the new stream object.</param>
 		/// <returns>If the method succeeds, it returns <b>S_OK</b>. Otherwise,
 		/// it returns one of the standard return values.</returns>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint CreateStream(
 			[In, MarshalAs(UnmanagedType.LPWStr)] string				wcsName,
 			[In]						   int							grfMode,
@@ -112,7 +112,7 @@ namespace Storage
 		/// <param name="reserved2">Reserved; must be zero.</param>
 		/// <param name="stream">A pointer to the pointer of the opened stream.</param>
 		/// <returns>Error code or zero.</returns>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint OpenStream(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	 string			wcsName,
 			[In]									 IntPtr			reserved1,
@@ -136,7 +136,7 @@ namespace Storage
 		/// <param name="reserved2">Reserved; must be zero.</param>
 		/// <param name="storage">A pointer to a pointer for the new storage object.</param>
 		/// <returns>Error code or zero.</returns>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint CreateStorage(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsName,
 			[In]									int				grfMode,
@@ -174,7 +174,7 @@ namespace Storage
 		/// not to be copied; if <b>NULL</b>, all open elements are copied.</param>
 		/// <param name="storage">The open storage object that is the destination of the
 		/// copy operation.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint CopyTo(
 			[In]									int				ciidExclude,
 			[In, MarshalAs(UnmanagedType.LPArray)]	Guid[]			rgiidExclude,
@@ -189,7 +189,7 @@ namespace Storage
 		/// <param name="pstgDest">Points to the destination object.</param>
 		/// <param name="wcsNewName">Points to the new name to be given to the element.</param>
 		/// <param name="grfFlags">Flags for controlling the method.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint MoveElementTo(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsName,
 			[In]									IComStorage		pstgDest,
@@ -202,22 +202,18 @@ namespace Storage
 		/// </summary>
 		/// <param name="grfCommitFlags">Specifies how changes are committed - see
 		/// <b>STGC</b> enumeration</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Commit(
 			[In]									int				grfCommitFlags);
 
-		/// <summary>
-		/// This is a COM import interface, so each member binds to a vtable slot in declaration
-		/// order. Adding, removing or moving any member here shifts the slot of every member after
-		/// it.
-		/// </summary>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-		uint Release();
+		// Each member binds to a vtable slot in declaration order, after IUnknown's three, which
+		// InterfaceIsIUnknown supplies. Adding, removing or moving any member here shifts the slot
+		// of every member after it.
 
 		/// <summary>
 		/// Erases any changes made to a storage object since the last time it was committed.
 		/// </summary>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Revert();
 
 		/// <summary>
@@ -227,7 +223,7 @@ namespace Storage
 		/// <param name="reserved2">Reserved; must be zero.</param>
 		/// <param name="reserved3">Reserved; must be zero.</param>
 		/// <param name="ppenum">A pointer to the location to receive a pointer to the new enumerator object.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint EnumElements(
 			[In]									int				reserved1,
 			[In]									IntPtr			reserved2,
@@ -238,7 +234,7 @@ namespace Storage
 		/// Deletes the specified storage or stream from this storage object.
 		/// </summary>
 		/// <param name="wcsName">A pointer to the name of the element to be deleted.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint DestroyElement(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsName);
 
@@ -247,7 +243,7 @@ namespace Storage
 		/// </summary>
 		/// <param name="wcsOldName">A pointer to the null-terminated name of the element to be renamed.</param>
 		/// <param name="wcsNewName">A pointer to the null-terminated new name of the element.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint RenameElement(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsOldName,
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsNewName);
@@ -260,18 +256,18 @@ namespace Storage
 		/// <param name="pctime">The creation time stamp.</param>
 		/// <param name="patime">The last access time stamp.</param>
 		/// <param name="pmtime">The last modification time stamp.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint SetElementTimes(
 			[In, MarshalAs(UnmanagedType.LPWStr)]	string			wcsName,
-			[In]									FILETIME		pctime,
-			[In]									FILETIME		patime,
-			[In]									FILETIME		pmtime);
+			[In]									ref FILETIME	pctime,
+			[In]									ref FILETIME	patime,
+			[In]									ref FILETIME	pmtime);
 
 		/// <summary>
 		/// Assigns the specified class identifier (CLSID) to the storage object.
 		/// </summary>
 		/// <param name="clsid">The CLSID to be assigned to the specified object.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint SetClass(
 			ref Guid		clsid);
 
@@ -280,7 +276,7 @@ namespace Storage
 		/// </summary>
 		/// <param name="grfStateBits">The new values for the state bits.</param>
 		/// <param name="grfMask">The extent of the update to the state bits.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint SetStateBits(
 			[In]									int				grfStateBits,
 			[In]									int				grfMask);
@@ -292,7 +288,7 @@ namespace Storage
 		/// places information about the open storage object.</param>
 		/// <param name="grfStatFlag">Members in the STATSTG structure that this method
 		/// does not return.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Stat(
 			[Out]									out STATSTG pstatstg,
 			[In]									int			grfStatFlag);
@@ -312,7 +308,7 @@ namespace Storage
 		/// <param name="celt">The number of elements to return.</param>
 		/// <param name="rgelt">The element in which to return information.</param>
 		/// <param name="pceltFetched">The number of elements actually returned.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Next(
 			[In]									int					celt,
 			[Out]									out STATSTG			rgelt,
@@ -322,21 +318,21 @@ namespace Storage
 		/// Skips the specified number of elements in the enumeration sequence.
 		/// </summary>
 		/// <param name="celt">The number of elements to be skipped.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Skip(
 			[In]								int				celt);
 
 		/// <summary>
 		/// Resets the enumeration sequence to the beginning.
 		/// </summary>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Reset();
 
 		/// <summary>
 		/// Creates another enumerator that contains the same enumeration state as the current one.
 		/// </summary>
 		/// <param name="ppenum">Points to the new enumerator.</param>
-		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+		[MethodImplAttribute(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), PreserveSig]
 		uint Clone(
 			[Out]					out IComStatEnumerator ppenum);
 	}
