@@ -80,6 +80,7 @@ namespace Common
 
           writer = new XmlTextWriter(configPath, System.Text.Encoding.UTF8);
           doc.WriteTo(writer);
+          rc = true;
         }
 
         return rc;

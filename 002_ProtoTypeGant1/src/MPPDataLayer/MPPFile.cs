@@ -301,9 +301,8 @@ namespace MPPDataLayer
 				// Each meta entry is Depth bytes long, of which the size and offset just read take
 				// 8.
 				byte[] metaBlock = reader.ReadBytes (record.Depth - 8);
-				// Entries pointing past the end of the data stream are dropped with their meta
-				// block.
-				if (offset > dataLength)
+				// Entries pointing outside the data stream are dropped with their meta block.
+				if (offset < 0 || offset > dataLength)
 				{
 					continue;
 				}
