@@ -73,8 +73,7 @@ namespace Evverio.Tests
                 chart.Size = new Size(2400, 200);
                 GanttGridBase data = source;
                 chart.BindProjectData(ref data);
-                // The first layout sets the date range, the second lays the bars out in it.
-                source.RaiseRowChanged();
+                // One data change sets the date range and lays the bars out in it.
                 source.RaiseRowChanged();
 
                 // A day is four columns of 30 pixels; the range starts a week before the data.
@@ -93,6 +92,15 @@ namespace Evverio.Tests
                     Assert.True(inside.B > 200 && inside.R < 100, inside.ToString());
                     Assert.True(below.R > 200, below.ToString());
                 }
+
+                // Zoom in while scrolled half way: four times the day width, position and bars.
+                HScrollBar scroll = (HScrollBar)TestSupport.Get(chart, "hScrollBar1");
+                scroll.Value = scroll.Maximum / 2;
+                int position = scroll.Value;
+                chart.ZoomIn();
+                Assert.Equal(new[] { 120, position * 4, 525 * 4 }, new[] { chart.DayWidth, scroll.Value, chart.Tasks.FindByKey(40).Bounds.Width });
+                chart.ZoomOut();
+                Assert.Equal(bar, chart.Tasks.FindByKey(40).Bounds);
             }
         }
 

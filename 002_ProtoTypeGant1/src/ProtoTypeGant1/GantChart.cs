@@ -220,9 +220,13 @@ namespace ProtoTypeGant1
 			hScrollBar1.Maximum = span.Days * dayWidth * 4;
 
 			vScrollBar1.Minimum = 0;
-			// Without bound data the vertical LargeChange keeps its previous value.
+			// Without bound data the vertical range keeps its previous values. The chart draws
+			// RowCount + 1 rows, so the range runs from 0 to RowCount.
 			if(projectData != null)
+			{
+				vScrollBar1.Maximum = projectData.RowCount;
 				vScrollBar1.LargeChange = projectData.RowCount;
+			}
 		}
 
 		/// <summary>
@@ -260,6 +264,13 @@ namespace ProtoTypeGant1
 			// ends on a Monday and is at least two weeks long.
 			startDate = dataStart.AddDays(-7);
 			endDate = dataEnd.AddDays(7);
+
+			// The bars were measured from the old startDate, so they are laid out again from the
+			// new one; their range is already covered, so dataStart and dataEnd stay as they are.
+			tasks.Clear();
+			rowIndex = 0;
+			if(projectData != null && projectData.VisibleList.Count > 0)
+				LayoutTaskBars();
 		}
 
 		/// <summary>
@@ -281,8 +292,8 @@ namespace ProtoTypeGant1
 
 					TimeSpan duration = placement.Task.Finish.Subtract(placement.Task.Start);
 					int days = duration.Days + 1;
-					// Offsets are measured from startDate as it stands when this runs.
-					// RecalculateDates assigns a new startDate only after layout has finished.
+					// Offsets are measured from startDate as it stands when this runs, so
+					// RecalculateDates lays the bars out again once it has set a new startDate.
 					int startDay = placement.Task.Start.Subtract(StartDate).Days;
 					Rectangle bounds = new Rectangle();
 					int barHeight = 0;
@@ -1255,17 +1266,25 @@ namespace ProtoTypeGant1
 
 		public void ZoomIn()
 		{
+			// Four times the day width: the bars are laid out again and the scroll range grows
+			// fourfold, so the horizontal scroll position, multiplied by 4, stays in range.
+			dayWidth = dayWidth * 4;
+			RecalculateDates();
 			UpdateScrollBars();
-			// Multiplies the horizontal scroll position by 4, the number of columns per day;
-			// dayWidth is not changed. Setting Value above Maximum throws an exception.
 			hScrollBar1.Value = hScrollBar1.Value * 4;
+			base.Invalidate();
 		}
 
 		public void ZoomOut()
 		{
+			// A quarter of the day width, but at least one pixel. The scroll position keeps the
+			// first visible day, so it stays in the narrower range.
+			int days = hScrollBar1.Value / dayWidth / 4;
+			dayWidth = Math.Max(1, dayWidth / 4);
+			RecalculateDates();
 			UpdateScrollBars();
-			// Integer division, so positions below 4 become 0.
-			hScrollBar1.Value = hScrollBar1.Value / 4;
+			hScrollBar1.Value = days * dayWidth * 4;
+			base.Invalidate();
 		}
 
 		public ItemCollection Tasks 
