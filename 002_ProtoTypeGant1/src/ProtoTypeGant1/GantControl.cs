@@ -316,8 +316,7 @@ namespace ProtoTypeGant1
             foreach (ITaskRelation link in ProjectSource.Links)
             {
                 const int gap = 5;
-                Pen linkPen = new Pen(Color.Blue);
-                linkPen.Width = 1;
+                Pen linkPen = Pens.Blue;
 
                 // A link is skipped when either end has no placed item, such as a task outside the
                 // current view list.
@@ -377,7 +376,7 @@ namespace ProtoTypeGant1
                 
                 
                 StringBuilder sb = new StringBuilder();
-                SolidBrush b = new SolidBrush(Color.Black);
+                Brush b = Brushes.Black;
                 StringFormat format = new StringFormat();
                 format.Alignment = StringAlignment.Center;
 
@@ -417,8 +416,8 @@ namespace ProtoTypeGant1
                     Rectangle rect = new Rectangle(x + offset, y + offset, width, height);
                     // The two-pixel inflate gives a margin around the text inside the border.
                     rect.Inflate(2, 2);
-                    g.FillRectangle(new SolidBrush(Color.Cornsilk), rect);
-                    g.DrawRectangle(new Pen(Color.Black), rect);
+                    g.FillRectangle(Brushes.Cornsilk, rect);
+                    g.DrawRectangle(Pens.Black, rect);
                     g.DrawString(sb.ToString(), TooltipFont, b, new Point(x + offset, y + offset));
                 }
                 else
@@ -427,12 +426,13 @@ namespace ProtoTypeGant1
                     {
                         Rectangle rect = new Rectangle(x - width - offset, y - height - offset, width, height);
                         rect.Inflate(2, 2);
-                        g.FillRectangle(new SolidBrush(Color.Cornsilk), rect);
-                        g.DrawRectangle(new Pen(Color.Black), rect);
+                        g.FillRectangle(Brushes.Cornsilk, rect);
+                        g.DrawRectangle(Pens.Black, rect);
                         g.DrawString(sb.ToString(), TooltipFont, b, new Point(x - width - offset, y - height - offset));
                     }
                 }
 
+                format.Dispose();
                 g.EndContainer(container);
         }
 
@@ -637,7 +637,8 @@ namespace ProtoTypeGant1
             {
                 Rectangle label = item.Bounds;
                 label.X = item.Bounds.Right + 20;
-                c.DrawString(item.Task.Resource, new Font("Tahoma", 8f, FontStyle.Bold), new SolidBrush(Color.Black), (float)label.X, (float)label.Y);
+                using (Font font = new Font("Tahoma", 8f, FontStyle.Bold))
+                    c.DrawString(item.Task.Resource, font, Brushes.Black, (float)label.X, (float)label.Y);
             }
         }
 

@@ -71,9 +71,10 @@ namespace ProtoTypeGant1
             mapPoint = TranslateScreenToLogical(gSide, new PointF(0,0));
 
             //fill colour
-            g.FillRectangle(
+            LinearGradientBrush captionBrush =
           new LinearGradientBrush(new Rectangle(0, (int)mapPoint.Y, gridWidth * daysInWeek, 
-          captionHeight), captionBackColor, captionBackColor2, 90, true), 
+          captionHeight), captionBackColor, captionBackColor2, 90, true);
+            g.FillRectangle(captionBrush, 
           xoffset, (int)mapPoint.Y, gridWidth * daysInWeek, captionHeight);            
 
             //draw outline
@@ -84,8 +85,10 @@ namespace ProtoTypeGant1
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
 
+            Font captionFont = new Font("Tahoma", 8, FontStyle.Bold);
+            SolidBrush dayBrush = new SolidBrush(captionBackColor);
             g.DrawString(currentDay.ToString("dd MMM yyyy"), 
-                         new Font("Tahoma", 8, FontStyle.Bold), textBrush,
+                         captionFont, textBrush,
                          new RectangleF(xoffset, (int)mapPoint.Y, gridWidth * daysInWeek, 
                          captionHeight), sf);
 
@@ -142,7 +145,7 @@ namespace ProtoTypeGant1
                 }
 
                 //draw filled rect
-                g.FillRectangle(new SolidBrush(captionBackColor), 
+                g.FillRectangle(dayBrush, 
                                 (xoffset + x), (int)mapPoint.Y + captionHeight, 
                                  gridWidth, dayBarHeight);
 
@@ -153,11 +156,14 @@ namespace ProtoTypeGant1
 
                 //draw the day letter in the day bar
                 g.DrawString(day, 
-                        new Font("Tahoma", 8, FontStyle.Bold),textBrush, 
+                        captionFont,textBrush, 
                              new RectangleF(xoffset + x, (int)mapPoint.Y + captionHeight, 
                              gridWidth, 
                              dayBarHeight), sf);
             }
+            captionBrush.Dispose();
+            captionFont.Dispose();
+            dayBrush.Dispose();
         }
 
         public void DrawGrid(Graphics g, Rectangle clipRect, int gridHeight,            
@@ -184,6 +190,9 @@ namespace ProtoTypeGant1
             // Converts the device origin into world coordinates so row fills start at the left
             // edge of the visible area, whatever the scroll transform.
             int xstart = (int)TranslateScreenToLogical(g, new PointF(0, 0)).X;
+            SolidBrush rowBrush = new SolidBrush(rowColor);
+            SolidBrush altRowBrush = new SolidBrush(altRowColor);
+            Pen horizontalPen = new Pen(horizontalLine);
 
             //draw normal rows
             for (int i = 0; i < rowCount; i++)
@@ -191,20 +200,20 @@ namespace ProtoTypeGant1
                 // Even rows use rowColor and odd rows altRowColor, giving the striped look.
                 if (i % 2 == 0)
                 {
-                    g.FillRectangle(new SolidBrush(rowColor), 
+                    g.FillRectangle(rowBrush, 
                         xstart, captionHeight + dayBarHeight + 
                         (dataRowHeight * i), clientWidth, dataRowHeight);
                 }
                 else
                 {
-                    g.FillRectangle(new SolidBrush(altRowColor), 
+                    g.FillRectangle(altRowBrush, 
                         xstart, captionHeight + dayBarHeight + 
                         (dataRowHeight * i), clientWidth, dataRowHeight);
                 }
 
                 if (renderHorizLines == true)
                 {
-                    g.DrawLine(new Pen(horizontalLine), xstart, 
+                    g.DrawLine(horizontalPen, xstart, 
                                captionHeight + dayBarHeight + (dataRowHeight * i),
                                xstart + clientWidth,
                                captionHeight + dayBarHeight + (dataRowHeight * i));                    
@@ -228,7 +237,7 @@ namespace ProtoTypeGant1
             {
                 if (renderHorizLines == true)
                 {
-                    g.DrawLine(new Pen(horizontalLine), xstart, 
+                    g.DrawLine(horizontalPen, xstart, 
                                captionHeight + dayBarHeight + (dataRowHeight * i),
                                xstart + clientWidth,
                                captionHeight + dayBarHeight + (dataRowHeight * i));
@@ -236,12 +245,14 @@ namespace ProtoTypeGant1
             }
  
             //bottom line
-            g.DrawLine(new Pen(horizontalLine), 
+            g.DrawLine(horizontalPen, 
                        xstart, 
                        captionHeight + dayBarHeight + 1 + gridHeight, 
                        xstart + clientWidth, captionHeight + 
                        dayBarHeight + 1 + gridHeight);
- 
+            rowBrush.Dispose();
+            altRowBrush.Dispose();
+            horizontalPen.Dispose();
         }
 
         public void DrawGridItem(Graphics g, int xoffset, DateTime currentDay, 
@@ -254,6 +265,7 @@ namespace ProtoTypeGant1
 
             //if rendering weekends
             int width = 0;
+            SolidBrush weekEndBrush = new SolidBrush(gantWeekEndColor);
 
             for (int i = 0; i < daysInWeek; i++)
             {
@@ -261,7 +273,7 @@ namespace ProtoTypeGant1
                 // even if currentDay is not a Monday.
                 if (d.DayOfWeek == DayOfWeek.Saturday && renderWeekEnds == true)
                 {
-                    g.FillRectangle(new SolidBrush(gantWeekEndColor), 
+                    g.FillRectangle(weekEndBrush, 
                                     xoffset + width, 
                                     captionHeight + dayBarHeight + 1, 
                                     gridWidth,
@@ -269,7 +281,7 @@ namespace ProtoTypeGant1
                 }
                 else if (d.DayOfWeek == DayOfWeek.Sunday && renderWeekEnds == true)
                 {
-                    g.FillRectangle(new SolidBrush(gantWeekEndColor), 
+                    g.FillRectangle(weekEndBrush, 
                                     xoffset + width, 
                                     captionHeight + dayBarHeight + 1,
                                     gridWidth,
@@ -280,8 +292,11 @@ namespace ProtoTypeGant1
                 d = d.AddDays(1);
             }
 
+            weekEndBrush.Dispose();
+
             // One vertical line per week, at its right edge seven cells from xoffset.
-            g.DrawLine(new Pen(verticalLine), 
+            using (Pen weekPen = new Pen(verticalLine))
+                g.DrawLine(weekPen, 
                        xoffset + gridWidth * 7, 
                        captionHeight + dayBarHeight, 
                        xoffset + gridWidth * 7, 
@@ -522,7 +537,7 @@ namespace ProtoTypeGant1
                 DrawGridItem(g, xoffset, currentDay, endRange, parent.ProjectData.RowCount,
                              (parent.ProjectData.RowCount + 1) * dataRowHeight, true,
                              Color.WhiteSmoke, captionHeight, dayBarHeight, gridWidth,
-                             Color.Silver, new Pen(Color.WhiteSmoke));
+                             Color.Silver, Pens.WhiteSmoke);
 
                 xoffset = xoffset + gridWidth * daysInWeek;
                 currentDay = currentDay.AddDays(7);
@@ -613,11 +628,13 @@ namespace ProtoTypeGant1
 
                     g.DrawString(day, lt, mx, dayRect, sf);
                 }
+                sf.Dispose();
 
                 xoffset = xoffset + gridWidth * daysInWeek;
                 currentDay = currentDay.AddDays(7);
             }
-            // The font and brush made here are released once every week has been drawn.
+            // The font and brush made here are released once every week has been drawn; each
+            // week's string format is released after its days.
             lt.Dispose();
             mx.Dispose();
         }
