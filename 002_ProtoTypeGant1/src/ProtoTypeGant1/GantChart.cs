@@ -387,7 +387,7 @@ namespace ProtoTypeGant1
 					continue;
 
 				StringBuilder sb = new StringBuilder();
-				SolidBrush solidBrush=new SolidBrush(Color.Black);
+				Brush solidBrush=Brushes.Black;
 
 				if(placement.Task.Type == RowKind.MileStone) 
 					sb.Append("Milestone\r\n");
@@ -414,8 +414,8 @@ namespace ProtoTypeGant1
 				{
 					Rectangle box = new Rectangle(mouseX+20,mouseY+20,width,height);
 					box.Inflate(2,2);
-					g.FillRectangle(new SolidBrush(Color.Cornsilk),box);
-					g.DrawRectangle(new Pen(Color.Black),box);
+					g.FillRectangle(Brushes.Cornsilk,box);
+					g.DrawRectangle(Pens.Black,box);
 					g.DrawString(sb.ToString(), tooltipFont, solidBrush, new Point(mouseX+20,mouseY+20));
 					break;
 				}
@@ -427,8 +427,8 @@ namespace ProtoTypeGant1
 				{
 					Rectangle box = new Rectangle(mouseX-width-20,mouseY-height-20,width,height);
 					box.Inflate(2,2);
-					g.FillRectangle(new SolidBrush(Color.Cornsilk),box);
-					g.DrawRectangle(new Pen(Color.Black),box);
+					g.FillRectangle(Brushes.Cornsilk,box);
+					g.DrawRectangle(Pens.Black,box);
 					g.DrawString(sb.ToString(), tooltipFont, solidBrush, new Point(mouseX-width-20,mouseY-height-20));
 				}
 				// Stops after the first hit, whether or not a tooltip was drawn.
@@ -526,7 +526,8 @@ namespace ProtoTypeGant1
 				{
 					Rectangle label = placement.Bounds;
 					label.X = placement.Bounds.Right + 20;
-					g.DrawString(placement.Task.Resource, new Font("Tahoma",8,FontStyle.Bold), new SolidBrush(Color.Black), label.X, label.Y);
+					using(Font font = new Font("Tahoma",8,FontStyle.Bold))
+						g.DrawString(placement.Task.Resource, font, Brushes.Black, label.X, label.Y);
 				}
 			}
 		}
@@ -642,10 +643,8 @@ namespace ProtoTypeGant1
 
 				g.FillRectangle(new SolidBrush(captionBackColor), x+offset, y+captionHeight, dayWidth, dayBarHeight);
 				g.DrawRectangle(captionPen, x+offset, y+captionHeight, dayWidth, dayBarHeight);
-				// Replaces the shared textBrush, so later caption text on the same control is
-				// drawn in this color.
-				textBrush = new SolidBrush(Color.Wheat);
-				g.DrawString(xstring, new Font("Tahoma",8,FontStyle.Bold), textBrush, new RectangleF(x+offset, y+captionHeight, dayWidth, dayBarHeight), sf);
+				// The hour marks are drawn in wheat; the shared textBrush keeps the caption text color.
+				g.DrawString(xstring, new Font("Tahoma",8,FontStyle.Bold), Brushes.Wheat, new RectangleF(x+offset, y+captionHeight, dayWidth, dayBarHeight), sf);
 			}
 		}
 
@@ -736,8 +735,7 @@ namespace ProtoTypeGant1
 			foreach(ITaskRelation link in projectData.Links) 
 			{
 				int yBuffer = 5;
-				Pen pen = new Pen(System.Drawing.Color.Blue);
-				pen.Width = 1;
+				Pen pen = Pens.Blue;
 
 				ItemPlacement From;
 				// Skips a link unless both ends were laid out in this pass.
@@ -1000,13 +998,15 @@ namespace ProtoTypeGant1
 			{
 				renderedWeeks++;
 
-				g.FillRectangle(new LinearGradientBrush(new Rectangle(0, 0, dayWidth*7, captionHeight), captionBackColor, captionGradientColor, 90f, true), x, 0, dayWidth*7, captionHeight);
+				using(LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, dayWidth*7, captionHeight), captionBackColor, captionGradientColor, 90f, true))
+					g.FillRectangle(brush, x, 0, dayWidth*7, captionHeight);
 				g.DrawRectangle(captionPen, x, 0, dayWidth*7, captionHeight);
 
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;
-				g.DrawString(week.ToString("dd-MMM-yyyy"), new Font("Tahoma",8,FontStyle.Bold), textBrush, new RectangleF(x, 0f, dayWidth*7, captionHeight), sf);
+				Font font = new Font("Tahoma",8,FontStyle.Bold);
+				g.DrawString(week.ToString("dd-MMM-yyyy"), font, textBrush, new RectangleF(x, 0f, dayWidth*7, captionHeight), sf);
 
 				int offset = 0;
 				for(int i = 0; i < 7; i++)
@@ -1046,8 +1046,10 @@ namespace ProtoTypeGant1
 
 					g.FillRectangle(new SolidBrush(captionBackColor), x+offset, captionHeight, dayWidth, dayBarHeight);
 					g.DrawRectangle(captionPen, x+offset, captionHeight, dayWidth, dayBarHeight);
-					g.DrawString(xstring, new Font("Tahoma",8,FontStyle.Bold), textBrush, new RectangleF(x+offset, captionHeight, dayWidth, dayBarHeight), sf);
+					g.DrawString(xstring, font, textBrush, new RectangleF(x+offset, captionHeight, dayWidth, dayBarHeight), sf);
 				}
+				font.Dispose();
+				sf.Dispose();
 
 				x = x + dayWidth*7;
 				week = week.AddDays(7);
@@ -1321,6 +1323,7 @@ namespace ProtoTypeGant1
 			// Draws 100 times into a small area to time rendering.
 			for(int i = 0; i < 100; i++)
 				DrawChart(g, new Rectangle(0, 0, 100, 100));
+			g.Dispose();
 
 			DateTime finished = DateTime.Now;
 			MessageBox.Show(finished.Subtract(started).ToString());
@@ -1372,7 +1375,7 @@ namespace ProtoTypeGant1
 		public Color CaptionTextColor
 		{             
 			get { return captionTextColor; }
-			set { captionTextColor= value; }         
+			set { captionTextColor= value; textBrush.Color = value; }         
 		}     
         
 		/// <summary>
