@@ -81,6 +81,31 @@ namespace Evverio.Tests
             source.ToggleExpanded(1);
             Assert.Equal("1,2,3,4,5", Ids(source));
             Assert.Equal(2, changes);
+
+            // Collapsing a nested summary hides its subtasks only; the next row a level up stays.
+            DateTime day = new DateTime(2026, 11, 30, 8, 0, 0);
+            source = Load(TestSupport.Save(new ScheduleFileBuilder()
+                .Task(10, 1, 1, "Phase", day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)
+                .Task(20, 2, 2, "Step", day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)
+                .Task(30, 3, 3, "Detail", day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)
+                .Task(40, 4, 1, "Next phase", day, day.AddDays(1), 0, 7, 0, 0, 0, false, null)));
+            source.ToggleExpanded(2);
+            Assert.Equal("1,2,4", Ids(source));
+        }
+
+        [Fact]
+        public void ANewSourceRebuildsAndAResetSourceTakesRows()
+        {
+            GanttDataSource source = new GanttDataSource();
+            source.RebuildFlatList("");
+            Assert.Empty(source.VisibleRows);
+
+            // A task not yet complete, added after Reset has dropped the file's links.
+            BinaryRecord spec = Row(Load(TestSupport.SamplePath), 2).Record;
+            source.Reset();
+            source.AddRow(spec);
+            source.Rebuild();
+            Assert.Equal("3", Ids(source));
         }
 
         [Fact]

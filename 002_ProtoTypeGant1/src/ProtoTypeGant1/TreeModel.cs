@@ -18,7 +18,7 @@ namespace ProtoTypeGant1
 /// </summary>
 public class GanttDataSource : GanttGridBase
 {
-   private TaskTree tree;
+   private TaskTree tree = new TaskTree();
    private RecordCollection linkTargets;
    private RecordCollection resources;
    private RecordCollection assignments;
@@ -186,7 +186,7 @@ public class GanttDataSource : GanttGridBase
       {
          icons.Append('2');
       }
-      else
+      else if ( links != null )
       {
          ArrayList taskLinks = links.GetChildren( t.SiblingIndex );
          if ( taskLinks != null )
@@ -283,8 +283,8 @@ public class GanttDataSource : GanttGridBase
 
    private void BuildVisibleList( TreeNode nod ) 
    {
-      // comp holds the level of the last collapsed node. Later rows are hidden until one at
-      // exactly that level appears, and that row becomes visible again.
+      // comp holds the level of the last collapsed node. Later rows are hidden while they are
+      // deeper than that level; the first row at that level or above becomes visible again.
       int comp = -1 ;
       foreach (  GanttRow t in allRows )
       {
@@ -293,7 +293,7 @@ public class GanttDataSource : GanttGridBase
          // The header flag is copied before the skip test, so hidden rows are marked as well.
          if ( node.IsHeader )
             t.IsHeader = true ;
-         if ( comp != -1 && node.Level != comp )
+         if ( comp != -1 && node.Level > comp )
             continue;
          comp = -1 ;
          t.IsExpanded = node.Expanded ;
