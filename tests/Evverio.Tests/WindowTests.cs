@@ -119,10 +119,18 @@ namespace Evverio.Tests
                 preview.DrawPage(Page(), true, 0);
                 int width = viewer.View.Grid.ComputeTotalWidth() + viewer.View.Chart.GetTotalWidth();
                 Assert.Equal(string.Format("{0} by 1", (width + 749) / 750), pages.Text);
+                // Counting the grid's width leaves the layout's grid section at that width.
+                Assert.Equal(viewer.View.Grid.ComputeTotalWidth(), ((GanttLayout)TestSupport.Get(preview, "pgSettings")).GridSectionWidth);
 
                 ComboBox zoom = (ComboBox)TestSupport.Get(preview, "comboBox1");
                 zoom.SelectedItem = "50";
                 Assert.Equal(0.5, ((PrintPreviewControl)TestSupport.Get(preview, "printPreviewControl1")).Zoom);
+
+                // The view's own printing: the sample fits one page, so none follows it.
+                viewer.View.ResetZoom();
+                e = Page();
+                viewer.View.PrintPage(e, true, 0);
+                Assert.False(e.HasMorePages);
             }
         }
 

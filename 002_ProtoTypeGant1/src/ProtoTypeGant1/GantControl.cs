@@ -755,13 +755,13 @@ namespace ProtoTypeGant1
 
             renderer.PrintDrawGant(this, e, ref c, logiClip, RowBandHeight, DayBandHeight, CaptionBandHeight, CurrentPageRow, CurrentPageColumn, ViewStartDate, ViewEndDate, DayBandWidth);
 
-            // Pages advance across first; after pageRowLimit the row count wraps to 0 and the next
-            // page down begins.
+            // Pages advance across first; after pageRowLimit pages across the row count wraps to 0
+            // and the next page down begins.
             CurrentPageRow++;
 
             // we print as many pages across as needed, then
             // move on to the next page down
-            if (CurrentPageRow > pageRowLimit)
+            if (CurrentPageRow >= pageRowLimit)
             {
                 CurrentPageRow = 0;
                 CurrentPageColumn++;

@@ -664,9 +664,10 @@ namespace ProtoTypeGant1 {
             DataGridColumnStyle column = null;
             //Draw ID Column Header
             column = styles["ID"];
-            // The ID header is drawn without looking at hiddenColumns.
-            DrawHeaderCell(graphics, "ID", x, y, column.Width, font, brush);
-            x = x + column.Width;
+            if (!this.hiddenColumns.Contains("ID")) {
+                DrawHeaderCell(graphics, "ID", x, y, column.Width, font, brush);
+                x = x + column.Width;
+            }
             //Draw Task Name Column Header
             column = styles["Details"];
             if (!this.hiddenColumns.Contains("Details")) {
@@ -818,19 +819,18 @@ namespace ProtoTypeGant1 {
             brush.Dispose();
         }
         /// <summary>
-        /// Adds up the widths of the ID column and every column not hidden. The order differs from
+        /// Adds up the widths of every column not hidden, ID included. The order differs from
         /// the drawing order, but the sum is the same. Hidden columns carry width 0 after
         /// ApplyColumnWidths but are skipped here anyway, so the result doesn't depend on it having
         /// run.
         /// </summary>
         public int ComputeTotalWidth() {
             GanttLayout currentLayout = layout;
-            int sectionWidth = 0;
             int width = 0;
             GridColumnStylesCollection styles = this.grid.TableStyles[0].GridColumnStyles;
             DataGridColumnStyle column = null;
             column = styles["ID"];
-            width += column.Width;
+            if (!this.hiddenColumns.Contains("ID")) width += column.Width;
             column = styles["Details"];
             if (!this.hiddenColumns.Contains("Details")) width += column.Width;
             column = styles["Type"];
@@ -879,7 +879,7 @@ namespace ProtoTypeGant1 {
             if (!this.hiddenColumns.Contains("RemainingDuration")) width += column.Width;
             column = styles["PercentComplete"];
             if (!this.hiddenColumns.Contains("PercentComplete")) width += column.Width;
-            currentLayout.GridSectionWidth = sectionWidth;
+            currentLayout.GridSectionWidth = width;
             return width;
         }
         private void DrawHeaderCell(Graphics graphics, string text, int x, int y, int width, Font font, SolidBrush brush) {

@@ -889,9 +889,8 @@ public partial class GanttView : System.Windows.Forms.UserControl
    {
       pagesAcross =   this.Chart.GetPagesAcross( bounds  );
       pagesDown = this.Chart.GetPagesDown( bounds  );
+      // The page total is across times down.
       totalPages = pagesAcross * pagesDown;
-      // The page total is across times down, plus one.
-      totalPages ++;
    }
 
    public void ResetScroll() 
