@@ -154,6 +154,9 @@ namespace ProtoTypeGant1
 			imageBounds.Y = imageBounds.Y + 2;
 			// The name is drawn even for rows that are not visible; only the image is skipped.
 			g.DrawString(taskName, DataGridTableStyle.DataGrid.Font, foreBrush, textBounds, format);
+			backBrush.Dispose();
+			foreBrush.Dispose();
+			format.Dispose();
 			if (!visible)
 				{
 				return;
@@ -261,6 +264,7 @@ namespace ProtoTypeGant1
 				return;
 			}
 			loosenBoxClicked_currentRow = hitInfo.Row;
+			dataGrid_.Invalidate(cellBounds);
 			// Capture keeps MouseUp coming to the grid even if the button is released outside it.
 			dataGrid_.Capture = true;
 			}
@@ -284,6 +288,7 @@ namespace ProtoTypeGant1
 				BarClicked(this, new CellEventArgs(loosenBoxClicked_currentRow, loosenBoxClicked_tableColumn));
 			}
 			loosenBoxClicked_currentRow = -1;
+			dataGrid_.Invalidate(cellBounds);
 		}
 		}
 	}

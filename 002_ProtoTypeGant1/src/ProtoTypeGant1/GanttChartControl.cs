@@ -143,15 +143,16 @@ namespace ProtoTypeGant1 {
             iconColumn.Width = 50;
             // The icons come from resources embedded in the assembly. If a name doesn't match, the
             // stream is null and creating the Bitmap fails. The numbers 1 to 3 are the icon ids.
-            // OnIconClicked treats 1 as the notes icon.
+            // OnIconClicked treats 1 as the notes icon. Each icon is a copy of the bitmap read, so
+            // it doesn't need the stream once that is closed.
             Stream stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.note.jpg");
-            iconColumn.AddBitmap(1, new Bitmap(stream));
+            using (Bitmap image = new Bitmap(stream)) iconColumn.AddBitmap(1, new Bitmap(image));
             stream.Close();
             stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.tick.jpg");
-            iconColumn.AddBitmap(2, new Bitmap(stream));
+            using (Bitmap image = new Bitmap(stream)) iconColumn.AddBitmap(2, new Bitmap(image));
             stream.Close();
             stream = GetType().Assembly.GetManifestResourceStream("Evverio.Gant.constraint.jpg");
-            iconColumn.AddBitmap(3, new Bitmap(stream));
+            using (Bitmap image = new Bitmap(stream)) iconColumn.AddBitmap(3, new Bitmap(image));
             stream.Close();
             // Handlers are attached here once per control, so building the columns again would add
             // a second handler.
@@ -373,6 +374,7 @@ namespace ProtoTypeGant1 {
                 // The dialog is modal and owned by the parent form, so the task list can't change
                 // while the notes are open.
                 notesForm.ShowDialog(this.ParentForm);
+                notesForm.Dispose();
             }
         }
         /// <summary>
@@ -459,6 +461,7 @@ namespace ProtoTypeGant1 {
                     format.Trimming = StringTrimming.Character;
                     format.LineAlignment = StringAlignment.Center;
                     graphics.DrawString(placement.Task.TaskName.ToString(), font, brush, textArea, format);
+                    format.Dispose();
                     x = x + column.Width;
                 }
 
@@ -899,6 +902,7 @@ namespace ProtoTypeGant1 {
             StringFormat format = new StringFormat();
             format.Trimming = StringTrimming.Character;
             graphics.DrawString(text, font, brush, cell, format);
+            format.Dispose();
         }
         // <summary>
         // Draws a single cell in the task list
@@ -924,6 +928,7 @@ namespace ProtoTypeGant1 {
             format.Trimming = StringTrimming.Character;
             format.LineAlignment = StringAlignment.Center;
             graphics.DrawString(text, font, brush, cell, format);
+            format.Dispose();
         }
         /// <summary>
         /// Write-only. It must be set before PaintPage or ComputeTotalWidth is used, because both

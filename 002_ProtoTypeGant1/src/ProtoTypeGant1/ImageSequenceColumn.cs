@@ -86,7 +86,8 @@ namespace ProtoTypeGant1
 
 		protected override void Paint(Graphics g, Rectangle bounds, System.Windows.Forms.CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
 		{
-			g.FillRegion(backBrush, new Region(bounds));
+			using (Region region = new Region(bounds))
+				g.FillRegion(backBrush, region);
 			// Mono's grid can paint a row the list no longer holds while it catches up with a
 			// shorter list; that row has no value and stays blank.
 			string cellValue = this.GetColumnValueAtRow(source, rowNum) as string;

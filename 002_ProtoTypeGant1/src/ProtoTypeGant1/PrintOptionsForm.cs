@@ -317,14 +317,14 @@ namespace ProtoTypeGant1
 		}
 
 		/// <summary>
-		/// Backed by the "Page Split" field; the getter parses the decimal's text, which holds
-		/// because the field has no decimal places.
+		/// Backed by the "Page Split" field; the getter rounds the value to the whole number the
+		/// field shows, as it has no decimal places.
 		/// </summary>
 		public int Rows
 		{
 			get
 			{
-				return int.Parse(nudPageSplit.Value.ToString());
+				return (int)Math.Round(nudPageSplit.Value, MidpointRounding.AwayFromZero);
 			}
 			set
 			{
@@ -339,7 +339,7 @@ namespace ProtoTypeGant1
 		{
 			get
 			{
-				return int.Parse(nudFromSecs.Value.ToString());
+				return (int)Math.Round(nudFromSecs.Value, MidpointRounding.AwayFromZero);
 			}
 			set
 			{
@@ -354,7 +354,7 @@ namespace ProtoTypeGant1
 		{
 			get
 			{
-				return int.Parse( nudToSecs.Value.ToString() );
+				return (int)Math.Round(nudToSecs.Value, MidpointRounding.AwayFromZero);
 			}
 			set
 			{

@@ -607,6 +607,7 @@ namespace ProtoTypeGant1
 
 				printPreviewControl1.InvalidatePreview();
 			}
+			psd.Dispose();
 		}
 
 		private void btnPrint_Click(object sender, System.EventArgs e)
