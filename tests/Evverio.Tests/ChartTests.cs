@@ -178,5 +178,30 @@ namespace Evverio.Tests
                 .Task(10, 1, 1, "Long", sunday, new DateTime(2030, 1, 9, 17, 0, 0), 0, 7, 0, 0, 0, false, null)));
             Assert.Equal(new DateTime(2030, 1, 14, 17, 0, 0), source.ProjectFinish);
         }
+
+        [Fact]
+        public void MonthCaptionsOfTheWeekRendererMeetTheWeekColumnsOnScreenAndInPrint()
+        {
+            // 70 pixels a week, 10 a day, from Monday 20 July 2026: July's caption covers the
+            // twelve days 20 to 31 and August's begins at 120 pixels.
+            GanttRenderer renderer = new GanttRenderer();
+            DateTime monday = new DateTime(2026, 7, 20);
+            DateTime end = new DateTime(2026, 8, 31);
+            using (Bitmap bitmap = new Bitmap(800, 60))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (SolidBrush text = new SolidBrush(Color.Black))
+            {
+                g.Clear(Color.White);
+                renderer.DrawCaption(g, new Rectangle(0, 0, 800, 60), monday, end, monday, end, 70, Pens.Black, Pens.Black,
+                    20, 19, Color.White, Color.White, text);
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(120, 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(110, 10).ToArgb());
+
+                g.Clear(Color.White);
+                TestSupport.Call(renderer, "DrawPrintCaption", g, new Rectangle(0, 0, 800, 60), monday, end, 70, 20, 19);
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(120, 10).ToArgb());
+                Assert.Equal(Color.Beige.ToArgb(), bitmap.GetPixel(110, 10).ToArgb());
+            }
+        }
     }
 }

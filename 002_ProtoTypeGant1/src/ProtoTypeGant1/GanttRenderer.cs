@@ -76,10 +76,9 @@ namespace ProtoTypeGant1 {
 					// Grab any starting dates
 					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 					// On the first caption only the rest of the month from the Monday onward is
-					// counted, so the first month caption is narrower. A Monday falling on the
-					// month's last day gives 0, which is raised to 1 so the caption is never zero
-					// wide.
-					datesInMonth = MonthCurr - currentDay.Day;
+					// counted, the Monday itself included, so the first month caption is narrower
+					// and a Monday falling on the month's last day gives 1.
+					datesInMonth = MonthCurr - currentDay.Day + 1;
 
 					if (datesInMonth == 0) {
 						datesInMonth = 1;
@@ -517,7 +516,7 @@ namespace ProtoTypeGant1 {
 				if (startX == 0) {
 					// Grab any starting dates
 					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
-					datesInMonth = MonthCurr - currentDay.Day;
+					datesInMonth = MonthCurr - currentDay.Day + 1;
 				} else {
 					datesInMonth = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 				}
