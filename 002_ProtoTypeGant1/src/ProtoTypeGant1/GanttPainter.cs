@@ -35,13 +35,15 @@ namespace ProtoTypeGant1
 				LinearGradientBrush myb = new LinearGradientBrush(new Rectangle(0,y,gridWidth * _gridDivisions,captionHeight),                    
 					captionBackColor,captionBackColor2,90.0f,true);
 				g.FillRectangle(myb,xoffset,y ,gridWidth * _gridDivisions,captionHeight);
+				myb.Dispose();
 
 				g.DrawRectangle(gridPen,xoffset,y ,gridWidth * _gridDivisions,captionHeight);
 				StringFormat e = new StringFormat(StringFormatFlags.NoWrap);
 				e.Alignment = StringAlignment.Center;
 				e.LineAlignment = StringAlignment.Center;
+				Font captionFont = new Font("Tahoma", 8, FontStyle.Bold);
 				g.DrawString(currentDay.ToString("ddd dd MMM"),
-					new Font("Tahoma", 8, FontStyle.Bold),
+					captionFont,
 					textBrush,new RectangleF(xoffset,y,gridWidth * _gridDivisions,captionHeight),e);
 
 				int startPos = 0;
@@ -69,12 +71,15 @@ namespace ProtoTypeGant1
 						default :
 							break;
 					}
-					g.FillRectangle(new SolidBrush(captionBackColor),xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
+					using (SolidBrush backBrush = new SolidBrush(captionBackColor))
+						g.FillRectangle(backBrush,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
 					g.DrawRectangle(gridPen,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
 				
-					g.DrawString(drawText,new Font("Tahoma", 8, FontStyle.Bold), textBrush,new RectangleF(xoffset + startPos,y + captionHeight,
+					g.DrawString(drawText,captionFont, textBrush,new RectangleF(xoffset + startPos,y + captionHeight,
 						gridWidth,dayBarHeight),e);
 				}
+				captionFont.Dispose();
+				e.Dispose();
 			}
 			catch(Exception)
 			{
@@ -113,11 +118,13 @@ namespace ProtoTypeGant1
 			{
 				if (renderWeekEnds && (currentDay.DayOfWeek == DayOfWeek.Sunday || currentDay.DayOfWeek == DayOfWeek.Saturday))
 				{
-					g.FillRectangle(new SolidBrush(gantWeekEndColor),xoffset, captionHeight + dayBarHeight + 1, gridWidth * _gridDivisions, gridHeight);
+					using (SolidBrush weekEndBrush = new SolidBrush(gantWeekEndColor))
+						g.FillRectangle(weekEndBrush,xoffset, captionHeight + dayBarHeight + 1, gridWidth * _gridDivisions, gridHeight);
 				}
 			}
 			//end of day
-			g.DrawLine(new Pen(verticalLine),xoffset, captionHeight+dayBarHeight ,xoffset,captionHeight + dayBarHeight +gridHeight);
+			using (Pen dayPen = new Pen(verticalLine))
+				g.DrawLine(dayPen,xoffset, captionHeight+dayBarHeight ,xoffset,captionHeight + dayBarHeight +gridHeight);
 		}
 
 		public void DrawGrid(Graphics g,Rectangle clipRect, int gridHeight,DateTime currentDay,DateTime endDay,
@@ -143,17 +150,20 @@ namespace ProtoTypeGant1
 			{
 				if (i%2 == 0) //even row use rowcolor
 				{
-					 g.FillRectangle(new SolidBrush(rowColor),x,captionHeight + dayBarHeight + dataRowHeight *i,
-						clientWidth,dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(rowColor))
+						g.FillRectangle(rowBrush,x,captionHeight + dayBarHeight + dataRowHeight *i,
+							clientWidth,dataRowHeight);
 				}
 				else //odd row use alt
 				{
-					g.FillRectangle(new SolidBrush(altRowColor),x,captionHeight + 
-						dayBarHeight + dataRowHeight *i,clientWidth,dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(altRowColor))
+						g.FillRectangle(rowBrush,x,captionHeight + 
+							dayBarHeight + dataRowHeight *i,clientWidth,dataRowHeight);
 				}
 			
 				if (renderHorizLines)
-					g.DrawLine(new Pen(horizontalLine),x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
+					using (Pen linePen = new Pen(horizontalLine))
+						g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
 
 			}//end for
 			
@@ -169,10 +179,12 @@ namespace ProtoTypeGant1
 			for(int i = 0 ; i < rowCount; i++)
 			{
 				if (renderHorizLines)
-					g.DrawLine(new Pen(horizontalLine),x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
+					using (Pen linePen = new Pen(horizontalLine))
+						g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
 			}
 
-			g.DrawLine( new Pen(horizontalLine),x,captionHeight + dayBarHeight + 1 + gridHeight,clientWidth + x,captionHeight + dayBarHeight + 1 + gridHeight);		
+			using (Pen linePen = new Pen(horizontalLine))
+				g.DrawLine( linePen,x,captionHeight + dayBarHeight + 1 + gridHeight,clientWidth + x,captionHeight + dayBarHeight + 1 + gridHeight);		
 
 		}
 		public void UpdateView(GanttDataSource myModel,ItemCollection renderList,DateTime startRange,
@@ -344,9 +356,10 @@ namespace ProtoTypeGant1
 			int xoffsetx = 0;
 			for (DateTime day = startRange; day < endRange; day = day.AddDays(1))
 			{
-				DrawGridItem(g,xoffsetx,day,endRange,parent.ProjectData.RowCount, (parent.ProjectData.RowCount + 1) * dataRowHeight,
-					true,Color.WhiteSmoke,captionHeight,dayBarHeight,gridWidth,Color.Silver,
-					new Pen(Color.WhiteSmoke));
+				using (Pen weekPen = new Pen(Color.WhiteSmoke))
+					DrawGridItem(g,xoffsetx,day,endRange,parent.ProjectData.RowCount, (parent.ProjectData.RowCount + 1) * dataRowHeight,
+						true,Color.WhiteSmoke,captionHeight,dayBarHeight,gridWidth,Color.Silver,
+						weekPen);
 				xoffsetx = xoffsetx + gridWidth * _gridDivisions;
 			}
 
@@ -416,6 +429,7 @@ namespace ProtoTypeGant1
 							g.DrawRectangle(Pens.Black,hourRect);
 							g.DrawString(sd,boldFont,btext,hourRect,drawFormat);
 						}
+						drawFormat.Dispose();
 
 						// advance date and offset
 						dayntimeoffset = dayntimeoffset + (gridWidth * _gridDivisions);

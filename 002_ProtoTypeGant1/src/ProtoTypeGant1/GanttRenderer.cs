@@ -117,7 +117,8 @@ namespace ProtoTypeGant1 {
 			// One caption for each week
 			for (DateTime ddate = tempDate; ddate <= endDay; ddate = ddate.AddDays(7.0)) {
 				// Draw Background Shade of Dates Row
-				g.FillRectangle(new SolidBrush(captionBackColor), startX, top + captionHeight, gridWidth, dayBarHeight);
+				using (SolidBrush backBrush = new SolidBrush(captionBackColor))
+					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(gridPen, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -125,11 +126,13 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				g.DrawString(ddate.ToString("dd"), new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold), textBrush, rect, format);
+				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold))
+					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			format.Dispose();
 		}
 
 
@@ -148,8 +151,8 @@ namespace ProtoTypeGant1 {
 			int top = (int)TranslateScreenToLogical(g, new PointF(0, 0)).Y;
 
 			// Draw background shading
-			LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true);
-			g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
+			using (LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true))
+				g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
 
 			// Draw Box
 			g.DrawRectangle(gridPen, xoffset, top, captionWidth, captionHeight);
@@ -162,7 +165,9 @@ namespace ProtoTypeGant1 {
 			// Create Rectangle for month caption
 			RectangleF rect = new RectangleF(xoffset, top, captionWidth, captionHeight);
 			// Print Month
-			g.DrawString(currentDay.ToString("MMM yyyy"), new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold), textBrush, rect, format);
+			using (Font monthFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold))
+				g.DrawString(currentDay.ToString("MMM yyyy"), monthFont, textBrush, rect, format);
+			format.Dispose();
 		}
 
 
@@ -201,13 +206,16 @@ namespace ProtoTypeGant1 {
 				// Even rows take rowColor and odd rows altRowColor, starting below the caption and
 				// date rows.
 				if (i % 2 == 0) {
-					g.FillRectangle(new SolidBrush(rowColor), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(rowColor))
+						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}else {
-					g.FillRectangle(new SolidBrush(altRowColor), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(altRowColor))
+						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}
 
 				if (renderHorizLines == true)
-					g.DrawLine(new Pen(horizontalLine), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
+					using (Pen linePen = new Pen(horizontalLine))
+						g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
 			}
 
 			// Draw Grid from the first Monday of the starting month
@@ -229,7 +237,8 @@ namespace ProtoTypeGant1 {
 			}
 
 			// Draw closing line below the grid
-			g.DrawLine(new Pen(horizontalLine), clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
+			using (Pen linePen = new Pen(horizontalLine))
+				g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
 		}
 
 		public void DrawGridItem(
@@ -248,7 +257,8 @@ namespace ProtoTypeGant1 {
 			Pen weekGridPen) {
 				
 			// Draw item line
-			g.DrawLine(new Pen(verticalLine), xoffset, (captionHeight + dayBarHeight), xoffset, (captionHeight + dayBarHeight) + gridHeight);
+			using (Pen linePen = new Pen(verticalLine))
+				g.DrawLine(linePen, xoffset, (captionHeight + dayBarHeight), xoffset, (captionHeight + dayBarHeight) + gridHeight);
 			}
 
 		public void PaintBackground(GantControl control, Graphics g, ItemCollection tasks, Rectangle clipRect) {
@@ -531,7 +541,8 @@ namespace ProtoTypeGant1 {
 				monthWidth = monthWidth / 7.0f;
 
 				// Draw month caption
-				DrawMonthCaption(g, (int)startX, currentDay, System.Drawing.Pens.Black, (int)monthWidth, captionHeight, dayBarHeight, System.Drawing.Color.Beige, System.Drawing.Color.Beige, new SolidBrush(System.Drawing.Color.Black));
+				using (SolidBrush textBrush = new SolidBrush(System.Drawing.Color.Black))
+					DrawMonthCaption(g, (int)startX, currentDay, System.Drawing.Pens.Black, (int)monthWidth, captionHeight, dayBarHeight, System.Drawing.Color.Beige, System.Drawing.Color.Beige, textBrush);
 
 				// Set starting point for next month caption
 				startX += monthWidth;
@@ -558,7 +569,8 @@ namespace ProtoTypeGant1 {
 			for (DateTime ddate = tempDate; ddate <= lastDay; ddate = ddate.AddDays(7))
 			{
 				// Draw Background Shade of Dates Row
-				g.FillRectangle(new SolidBrush(Color.Beige), startX, top + captionHeight, gridWidth, dayBarHeight);
+				using (SolidBrush backBrush = new SolidBrush(Color.Beige))
+					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(System.Drawing.Pens.Black, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -566,11 +578,14 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				g.DrawString(ddate.ToString("dd"), new System.Drawing.Font("Tahoma", 8.0F), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, format);
+				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F))
+				using (SolidBrush textBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			format.Dispose();
 		}
 
 		// Draw Caption of a month
@@ -589,7 +604,8 @@ namespace ProtoTypeGant1 {
 			int top = 0;
 
 			// Draw background shading
-			g.FillRectangle(new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true), xoffset, top, captionWidth, captionHeight);
+			using (LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true))
+				g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
 
 			// Draw Box
 			g.DrawRectangle(gridPen, xoffset, top, captionWidth, captionHeight);
@@ -602,7 +618,9 @@ namespace ProtoTypeGant1 {
 			// Create Rectangle for month caption
 			RectangleF rect = new RectangleF(xoffset, top, captionWidth, captionHeight);
 			// Print Month
-			g.DrawString(currentDay.ToString("MMM yyyy"), new System.Drawing.Font("Tahoma", 8.0F), textBrush, rect, format);
+			using (Font monthFont = new System.Drawing.Font("Tahoma", 8.0F))
+				g.DrawString(currentDay.ToString("MMM yyyy"), monthFont, textBrush, rect, format);
+			format.Dispose();
 		}
 
 		#endregion
