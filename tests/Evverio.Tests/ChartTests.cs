@@ -203,5 +203,32 @@ namespace Evverio.Tests
                 Assert.Equal(Color.Beige.ToArgb(), bitmap.GetPixel(110, 10).ToArgb());
             }
         }
+
+        [Fact]
+        public void TheWeekRendererScrolledRightStillDrawsTheBarsAtItsLeftEdge()
+        {
+            // Two years from Monday 4 January 2027, with a ten-day task from day 100.
+            DateTime monday = new DateTime(2027, 1, 4, 8, 0, 0);
+            ScheduleFileBuilder builder = new ScheduleFileBuilder()
+                .Task(10, 1, 1, "Long", monday, monday.AddDays(730), 0, 7, 0, 0, 0, false, null)
+                .Task(20, 2, 1, "Short", monday.AddDays(100), monday.AddDays(110), 0, 7, 0, 0, 0, false, null);
+            using (Viewer viewer = new Viewer(TestSupport.Save(builder)))
+            {
+                viewer.Window.Menu.MenuItems[1].MenuItems[2].PerformClick();
+                GantControl chart = viewer.View.Chart;
+                Rectangle bar = viewer.Source.VisibleList.FindByKey(20).Bounds;
+                // Scrolled so that the bar starts 30 pixels into the view.
+                int left = bar.X - 30;
+                chart.ScrollLeft = left;
+                using (Bitmap bitmap = new Bitmap(chart.Width, chart.Height))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.TranslateTransform(-left, 0);
+                    chart.DrawGraphics(g, chart.ClientRectangle);
+                    Color inside = bitmap.GetPixel(30 + bar.Width / 2, bar.Y + bar.Height / 2);
+                    Assert.True(inside.B > 200 && inside.R < 100, inside.ToString());
+                }
+            }
+        }
     }
 }

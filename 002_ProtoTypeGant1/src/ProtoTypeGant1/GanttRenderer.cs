@@ -357,9 +357,9 @@ namespace ProtoTypeGant1 {
 
 		public DateTime GetClipDate(int hScrollValue, int gridWidth, DateTime startRange) {
 
-			// Integer division: gridWidth below 7 makes gridWidth / 7 zero and this throws
-			// DivideByZeroException. Example: scroll 350 with gridWidth 70 is 35 days.
-			int days = hScrollValue / (gridWidth / 7);
+			// A week is gridWidth pixels wide, so a pixel is 7 / gridWidth days. Example: scroll
+			// 350 with gridWidth 70 is 35 days, and scroll 100 with gridWidth 20 is 35 days.
+			int days = hScrollValue * 7 / gridWidth;
 
 			DateTime currentDay = startRange.AddDays(days);
 
