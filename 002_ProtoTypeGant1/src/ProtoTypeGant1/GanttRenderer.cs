@@ -76,10 +76,9 @@ namespace ProtoTypeGant1 {
 					// Grab any starting dates
 					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 					// On the first caption only the rest of the month from the Monday onward is
-					// counted, so the first month caption is narrower. A Monday falling on the
-					// month's last day gives 0, which is raised to 1 so the caption is never zero
-					// wide.
-					datesInMonth = MonthCurr - currentDay.Day;
+					// counted, the Monday itself included, so the first month caption is narrower
+					// and a Monday falling on the month's last day gives 1.
+					datesInMonth = MonthCurr - currentDay.Day + 1;
 
 					if (datesInMonth == 0) {
 						datesInMonth = 1;
@@ -118,7 +117,8 @@ namespace ProtoTypeGant1 {
 			// One caption for each week
 			for (DateTime ddate = tempDate; ddate <= endDay; ddate = ddate.AddDays(7.0)) {
 				// Draw Background Shade of Dates Row
-				g.FillRectangle(new SolidBrush(captionBackColor), startX, top + captionHeight, gridWidth, dayBarHeight);
+				using (SolidBrush backBrush = new SolidBrush(captionBackColor))
+					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(gridPen, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -126,11 +126,13 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				g.DrawString(ddate.ToString("dd"), new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold), textBrush, rect, format);
+				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold))
+					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			format.Dispose();
 		}
 
 
@@ -149,8 +151,8 @@ namespace ProtoTypeGant1 {
 			int top = (int)TranslateScreenToLogical(g, new PointF(0, 0)).Y;
 
 			// Draw background shading
-			LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true);
-			g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
+			using (LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true))
+				g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
 
 			// Draw Box
 			g.DrawRectangle(gridPen, xoffset, top, captionWidth, captionHeight);
@@ -163,7 +165,9 @@ namespace ProtoTypeGant1 {
 			// Create Rectangle for month caption
 			RectangleF rect = new RectangleF(xoffset, top, captionWidth, captionHeight);
 			// Print Month
-			g.DrawString(currentDay.ToString("MMM yyyy"), new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold), textBrush, rect, format);
+			using (Font monthFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold))
+				g.DrawString(currentDay.ToString("MMM yyyy"), monthFont, textBrush, rect, format);
+			format.Dispose();
 		}
 
 
@@ -202,13 +206,16 @@ namespace ProtoTypeGant1 {
 				// Even rows take rowColor and odd rows altRowColor, starting below the caption and
 				// date rows.
 				if (i % 2 == 0) {
-					g.FillRectangle(new SolidBrush(rowColor), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(rowColor))
+						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}else {
-					g.FillRectangle(new SolidBrush(altRowColor), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					using (SolidBrush rowBrush = new SolidBrush(altRowColor))
+						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}
 
 				if (renderHorizLines == true)
-					g.DrawLine(new Pen(horizontalLine), clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
+					using (Pen linePen = new Pen(horizontalLine))
+						g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
 			}
 
 			// Draw Grid from the first Monday of the starting month
@@ -230,7 +237,8 @@ namespace ProtoTypeGant1 {
 			}
 
 			// Draw closing line below the grid
-			g.DrawLine(new Pen(horizontalLine), clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
+			using (Pen linePen = new Pen(horizontalLine))
+				g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
 		}
 
 		public void DrawGridItem(
@@ -249,7 +257,8 @@ namespace ProtoTypeGant1 {
 			Pen weekGridPen) {
 				
 			// Draw item line
-			g.DrawLine(new Pen(verticalLine), xoffset, (captionHeight + dayBarHeight), xoffset, (captionHeight + dayBarHeight) + gridHeight);
+			using (Pen linePen = new Pen(verticalLine))
+				g.DrawLine(linePen, xoffset, (captionHeight + dayBarHeight), xoffset, (captionHeight + dayBarHeight) + gridHeight);
 			}
 
 		public void PaintBackground(GantControl control, Graphics g, ItemCollection tasks, Rectangle clipRect) {
@@ -348,9 +357,9 @@ namespace ProtoTypeGant1 {
 
 		public DateTime GetClipDate(int hScrollValue, int gridWidth, DateTime startRange) {
 
-			// Integer division: gridWidth below 7 makes gridWidth / 7 zero and this throws
-			// DivideByZeroException. Example: scroll 350 with gridWidth 70 is 35 days.
-			int days = hScrollValue / (gridWidth / 7);
+			// A week is gridWidth pixels wide, so a pixel is 7 / gridWidth days. Example: scroll
+			// 350 with gridWidth 70 is 35 days, and scroll 100 with gridWidth 20 is 35 days.
+			int days = hScrollValue * 7 / gridWidth;
 
 			DateTime currentDay = startRange.AddDays(days);
 
@@ -517,7 +526,7 @@ namespace ProtoTypeGant1 {
 				if (startX == 0) {
 					// Grab any starting dates
 					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
-					datesInMonth = MonthCurr - currentDay.Day;
+					datesInMonth = MonthCurr - currentDay.Day + 1;
 				} else {
 					datesInMonth = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 				}
@@ -532,7 +541,8 @@ namespace ProtoTypeGant1 {
 				monthWidth = monthWidth / 7.0f;
 
 				// Draw month caption
-				DrawMonthCaption(g, (int)startX, currentDay, System.Drawing.Pens.Black, (int)monthWidth, captionHeight, dayBarHeight, System.Drawing.Color.Beige, System.Drawing.Color.Beige, new SolidBrush(System.Drawing.Color.Black));
+				using (SolidBrush textBrush = new SolidBrush(System.Drawing.Color.Black))
+					DrawMonthCaption(g, (int)startX, currentDay, System.Drawing.Pens.Black, (int)monthWidth, captionHeight, dayBarHeight, System.Drawing.Color.Beige, System.Drawing.Color.Beige, textBrush);
 
 				// Set starting point for next month caption
 				startX += monthWidth;
@@ -559,7 +569,8 @@ namespace ProtoTypeGant1 {
 			for (DateTime ddate = tempDate; ddate <= lastDay; ddate = ddate.AddDays(7))
 			{
 				// Draw Background Shade of Dates Row
-				g.FillRectangle(new SolidBrush(Color.Beige), startX, top + captionHeight, gridWidth, dayBarHeight);
+				using (SolidBrush backBrush = new SolidBrush(Color.Beige))
+					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(System.Drawing.Pens.Black, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -567,11 +578,14 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				g.DrawString(ddate.ToString("dd"), new System.Drawing.Font("Tahoma", 8.0F), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, format);
+				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F))
+				using (SolidBrush textBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			format.Dispose();
 		}
 
 		// Draw Caption of a month
@@ -590,7 +604,8 @@ namespace ProtoTypeGant1 {
 			int top = 0;
 
 			// Draw background shading
-			g.FillRectangle(new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true), xoffset, top, captionWidth, captionHeight);
+			using (LinearGradientBrush brush = new LinearGradientBrush (new Rectangle(0, top, captionWidth, captionHeight), captionBackColor, captionBackColor2, 90, true))
+				g.FillRectangle(brush, xoffset, top, captionWidth, captionHeight);
 
 			// Draw Box
 			g.DrawRectangle(gridPen, xoffset, top, captionWidth, captionHeight);
@@ -603,7 +618,9 @@ namespace ProtoTypeGant1 {
 			// Create Rectangle for month caption
 			RectangleF rect = new RectangleF(xoffset, top, captionWidth, captionHeight);
 			// Print Month
-			g.DrawString(currentDay.ToString("MMM yyyy"), new System.Drawing.Font("Tahoma", 8.0F), textBrush, rect, format);
+			using (Font monthFont = new System.Drawing.Font("Tahoma", 8.0F))
+				g.DrawString(currentDay.ToString("MMM yyyy"), monthFont, textBrush, rect, format);
+			format.Dispose();
 		}
 
 		#endregion
