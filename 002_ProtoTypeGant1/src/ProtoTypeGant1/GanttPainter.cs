@@ -42,6 +42,7 @@ namespace ProtoTypeGant1
 				e.Alignment = StringAlignment.Center;
 				e.LineAlignment = StringAlignment.Center;
 				Font captionFont = new Font("Tahoma", 8, FontStyle.Bold);
+				SolidBrush backBrush = new SolidBrush(captionBackColor);
 				g.DrawString(currentDay.ToString("ddd dd MMM"),
 					captionFont,
 					textBrush,new RectangleF(xoffset,y,gridWidth * _gridDivisions,captionHeight),e);
@@ -71,14 +72,14 @@ namespace ProtoTypeGant1
 						default :
 							break;
 					}
-					using (SolidBrush backBrush = new SolidBrush(captionBackColor))
-						g.FillRectangle(backBrush,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
+					g.FillRectangle(backBrush,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
 					g.DrawRectangle(gridPen,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
 				
 					g.DrawString(drawText,captionFont, textBrush,new RectangleF(xoffset + startPos,y + captionHeight,
 						gridWidth,dayBarHeight),e);
 				}
 				captionFont.Dispose();
+				backBrush.Dispose();
 				e.Dispose();
 			}
 			catch(Exception)
@@ -145,25 +146,25 @@ namespace ProtoTypeGant1
 			// so they cover the visible area at any horizontal scroll.
 			PointF gridOffset = TranslateScreenToLogical(g,new PointF(0,0));
 			int x = (int)gridOffset.X;
+			SolidBrush rowBrush = new SolidBrush(rowColor);
+			SolidBrush altRowBrush = new SolidBrush(altRowColor);
+			Pen linePen = new Pen(horizontalLine);
 
 			for (int i = 0; i < rowCount; i++)
 			{
 				if (i%2 == 0) //even row use rowcolor
 				{
-					using (SolidBrush rowBrush = new SolidBrush(rowColor))
-						g.FillRectangle(rowBrush,x,captionHeight + dayBarHeight + dataRowHeight *i,
-							clientWidth,dataRowHeight);
+					 g.FillRectangle(rowBrush,x,captionHeight + dayBarHeight + dataRowHeight *i,
+						clientWidth,dataRowHeight);
 				}
 				else //odd row use alt
 				{
-					using (SolidBrush rowBrush = new SolidBrush(altRowColor))
-						g.FillRectangle(rowBrush,x,captionHeight + 
-							dayBarHeight + dataRowHeight *i,clientWidth,dataRowHeight);
+					g.FillRectangle(altRowBrush,x,captionHeight + 
+						dayBarHeight + dataRowHeight *i,clientWidth,dataRowHeight);
 				}
 			
 				if (renderHorizLines)
-					using (Pen linePen = new Pen(horizontalLine))
-						g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
+					g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
 
 			}//end for
 			
@@ -179,12 +180,13 @@ namespace ProtoTypeGant1
 			for(int i = 0 ; i < rowCount; i++)
 			{
 				if (renderHorizLines)
-					using (Pen linePen = new Pen(horizontalLine))
-						g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
+					g.DrawLine(linePen,x,captionHeight + dayBarHeight + dataRowHeight * i, clientWidth + x , captionHeight + dayBarHeight + dataRowHeight * i);
 			}
 
-			using (Pen linePen = new Pen(horizontalLine))
-				g.DrawLine( linePen,x,captionHeight + dayBarHeight + 1 + gridHeight,clientWidth + x,captionHeight + dayBarHeight + 1 + gridHeight);		
+			g.DrawLine( linePen,x,captionHeight + dayBarHeight + 1 + gridHeight,clientWidth + x,captionHeight + dayBarHeight + 1 + gridHeight);		
+			rowBrush.Dispose();
+			altRowBrush.Dispose();
+			linePen.Dispose();
 
 		}
 		public void UpdateView(GanttDataSource myModel,ItemCollection renderList,DateTime startRange,
@@ -356,10 +358,9 @@ namespace ProtoTypeGant1
 			int xoffsetx = 0;
 			for (DateTime day = startRange; day < endRange; day = day.AddDays(1))
 			{
-				using (Pen weekPen = new Pen(Color.WhiteSmoke))
-					DrawGridItem(g,xoffsetx,day,endRange,parent.ProjectData.RowCount, (parent.ProjectData.RowCount + 1) * dataRowHeight,
-						true,Color.WhiteSmoke,captionHeight,dayBarHeight,gridWidth,Color.Silver,
-						weekPen);
+				DrawGridItem(g,xoffsetx,day,endRange,parent.ProjectData.RowCount, (parent.ProjectData.RowCount + 1) * dataRowHeight,
+					true,Color.WhiteSmoke,captionHeight,dayBarHeight,gridWidth,Color.Silver,
+					Pens.WhiteSmoke);
 				xoffsetx = xoffsetx + gridWidth * _gridDivisions;
 			}
 

@@ -113,12 +113,13 @@ namespace ProtoTypeGant1 {
 			format.LineAlignment = StringAlignment.Center;
 
 			startX = 0;
+			SolidBrush backBrush = new SolidBrush(captionBackColor);
+			Font dateFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold);
 
 			// One caption for each week
 			for (DateTime ddate = tempDate; ddate <= endDay; ddate = ddate.AddDays(7.0)) {
 				// Draw Background Shade of Dates Row
-				using (SolidBrush backBrush = new SolidBrush(captionBackColor))
-					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
+				g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(gridPen, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -126,12 +127,13 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold))
-					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
+				g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			backBrush.Dispose();
+			dateFont.Dispose();
 			format.Dispose();
 		}
 
@@ -199,6 +201,9 @@ namespace ProtoTypeGant1 {
 
 			// Calculate starting position
 			float tabOffset = 0;
+			SolidBrush rowBrush = new SolidBrush(rowColor);
+			SolidBrush altRowBrush = new SolidBrush(altRowColor);
+			Pen linePen = new Pen(horizontalLine);
 
 			// Draw data row number and shading
 			for (int i = 0; i < rowCount; i++) {
@@ -206,16 +211,13 @@ namespace ProtoTypeGant1 {
 				// Even rows take rowColor and odd rows altRowColor, starting below the caption and
 				// date rows.
 				if (i % 2 == 0) {
-					using (SolidBrush rowBrush = new SolidBrush(rowColor))
-						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}else {
-					using (SolidBrush rowBrush = new SolidBrush(altRowColor))
-						g.FillRectangle(rowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
+					g.FillRectangle(altRowBrush, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientWidth, dataRowHeight);
 				}
 
 				if (renderHorizLines == true)
-					using (Pen linePen = new Pen(horizontalLine))
-						g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
+					g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight) + (dataRowHeight * i), clientLeft + clientWidth, (captionHeight + dayBarHeight) + (dataRowHeight * i));
 			}
 
 			// Draw Grid from the first Monday of the starting month
@@ -237,8 +239,10 @@ namespace ProtoTypeGant1 {
 			}
 
 			// Draw closing line below the grid
-			using (Pen linePen = new Pen(horizontalLine))
-				g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
+			g.DrawLine(linePen, clientLeft, (captionHeight + dayBarHeight + 1) + gridHeight, clientLeft + clientWidth, (captionHeight + dayBarHeight + 1) + gridHeight);
+			rowBrush.Dispose();
+			altRowBrush.Dispose();
+			linePen.Dispose();
 		}
 
 		public void DrawGridItem(
@@ -566,11 +570,11 @@ namespace ProtoTypeGant1 {
 			DateTime lastDay = new DateTime(endRange.Year, endRange.Month, 1).AddMonths(1).AddDays(-1);
 
 			// One caption for each week
+			Font dateFont = new System.Drawing.Font("Tahoma", 8.0F);
 			for (DateTime ddate = tempDate; ddate <= lastDay; ddate = ddate.AddDays(7))
 			{
 				// Draw Background Shade of Dates Row
-				using (SolidBrush backBrush = new SolidBrush(Color.Beige))
-					g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
+				g.FillRectangle(Brushes.Beige, startX, top + captionHeight, gridWidth, dayBarHeight);
 
 				// Draw Dates Row Grid
 				g.DrawRectangle(System.Drawing.Pens.Black, (int)startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -578,13 +582,12 @@ namespace ProtoTypeGant1 {
 				// Create RectangleF for Date Caption
 				RectangleF rect = new RectangleF(startX, top + captionHeight, gridWidth, dayBarHeight);
 				// Print Date
-				using (Font dateFont = new System.Drawing.Font("Tahoma", 8.0F))
-				using (SolidBrush textBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
-					g.DrawString(ddate.ToString("dd"), dateFont, textBrush, rect, format);
+				g.DrawString(ddate.ToString("dd"), dateFont, Brushes.Black, rect, format);
 
 				// Set starting point for next week caption
 				startX += gridWidth;
 			}
+			dateFont.Dispose();
 			format.Dispose();
 		}
 
