@@ -58,7 +58,7 @@ namespace Evverio.Tests
             Assert.Equal(40, spec.PercentComplete);
             Assert.Equal("Alice,Bob", spec.Resource);
             Assert.Equal("", Row(source, 3).Resource);
-            Assert.Equal(@"{\rtf1\ansi Call the client before the review.}", spec.Record.Description);
+            Assert.Equal(@"{\rtf1\ansi Call the client before the review.}", spec.Record.Notes);
 
             ITaskRelation link = Assert.Single(source.Links);
             Assert.Equal(40, link.Task1UniqueID);

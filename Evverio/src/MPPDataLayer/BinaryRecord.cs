@@ -3,14 +3,14 @@ namespace MPPDataLayer {
     
     
     /// <summary>
-    /// Represents one fixed-layout record. Instances are ordered by SequenceNumber, so sorting a
-    /// list of them sorts by sequence and ignores every other field.
+    /// Represents one fixed-layout record. Instances are ordered by Id, so sorting a
+    /// list of them sorts by id and ignores every other field.
     /// </summary>
     public class BinaryRecord : INode, System.IComparable {
         
         private int siblingIndex;
         
-        private int sequenceNumber;
+        private int id;
         
         private System.DateTime headerTime;
         
@@ -28,37 +28,37 @@ namespace MPPDataLayer {
         
         private byte[] reservedBytes1;
         
-        private short channel;
+        private short outlineLevel;
         
         private byte[] reservedBytes2;
         
-        private int quantity;
+        private int duration;
         
-        private short category;
+        private short durationUnits;
         
-        private int level;
+        private int actualDuration;
         
-        private int volume;
+        private int remainingDuration;
         
-        private int offset;
+        private int baselineDuration;
         
-        private short side;
+        private short baselineDurationUnits;
         
         private short status;
         
         private byte[] reservedBytes3;
         
-        private System.DateTime createdTime;
+        private System.DateTime start;
         
-        private System.DateTime receivedTime;
+        private System.DateTime finish;
         
-        private System.DateTime updatedTime;
+        private System.DateTime actualStart;
         
-        private System.DateTime expiryTime;
+        private System.DateTime actualFinish;
         
-        private System.DateTime settledTime;
+        private System.DateTime baselineStart;
         
-        private System.DateTime openedTime;
+        private System.DateTime baselineFinish;
         
         private System.DateTime closedTime;
         
@@ -66,7 +66,7 @@ namespace MPPDataLayer {
         
         private short priorityCode;
         
-        private short routeCode;
+        private short percentComplete;
         
         private short groupCode;
         
@@ -88,33 +88,33 @@ namespace MPPDataLayer {
         
         private System.DateTime recordTime;
         
-        private double bidPrice;
+        private double work;
         
-        private double askPrice;
+        private double baselineWork;
         
-        private double lastPrice;
+        private double actualWork;
         
-        private double highPrice;
+        private double remainingWork;
         
-        private double lowPrice;
+        private double cost;
         
-        private double openPrice;
+        private double fixedCost;
         
-        private double closePrice;
+        private double actualCost;
         
-        private double averagePrice;
+        private double remainingCost;
         
-        private double turnover;
+        private double baselineCost;
         
-        private double amount;
+        private double overtimeCost;
         
         private double trailingValue;
         
-        private string symbol = "";
+        private string name = "";
         
-        private string description = "";
+        private string notes = "";
         
-        private bool hasExtension = false;
+        private bool isMilestone = false;
         
         internal BinaryRecord() {
         }
@@ -132,7 +132,7 @@ namespace MPPDataLayer {
             // dates, 102 reserved and skipped bytes, 88 bytes across 11 doubles, and the remaining
             // shorts and ints.
             siblingIndex = reader.ReadInt32();
-            sequenceNumber = reader.ReadInt32();
+            id = reader.ReadInt32();
             // Each date is stored as two 16-bit values in 4 bytes. C# evaluates arguments left to
             // right, so the first ReadInt16 is always the first argument passed to ToDateTime.
             headerTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
@@ -147,27 +147,27 @@ namespace MPPDataLayer {
             // The fixed-size reads (ReadInt16, ReadInt32, ReadDouble) throw EndOfStreamException
             // there instead.
             reservedBytes1 = reader.ReadBytes(4);
-            channel = reader.ReadInt16();
-            // This skip is 18 bytes, which puts quantity at offset 60.
+            outlineLevel = reader.ReadInt16();
+            // This skip is 18 bytes, which puts duration at offset 60.
             reservedBytes2 = reader.ReadBytes(18);
-            quantity = reader.ReadInt32();
-            category = reader.ReadInt16();
-            level = reader.ReadInt32();
-            volume = reader.ReadInt32();
-            offset = reader.ReadInt32();
-            side = reader.ReadInt16();
+            duration = reader.ReadInt32();
+            durationUnits = reader.ReadInt16();
+            actualDuration = reader.ReadInt32();
+            remainingDuration = reader.ReadInt32();
+            baselineDuration = reader.ReadInt32();
+            baselineDurationUnits = reader.ReadInt16();
             status = reader.ReadInt16();
             reservedBytes3 = reader.ReadBytes(6);
-            createdTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
-            receivedTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
-            updatedTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
-            expiryTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
-            settledTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
-            openedTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            start = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            finish = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            actualStart = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            actualFinish = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            baselineStart = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
+            baselineFinish = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
             closedTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
             auxiliaryTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
             priorityCode = reader.ReadInt16();
-            routeCode = reader.ReadInt16();
+            percentComplete = reader.ReadInt16();
             groupCode = reader.ReadInt16();
             laneCode = reader.ReadInt16();
             reservedBytes4 = reader.ReadBytes(2);
@@ -180,16 +180,16 @@ namespace MPPDataLayer {
             index = reader.ReadInt32();
             recordTime = DateConverter.ToDateTime(reader.ReadInt16(), reader.ReadInt16());
             // The 11 doubles close the fixed portion. They take 88 bytes, from offset 168 to 256.
-            bidPrice = reader.ReadDouble();
-            askPrice = reader.ReadDouble();
-            lastPrice = reader.ReadDouble();
-            highPrice = reader.ReadDouble();
-            lowPrice = reader.ReadDouble();
-            openPrice = reader.ReadDouble();
-            closePrice = reader.ReadDouble();
-            averagePrice = reader.ReadDouble();
-            turnover = reader.ReadDouble();
-            amount = reader.ReadDouble();
+            work = reader.ReadDouble();
+            baselineWork = reader.ReadDouble();
+            actualWork = reader.ReadDouble();
+            remainingWork = reader.ReadDouble();
+            cost = reader.ReadDouble();
+            fixedCost = reader.ReadDouble();
+            actualCost = reader.ReadDouble();
+            remainingCost = reader.ReadDouble();
+            baselineCost = reader.ReadDouble();
+            overtimeCost = reader.ReadDouble();
             trailingValue = reader.ReadDouble();
         }
         
@@ -198,26 +198,26 @@ namespace MPPDataLayer {
         ///</summary>
         public void LoadFrom(System.IO.Stream stream) {
             // ReadByte returns -1 at end of stream. Because -1 has every bit set, that case also
-            // sets hasExtension.
+            // sets isMilestone.
             int c = stream.ReadByte();
             // Only bit 0x20 is examined. The flag is only ever set here and never cleared, so
             // calling this again cannot turn it off.
             if ((c & 32) != 0) {
-                hasExtension = true;
+                isMilestone = true;
             }
         }
         
         /// <summary>
-        /// The code picks the decoder: 11 is decoded as Unicode into Symbol, and 144 as ASCII into
-        /// Description. Any other code is ignored, and the bytes are dropped.
+        /// The code picks the decoder: 11 is decoded as Unicode into Name, and 144 as ASCII into
+        /// Notes. Any other code is ignored, and the bytes are dropped.
         /// </summary>
         public void SetBytes(int c, byte[] e) {
             switch (c) {
                 case 11:
-                    symbol = StringDecoder.DecodeUnicode(e);
+                    name = StringDecoder.DecodeUnicode(e);
                     break;
                 case 144:
-                    description = StringDecoder.DecodeAscii(e);
+                    notes = StringDecoder.DecodeAscii(e);
                     break;
             }
         }
@@ -285,9 +285,9 @@ namespace MPPDataLayer {
         public int CompareTo(object obj) {
             // A null argument fails this test too, so it throws instead of sorting first.
             if (obj is BinaryRecord) {
-                // This compares by the int value only, so records with equal sequence numbers
+                // This compares by the int value only, so records with equal ids
                 // compare as 0 and their relative order after an unstable sort is not defined.
-                return SequenceNumber.CompareTo(((BinaryRecord)(obj)).SequenceNumber);
+                return Id.CompareTo(((BinaryRecord)(obj)).Id);
             }
             throw new System.ArgumentException("object is not a TBkndTask");
         }
@@ -295,36 +295,36 @@ namespace MPPDataLayer {
         /// <summary>
         /// The default is the empty string until SetBytes receives code 11 or the setter is used.
         /// </summary>
-        public string Symbol {
+        public string Name {
             get {
-                return symbol;
+                return name;
             }
             set {
-                symbol = value;
+                name = value;
             }
         }
         
         /// <summary>
         /// The default is the empty string until SetBytes receives code 144 or the setter is used.
         /// </summary>
-        public string Description {
+        public string Notes {
             get {
-                return description;
+                return notes;
             }
             set {
-                description = value;
+                notes = value;
             }
         }
         
-        public int SequenceNumber {
+        public int Id {
             get {
-                return sequenceNumber;
+                return id;
             }
         }
         
-        public System.DateTime ReceivedTime {
+        public System.DateTime Finish {
             get {
-                return receivedTime;
+                return finish;
             }
         }
         
@@ -340,45 +340,45 @@ namespace MPPDataLayer {
             }
         }
         
-        public short Channel {
+        public short OutlineLevel {
             get {
-                return channel;
+                return outlineLevel;
             }
         }
         
-        public int Quantity {
+        public int Duration {
             get {
-                return quantity;
+                return duration;
             }
         }
         
-        public short Category {
+        public short DurationUnits {
             get {
-                return category;
+                return durationUnits;
             }
         }
         
-        public int Level {
+        public int ActualDuration {
             get {
-                return level;
+                return actualDuration;
             }
         }
         
-        public int Volume {
+        public int RemainingDuration {
             get {
-                return volume;
+                return remainingDuration;
             }
         }
         
-        public int Offset {
+        public int BaselineDuration {
             get {
-                return offset;
+                return baselineDuration;
             }
         }
         
-        public short Side {
+        public short BaselineDurationUnits {
             get {
-                return side;
+                return baselineDurationUnits;
             }
         }
         
@@ -388,33 +388,33 @@ namespace MPPDataLayer {
             }
         }
         
-        public System.DateTime CreatedTime {
+        public System.DateTime Start {
             get {
-                return createdTime;
+                return start;
             }
         }
         
-        public System.DateTime UpdatedTime {
+        public System.DateTime ActualStart {
             get {
-                return updatedTime;
+                return actualStart;
             }
         }
         
-        public System.DateTime ExpiryTime {
+        public System.DateTime ActualFinish {
             get {
-                return expiryTime;
+                return actualFinish;
             }
         }
         
-        public System.DateTime SettledTime {
+        public System.DateTime BaselineStart {
             get {
-                return settledTime;
+                return baselineStart;
             }
         }
         
-        public System.DateTime OpenedTime {
+        public System.DateTime BaselineFinish {
             get {
-                return openedTime;
+                return baselineFinish;
             }
         }
         
@@ -430,9 +430,9 @@ namespace MPPDataLayer {
             }
         }
         
-        public short RouteCode {
+        public short PercentComplete {
             get {
-                return routeCode;
+                return percentComplete;
             }
         }
         
@@ -472,63 +472,63 @@ namespace MPPDataLayer {
             }
         }
         
-        public double BidPrice {
+        public double Work {
             get {
-                return bidPrice;
+                return work;
             }
         }
         
-        public double AskPrice {
+        public double BaselineWork {
             get {
-                return askPrice;
+                return baselineWork;
             }
         }
         
-        public double LastPrice {
+        public double ActualWork {
             get {
-                return lastPrice;
+                return actualWork;
             }
         }
         
-        public double HighPrice {
+        public double RemainingWork {
             get {
-                return highPrice;
+                return remainingWork;
             }
         }
         
-        public double LowPrice {
+        public double Cost {
             get {
-                return lowPrice;
+                return cost;
             }
         }
         
-        public double OpenPrice {
+        public double FixedCost {
             get {
-                return openPrice;
+                return fixedCost;
             }
         }
         
-        public double ClosePrice {
+        public double ActualCost {
             get {
-                return closePrice;
+                return actualCost;
             }
         }
         
-        public double AveragePrice {
+        public double RemainingCost {
             get {
-                return averagePrice;
+                return remainingCost;
             }
         }
         
-        public double Turnover {
+        public double BaselineCost {
             get {
-                return turnover;
+                return baselineCost;
             }
         }
         
-        public double Amount {
+        public double OvertimeCost {
             get {
-                return amount;
+                return overtimeCost;
             }
         }
         
@@ -536,9 +536,9 @@ namespace MPPDataLayer {
         /// This is set only by LoadFrom, from bit 0x20 of the flag byte, and it stays false if
         /// LoadFrom is never called.
         /// </summary>
-        public bool HasExtension {
+        public bool IsMilestone {
             get {
-                return hasExtension;
+                return isMilestone;
             }
         }
     }

@@ -370,7 +370,7 @@ namespace ProtoTypeGant1 {
                 GanttRow row = (GanttRow)rows[e.Row];
                 NotesForm notesForm = new NotesForm();
                 notesForm.Text = String.Format("{0} - Notes", row.TaskName);
-                notesForm.RtfText = row.Record.Description;
+                notesForm.RtfText = row.Record.Notes;
                 // The dialog is modal and owned by the parent form, so the task list can't change
                 // while the notes are open.
                 notesForm.ShowDialog(this.ParentForm);

@@ -93,13 +93,13 @@ public class GanttDataSource : GanttGridBase
    {
       // figure out start of this project
 
-      if( t.CreatedTime < projectStart )
+      if( t.Start < projectStart )
       {
-         projectStart = t.CreatedTime;
+         projectStart = t.Start;
       }
-      if( t.ReceivedTime > projectFinish )
+      if( t.Finish > projectFinish )
       {
-         projectFinish = t.ReceivedTime;
+         projectFinish = t.Finish;
          if( projectFinish.DayOfWeek == DayOfWeek.Monday )
          {
             // A finish that falls on Monday gains a full week, so Monday the 5th becomes Monday
@@ -122,7 +122,7 @@ public class GanttDataSource : GanttGridBase
 
       // Looks for the nearest earlier row one outline level up, so rows must arrive in outline
       // order with each parent before its children.
-      FindParent( ref parent , tree.Root , t.Channel - 1 );
+      FindParent( ref parent , tree.Root , t.OutlineLevel - 1 );
 
       // When no row one level up has been seen, the node is attached directly under the root.
       if ( parent == null )
@@ -180,9 +180,8 @@ public class GanttDataSource : GanttGridBase
       }
 
       StringBuilder icons = new StringBuilder();
-      // RouteCode is also returned as PercentComplete, so a finished task gets icon '2' and the
-      // link check below is skipped.
-      if ( t.RouteCode == 100 )
+      // A finished task gets icon '2', and the link check below is skipped.
+      if ( t.PercentComplete == 100 )
       {
          icons.Append('2');
       }
@@ -203,9 +202,9 @@ public class GanttDataSource : GanttGridBase
             }
          }
       }
-      // A non-empty description adds icon '1'. Codes are comma separated, for example "2,1" or
+      // Non-empty notes add icon '1'. Codes are comma separated, for example "2,1" or
       // "3,1".
-      if ( t.Description != "" )
+      if ( t.Notes != "" )
       {
          if ( icons.Length > 0 )
             icons.Append(',');
@@ -289,7 +288,7 @@ public class GanttDataSource : GanttGridBase
       foreach (  GanttRow t in allRows )
       {
          Hashtable  hashNodes = this.Tree.Nodes;
-         TreeNode node = (TreeNode)hashNodes[t.Record.SequenceNumber.ToString()];
+         TreeNode node = (TreeNode)hashNodes[t.Record.Id.ToString()];
          // The header flag is copied before the skip test, so hidden rows are marked as well.
          if ( node.IsHeader )
             t.IsHeader = true ;
@@ -364,7 +363,7 @@ public class GanttRow : IGanttTask
       task        = t ;
       this.icons  = icons ;
       resources   = resourced ;
-      if( t.HasExtension )
+      if( t.IsMilestone )
       {
          rowKind        = RowKind.MileStone;
       }
@@ -374,7 +373,7 @@ public class GanttRow : IGanttTask
       }
       // Slot layout is [0] outline, [1] expanded flag, [2] header flag, [3] name. IsExpanded and
       // IsHeader read and write slots 1 and 2 by index.
-      details = new string[]{ t.Channel.ToString() , (true).ToString() , (rowKind == RowKind.Header).ToString() , t.Symbol  };
+      details = new string[]{ t.OutlineLevel.ToString() , (true).ToString() , (rowKind == RowKind.Header).ToString() , t.Name  };
    }
    public  bool IsHeader
    {
@@ -387,11 +386,11 @@ public class GanttRow : IGanttTask
          if ( value ) 
          {
             // Header overrides milestone. Clearing the flag restores milestone or task according
-            // to HasExtension.
+            // to IsMilestone.
             rowKind = RowKind.Header ;
             Details[2]        = value.ToString() ;
          }
-         else if ( task.HasExtension )
+         else if ( task.IsMilestone )
          {
             rowKind = RowKind.MileStone ;
             Details[2]        = value.ToString() ;
@@ -428,7 +427,7 @@ public class GanttRow : IGanttTask
    {
       get 
       {
-         return  task.SequenceNumber;
+         return  task.Id;
       }
    }
 
@@ -450,48 +449,48 @@ public class GanttRow : IGanttTask
    public  int UniqueID { get{ return this.task.SiblingIndex; } }
    public string TaskName 
    {
-      get { return this.task.Symbol ; } 
+      get { return this.task.Name ; } 
    }
    public DateTime Start 
    {
       get 
       { 
-         return this.task.CreatedTime ; 
+         return this.task.Start ; 
       }
    }
    public DateTime ActualStart 
    {
       get 
       { 
-         return this.task.UpdatedTime ; 
+         return this.task.ActualStart ; 
       }
    }
    public DateTime BaselineStart 
    {
       get 
       { 
-         return this.task.SettledTime ; 
+         return this.task.BaselineStart ; 
       }
    }
    public DateTime Finish 
    {
       get 
       { 
-         return this.task.ReceivedTime ; 
+         return this.task.Finish ; 
       }
    }
    public DateTime ActualFinish 
    {
       get 
       { 
-         return this.task.ExpiryTime; 
+         return this.task.ActualFinish; 
       }
    }
    public DateTime BaselineFinish 
    {
       get 
       { 
-         return this.task.OpenedTime ; 
+         return this.task.BaselineFinish ; 
       }
    }
    public  RowKind Type { get { return this.rowKind ; } }
@@ -499,7 +498,7 @@ public class GanttRow : IGanttTask
    {
       get 
       {
-         return formatDuration( this.task.Quantity  , this.task.Category );
+         return formatDuration( this.task.Duration  , this.task.DurationUnits );
       }
    }
    /// <summary>
@@ -509,14 +508,14 @@ public class GanttRow : IGanttTask
    {
       get 
       {
-         return formatDuration( this.task.Level  , this.task.Category );
+         return formatDuration( this.task.ActualDuration  , this.task.DurationUnits );
       }
    }
    public string RemainingDuration
    {
       get 
       {
-         return formatDuration( this.task.Volume  , this.task.Category );
+         return formatDuration( this.task.RemainingDuration  , this.task.DurationUnits );
       }
    }
 
@@ -524,7 +523,7 @@ public class GanttRow : IGanttTask
    {
       get 
       {
-         return formatDuration( this.task.Offset , this.task.Side );
+         return formatDuration( this.task.BaselineDuration , this.task.BaselineDurationUnits );
       }
    }
 
@@ -532,7 +531,7 @@ public class GanttRow : IGanttTask
    {
       get 
       {
-         return task.RouteCode;
+         return task.PercentComplete;
       }
    }
 
@@ -540,75 +539,75 @@ public class GanttRow : IGanttTask
    {
       get { return this.resources ; }
    }
-   public  int Outline { get { return task.Channel ; } }
+   public  int Outline { get { return task.OutlineLevel ; } }
    public string Cost
    {
       get 
       {
-         return FormatCost( this.task.LowPrice );
+         return FormatCost( this.task.Cost );
       }
    }
    public string FixedCost
    {
       get 
       {
-         return FormatCost( task.OpenPrice );
+         return FormatCost( task.FixedCost );
       }
    }
    public string ActualCost
    {
       get 
       {
-         return FormatCost( task.ClosePrice );
+         return FormatCost( task.ActualCost );
       }
    }
    public string RemainingCost
    {
       get 
       {
-         return FormatCost( task.AveragePrice );
+         return FormatCost( task.RemainingCost );
       }
    }
    public string BaselineCost
    {
       get 
       {
-         return FormatCost( task.Turnover );
+         return FormatCost( task.BaselineCost );
       }
    }
    public string OvertimeCost
    {
       get 
       {
-         return FormatCost( task.Amount );
+         return FormatCost( task.OvertimeCost );
       }
    }
    public string Work
    {
       get 
       {
-         return FormatWork( this.task.BidPrice );
+         return FormatWork( this.task.Work );
       }
    }
    public string BaselineWork
    {
       get 
       {
-         return FormatWork( task.AskPrice );
+         return FormatWork( task.BaselineWork );
       }
    }
    public string ActualWork
    {
       get 
       {
-         return FormatWork( task.LastPrice );
+         return FormatWork( task.ActualWork );
       }
    }
    public string RemainingWork
    {
       get 
       {
-         return FormatWork( task.HighPrice );
+         return FormatWork( task.RemainingWork );
       }
    }
 

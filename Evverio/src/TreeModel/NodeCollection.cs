@@ -112,8 +112,8 @@ namespace TreeModel
 
             // Record must be a BinaryRecord; any other payload throws here after the node is already
             // in the list.
-            int taskId = ((MPPDataLayer.BinaryRecord)c.Record).SequenceNumber;
-            // A second node with the same sequence number replaces the earlier lookup entry.
+            int taskId = ((MPPDataLayer.BinaryRecord)c.Record).Id;
+            // A second node with the same ID replaces the earlier lookup entry.
             lookUp[taskId.ToString()] = c;
         }
 

@@ -5,7 +5,7 @@ namespace TreeModel
 {
     /// <summary>
     /// The task outline: a root node and a table of every node keyed by the text of its task's
-    /// sequence number.
+    /// ID.
     /// </summary>
     [Serializable]
     public class TaskTree
