@@ -22,7 +22,7 @@ namespace Evverio.Tests
             public List<Tuple<int, int, byte[]>> Var = new List<Tuple<int, int, byte[]>>();
         }
 
-        // Meta entry length (INode.Depth) of each record kind.
+        // Meta entry length (INode.MetaSize) of each record kind.
         static readonly Dictionary<string, int> Depth = new Dictionary<string, int>
         {
             { "TBkndTask", 47 }, { "TBkndRsc", 37 }, { "TBkndAssn", 34 }, { "TBkndCons", 10 }

@@ -8,7 +8,7 @@ namespace MPPDataLayer {
     /// </summary>
     public class BinaryRecord : INode, System.IComparable {
         
-        private int siblingIndex;
+        private int key;
         
         private int id;
         
@@ -122,7 +122,7 @@ namespace MPPDataLayer {
         /// <summary>
         ///Reads the fixed portion of this row.
         ///</summary>
-        public void SaveTo(System.IO.Stream stream) {
+        public void ReadFixedData(System.IO.Stream stream) {
             // The reader is not disposed. Disposing a BinaryReader also closes the stream passed
             // to it, and leaving it open lets the caller keep reading the same stream.
             System.IO.BinaryReader reader = new System.IO.BinaryReader(stream);
@@ -131,7 +131,7 @@ namespace MPPDataLayer {
             // after it. The full fixed portion is 256 bytes: 8 bytes of ints, 64 bytes across 16
             // dates, 102 reserved and skipped bytes, 88 bytes across 11 doubles, and the remaining
             // shorts and ints.
-            siblingIndex = reader.ReadInt32();
+            key = reader.ReadInt32();
             id = reader.ReadInt32();
             // Each date is stored as two 16-bit values in 4 bytes. C# evaluates arguments left to
             // right, so the first ReadInt16 is always the first argument passed to ToDateTime.
@@ -196,7 +196,7 @@ namespace MPPDataLayer {
         /// <summary>
         ///Reads the flag byte of this record.
         ///</summary>
-        public void LoadFrom(System.IO.Stream stream) {
+        public void ReadFixedMeta(System.IO.Stream stream) {
             // ReadByte returns -1 at end of stream. Because -1 has every bit set, that case also
             // sets isMilestone.
             int c = stream.ReadByte();
@@ -208,77 +208,77 @@ namespace MPPDataLayer {
         }
         
         /// <summary>
-        /// The code picks the decoder: 11 is decoded as Unicode into Name, and 144 as ASCII into
-        /// Notes. Any other code is ignored, and the bytes are dropped.
+        /// The number picks the decoder: 11 is decoded as Unicode into Name, and 144 as ASCII into
+        /// Notes. Any other number is ignored, and the bytes are dropped.
         /// </summary>
-        public void SetBytes(int c, byte[] e) {
-            switch (c) {
+        public void SetBytes(int number, byte[] buffer) {
+            switch (number) {
                 case 11:
-                    name = StringDecoder.DecodeUnicode(e);
+                    name = StringDecoder.DecodeUnicode(buffer);
                     break;
                 case 144:
-                    notes = StringDecoder.DecodeAscii(e);
+                    notes = StringDecoder.DecodeAscii(buffer);
                     break;
             }
         }
         
-        public bool HasFlag(int c) {
-            // This is true for every code of 256 or more, whatever this record holds.
-            return c >= 256;
+        public bool AcceptsBlock(int size) {
+            // This is true for every size of 256 or more, whatever this record holds.
+            return size >= 256;
         }
         
         /// <summary>
         /// This is the same constant for every instance and does not depend on the data read.
         /// </summary>
-        public int FormatCode {
+        public int MetaSize {
             get {
                 return 47;
             }
         }
         
         /// <summary>
-        /// These fixed answers do not depend on the data read: IsActive is always true, IsDeleted
-        /// is always false, and UniqueId is always -1.
+        /// These fixed answers do not depend on the data read: HasVarData is always true, IsGrouped
+        /// is always false, and GroupKey is always -1.
         /// </summary>
-        public bool IsActive {
+        public bool HasVarData {
             get {
                 return true;
             }
         }
         
-        public int SiblingIndex {
+        public int Key {
             get {
-                return siblingIndex;
+                return key;
             }
         }
         
-        public bool IsDeleted {
+        public bool IsGrouped {
             get {
                 return false;
             }
         }
         
-        public int UniqueId {
+        public int GroupKey {
             get {
                 return -1;
             }
         }
         
-        int INode.Depth {
+        int INode.MetaSize {
             get {
-                return FormatCode;
+                return MetaSize;
             }
         }
         
-        bool INode.IsVisible {
+        bool INode.HasVarData {
             get {
-                return IsActive;
+                return HasVarData;
             }
         }
         
-        bool INode.IsExpanded {
+        bool INode.IsGrouped {
             get {
-                return IsDeleted;
+                return IsGrouped;
             }
         }
         
@@ -533,8 +533,8 @@ namespace MPPDataLayer {
         }
         
         /// <summary>
-        /// This is set only by LoadFrom, from bit 0x20 of the flag byte, and it stays false if
-        /// LoadFrom is never called.
+        /// This is set only by ReadFixedMeta, from bit 0x20 of the flag byte, and it stays false if
+        /// ReadFixedMeta is never called.
         /// </summary>
         public bool IsMilestone {
             get {

@@ -5,8 +5,8 @@ namespace MPPDataLayer
 {
     public interface INode : IComparable
     {
-        void SaveTo(System.IO.Stream stream);
-        void LoadFrom(System.IO.Stream stream);
+        void ReadFixedData(System.IO.Stream stream);
+        void ReadFixedMeta(System.IO.Stream stream);
 
         /// <summary>
         /// The number selects which field the buffer fills.
@@ -14,22 +14,22 @@ namespace MPPDataLayer
         void SetBytes(int number, byte[] buffer);
 
         #region Relationship
-        bool HasFlag(int flag);
+        bool AcceptsBlock(int size);
         #endregion
 
-        #region Extrait datas
-        int Depth { get; }
+        #region Record data
+        int MetaSize { get; }
 
-        bool IsVisible { get; }
+        bool HasVarData { get; }
 
         /// <summary>
         /// Position among the node's siblings.
         /// </summary>
-        int SiblingIndex { get;}
+        int Key { get;}
 
-        bool IsExpanded { get;}
+        bool IsGrouped { get;}
 
-        int UniqueId { get; }
+        int GroupKey { get; }
         #endregion
     }
 }

@@ -21,7 +21,7 @@ namespace MPPDataLayer
 		/// order of reads is the file layout and must not change. Each date is a time-of-day and
 		/// day-number pair of 16-bit values.
 		/// </summary>
-		public void SaveTo (System.IO.Stream metaData)
+		public void ReadFixedData (System.IO.Stream metaData)
 		{
 			System.IO.BinaryReader reader;
 			reader = new System.IO.BinaryReader (metaData);
@@ -43,7 +43,7 @@ namespace MPPDataLayer
 			this.unknown_4    = reader.ReadBytes (24);
 		}
 
-		public void LoadFrom(System.IO.Stream stream)
+		public void ReadFixedMeta(System.IO.Stream stream)
 		{
 		}
 
@@ -54,54 +54,54 @@ namespace MPPDataLayer
 		/// <summary>
 		/// Blocks shorter than 142 bytes are skipped by the collection loader.
 		/// </summary>
-		public bool HasFlag (int size)
+		public bool AcceptsBlock (int size)
 		{
 			return size >= 142;
 		}
 
 		#region Object members
 
-		public int Size
+		public int MetaSize
 		{
-			// Also used as Depth, which the loader treats as the per-entry meta size plus 8; zero
-			// disables loading.
+			// The loader reads meta entries of this many bytes, their size and offset included;
+			// zero disables loading.
 			get { return 34; }  // No of bytes.
 		}
 
-		public bool IsHidden
+		public bool HasVarData
 		{
 			get	{ return false; }
 		}
 
-		public int SiblingIndex
+		public int Key
 		{
 			get { return TaskId; }
 		}
 
-		public bool IsSummary
+		public bool IsGrouped
 		{
 			get { return true; }
 
 		}
 
-		public int UniqueId
+		public int GroupKey
 		{
 			get { return uniqueID; }
 		}
 
-		int INode.Depth
+		int INode.MetaSize
 		{
-			get { return Size; }
+			get { return MetaSize; }
 		}
 
-		bool INode.IsVisible
+		bool INode.HasVarData
 		{
-			get { return IsHidden; }
+			get { return HasVarData; }
 		}
 
-		bool INode.IsExpanded
+		bool INode.IsGrouped
 		{
-			get { return IsSummary; }
+			get { return IsGrouped; }
 		}
 		  
 		public int CompareTo(object obj)
@@ -191,57 +191,57 @@ namespace MPPDataLayer
 	{
 		internal CalendarRecord() {}
 
-		public void SaveTo(Stream metaData)
+		public void ReadFixedData(Stream metaData)
 		{}
 
-		public void LoadFrom (Stream data)
+		public void ReadFixedMeta (Stream data)
 		{}
 		public void SetBytes(int vkey, byte[] vr)
 		{}
 
-		public bool HasFlag (int size)
+		public bool AcceptsBlock (int size)
 		{
 			return false;
 		}
-		public int Size
+		public int MetaSize
 		{
 			get { return 0; }  // No of bytes.
 		}
 
-		public bool IsValid
+		public bool HasVarData
 		{
 			get	{ return true; }
 		}
 
-		public int SiblingIndex
+		public int Key
 		{
 			get { return -1; }
 		}
 
-		public bool IsSummary
+		public bool IsGrouped
 		{
 			get { return false; }
 
 		}
 
-		public int UniqueId
+		public int GroupKey
 		{
 			get { return -1; }
 		}
 
-		int INode.Depth
+		int INode.MetaSize
 		{
-			get { return Size; }
+			get { return MetaSize; }
 		}
 
-		bool INode.IsVisible
+		bool INode.HasVarData
 		{
-			get { return IsValid; }
+			get { return HasVarData; }
 		}
 
-		bool INode.IsExpanded
+		bool INode.IsGrouped
 		{
-			get { return IsSummary; }
+			get { return IsGrouped; }
 		}
 		  
 		public int CompareTo(object obj)
@@ -274,8 +274,8 @@ namespace MPPDataLayer
 		{
 			name = storage.Name;
 			INode record = RecordFactory.CreateRecord (storage.Name);
-			// A record type with Depth 0 has no fixed layout, so the collection stays empty.
-			if (record.Depth == 0)
+			// A record type with MetaSize 0 has no fixed layout, so the collection stays empty.
+			if (record.MetaSize == 0)
 			{
 				return;
 			}
@@ -298,9 +298,9 @@ namespace MPPDataLayer
 			{
 				int size = reader.ReadInt32 ();
 				int offset = reader.ReadInt32 ();
-				// Each meta entry is Depth bytes long, of which the size and offset just read take
+				// Each meta entry is MetaSize bytes long, of which the size and offset just read take
 				// 8.
-				byte[] metaBlock = reader.ReadBytes (record.Depth - 8);
+				byte[] metaBlock = reader.ReadBytes (record.MetaSize - 8);
 				// Entries pointing outside the data stream are dropped with their meta block.
 				if (offset < 0 || offset > dataLength)
 				{
@@ -322,30 +322,29 @@ namespace MPPDataLayer
 			{
 				// A fresh record is made per accepted block; the one made before the loop only
 				// supplies layout values.
-				if (record.HasFlag (location.Size))
+				if (record.AcceptsBlock (location.Size))
 				{
 					record = RecordFactory.CreateRecord (storage.Name);
 					dataStream.Seek (location.Offset, SeekOrigin.Begin);
-					record.SaveTo (dataStream);
-					record.LoadFrom (new MemoryStream ((byte[])metaBlocks[index]));
+					record.ReadFixedData (dataStream);
+					record.ReadFixedMeta (new MemoryStream ((byte[])metaBlocks[index]));
 					records.Add (record);
 
-					// Records reporting IsExpanded are grouped in lists under UniqueId so several
-					// can share a key; others replace any earlier record with the same
-					// SiblingIndex.
-					if (record.IsExpanded)
+					// Grouped records are kept in lists under GroupKey so several can share a
+					// key; others replace any earlier record with the same Key.
+					if (record.IsGrouped)
 					{
-						ArrayList group = (ArrayList)lookup[record.UniqueId.ToString ()];
+						ArrayList group = (ArrayList)lookup[record.GroupKey.ToString ()];
 						if (group == null)
 						{
 							group = new ArrayList ();
-							lookup[record.UniqueId.ToString ()] = group;
+							lookup[record.GroupKey.ToString ()] = group;
 						}
 						group.Add (record);
 					}
 					else
 					{
-						lookup[record.SiblingIndex.ToString ()] = record;
+						lookup[record.Key.ToString ()] = record;
 					}
 				}
 				index++;
@@ -357,14 +356,14 @@ namespace MPPDataLayer
 			dataStream.Close ();
 
 			// Uses the last record created, so variable data is applied only when that record type
-			// reports IsVisible.
-			if (record.IsVisible)
+			// reports HasVarData.
+			if (record.HasVarData)
 			{
 				Hashtable varData = LoadVarData (ref storage);
 				foreach (INode item in records)
 				{
 					// A record with no variable-data entry keeps its defaults.
-					foreach (RecordData data in (ArrayList)varData[item.SiblingIndex] ?? new ArrayList ())
+					foreach (RecordData data in (ArrayList)varData[item.Key] ?? new ArrayList ())
 					{
 						item.SetBytes (data.Type, data.Data);
 					}
@@ -576,7 +575,7 @@ namespace MPPDataLayer
 	{
 		internal ConstraintRecord () {}
 
-		public void SaveTo(System.IO.Stream metaData)
+		public void ReadFixedData(System.IO.Stream metaData)
 		{
 			System.IO.BinaryReader reader;
 			reader = new System.IO.BinaryReader(metaData);
@@ -591,55 +590,55 @@ namespace MPPDataLayer
 			flags       = reader.ReadInt32();
 		}
 
-		public void LoadFrom(System.IO.Stream var)
+		public void ReadFixedMeta(System.IO.Stream var)
 		{}
 		public void SetBytes(int VarKey, byte[] val)
 		{}
-		public bool HasFlag(int size)
+		public bool AcceptsBlock(int size)
 		{
-			// Blocks shorter than the 20 bytes SaveTo reads are skipped.
+			// Blocks shorter than the 20 bytes ReadFixedData reads are skipped.
 			return size >= 20;
 		}
 
-		public int Size
+		public int MetaSize
 		{
 			get { return 10; }  // No of bytes.
 		}
 
-		public bool IsHidden
+		public bool HasVarData
 		{
 			get	{ return false; }
 		}
 
-		public int SiblingIndex
+		public int Key
 		{
 			get { return pred_uid; }
 		}
 
-		public bool IsValid
+		public bool IsGrouped
 		{
 			get { return true; }
 
 		}
 
-		public int UniqueId
+		public int GroupKey
 		{
 			get { return succ_uid; }
 		}
 
-		int INode.Depth
+		int INode.MetaSize
 		{
-			get { return Size; }
+			get { return MetaSize; }
 		}
 
-		bool INode.IsVisible
+		bool INode.HasVarData
 		{
-			get { return IsHidden; }
+			get { return HasVarData; }
 		}
 
-		bool INode.IsExpanded
+		bool INode.IsGrouped
 		{
-			get { return IsValid; }
+			get { return IsGrouped; }
 		}
 		  
 		/// <summary>
@@ -701,7 +700,7 @@ namespace MPPDataLayer
 		/// <summary>
 		/// Reads one resource block; field order is the file layout.
 		/// </summary>
-		public void SaveTo(System.IO.Stream metaData)
+		public void ReadFixedData(System.IO.Stream metaData)
 		{
 			System.IO.BinaryReader reader;
 			reader = new System.IO.BinaryReader(metaData);
@@ -738,7 +737,7 @@ namespace MPPDataLayer
 			amount12            = reader.ReadDouble();
 		}
 
-		public void LoadFrom(System.IO.Stream metaData)
+		public void ReadFixedMeta(System.IO.Stream metaData)
 		{}
 		/// <summary>
 		/// Key 1 holds the name and key 2 the initials, both as zero-terminated Unicode; other keys
@@ -760,52 +759,52 @@ namespace MPPDataLayer
 				}
 			}
 		}
-		public bool HasFlag(int size)
+		public bool AcceptsBlock(int size)
 		{
 			// Blocks shorter than 188 bytes are skipped.
 			return size >= 188;
 		}
 		
 
-		public int Size
+		public int MetaSize
 		{
 			get { return (37); }  // No of bytes.
 		}
 
-		public bool IsValid
+		public bool HasVarData
 		{
 			get	{ return true; }
 		}
 
-		public int SiblingIndex
+		public int Key
 		{
 			get { return siblingIndex; }
 		}
 
-		public bool IsSummary
+		public bool IsGrouped
 		{
 			get { return false; }
 
 		}
 
-		public int UniqueId
+		public int GroupKey
 		{
 			get { return -1;}
 		}
 
-		int INode.Depth
+		int INode.MetaSize
 		{
-			get { return Size; }
+			get { return MetaSize; }
 		}
 
-		bool INode.IsVisible
+		bool INode.HasVarData
 		{
-			get { return IsValid; }
+			get { return HasVarData; }
 		}
 
-		bool INode.IsExpanded
+		bool INode.IsGrouped
 		{
-			get { return IsSummary; }
+			get { return IsGrouped; }
 		}
 		  
 		/// <summary>
@@ -993,52 +992,52 @@ namespace MPPDataLayer
 	{
 		internal OutlineCodeRecord () {}
 
-		public void SaveTo(System.IO.Stream metaData)
+		public void ReadFixedData(System.IO.Stream metaData)
 		{}
 
-		public void LoadFrom(System.IO.Stream metaData)
+		public void ReadFixedMeta(System.IO.Stream metaData)
 		{}
 		public void SetBytes(int VarKey, byte[] val)
 		{}
-		public bool HasFlag(int size)
+		public bool AcceptsBlock(int size)
 		{
 			return false;
 		}
-		public int Size
+		public int MetaSize
 		{
 			get { return 0; }  // No of bytes.
 		}
-		public bool IsValid
+		public bool HasVarData
 		{
 			get	{ return true; }
 		}
-		public int SiblingIndex
+		public int Key
 		{
 			get { return -1; }
 		}
-		public bool IsSummary
+		public bool IsGrouped
 		{
 			get { return false; }
 
 		}
-		public int UniqueId
+		public int GroupKey
 		{
 			get { return -1; }
 		}
 
-		int INode.Depth
+		int INode.MetaSize
 		{
-			get { return Size; }
+			get { return MetaSize; }
 		}
 
-		bool INode.IsVisible
+		bool INode.HasVarData
 		{
-			get { return IsValid; }
+			get { return HasVarData; }
 		}
 
-		bool INode.IsExpanded
+		bool INode.IsGrouped
 		{
-			get { return IsSummary; }
+			get { return IsGrouped; }
 		}
 
 		public int CompareTo(object obj)

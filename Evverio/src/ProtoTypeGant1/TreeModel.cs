@@ -160,9 +160,9 @@ public class GanttDataSource : GanttGridBase
       if ( assignments != null )
       {
          bool separator = false;
-         // Assignments are keyed by the task's SiblingIndex, and each assignment's Level selects
+         // Assignments are keyed by the task's Key, and each assignment's Level selects
          // the resource. Missing resources are skipped, and names are joined with bare commas.
-         ArrayList assigned = assignments.GetChildren( t.SiblingIndex );
+         ArrayList assigned = assignments.GetChildren( t.Key );
          if ( assigned != null )
          {
             foreach ( object item in assigned )
@@ -187,7 +187,7 @@ public class GanttDataSource : GanttGridBase
       }
       else if ( links != null )
       {
-         ArrayList taskLinks = links.GetChildren( t.SiblingIndex );
+         ArrayList taskLinks = links.GetChildren( t.Key );
          if ( taskLinks != null )
          {
             // Only the first link whose target is in linkTargets counts, and the break keeps '3'
@@ -446,7 +446,7 @@ public class GanttRow : IGanttTask
          return this.details ;
       }
    }
-   public  int UniqueID { get{ return this.task.SiblingIndex; } }
+   public  int UniqueID { get{ return this.task.Key; } }
    public string TaskName 
    {
       get { return this.task.Name ; } 
