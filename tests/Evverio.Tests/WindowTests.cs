@@ -99,7 +99,7 @@ namespace Evverio.Tests
                 // Page Setup, detailed: two pages across and three down; the preview steps across.
                 PageSetup(preview, f =>
                 {
-                    f.Scale = GanttViewMode.Detailed;
+                    f.Mode = GanttViewMode.Detailed;
                     f.Columns = 2;
                     f.Rows = 3;
                 });
@@ -113,7 +113,7 @@ namespace Evverio.Tests
                 // Page Setup, overview at 100 percent: as many pages across as the grid and chart need.
                 PageSetup(preview, f =>
                 {
-                    f.Scale = GanttViewMode.Compact;
+                    f.Mode = GanttViewMode.Compact;
                     f.ScalePercent = 100;
                 });
                 preview.DrawPage(Page(), true, 0);

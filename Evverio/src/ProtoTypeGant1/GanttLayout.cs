@@ -20,10 +20,10 @@ namespace ProtoTypeGant1
 		private int              mGridSectionWidth           = 0;
 		private float            mScaleX                     = 1.0f;
 		private float            mScaleY                     = 1.0f;
-		private int              mZoomLevel                  =  1;
-		private int              mDayWidthUnits              = 1;
+		private int              mPagesAcross                =  1;
+		private int              mPagesDown                  = 1;
 		private int              mScrollOffset               = 0;
-		private bool 			 mIsVisible			 = true;
+		private bool 			 mFitToPage			 = true;
 
 		public GanttLayout()
 		{
@@ -49,16 +49,16 @@ namespace ProtoTypeGant1
 		
 		}
 		
-		public int ZoomLevel 
+		public int PagesAcross 
 		{
-			get{ return mZoomLevel ; }
-			set{mZoomLevel = value ; }
+			get{ return mPagesAcross ; }
+			set{mPagesAcross = value ; }
 		}
 
-		public int DayWidthUnits
+		public int PagesDown
 		{
-			get{ return mDayWidthUnits ; }
-			set{mDayWidthUnits = value ; }
+			get{ return mPagesDown ; }
+			set{mPagesDown = value ; }
 		}
 
 		public float ScaleX
@@ -103,10 +103,10 @@ namespace ProtoTypeGant1
 			get { return mScrollOffset;}
 			set{ mScrollOffset = value;}
 		}
-		public bool IsVisible 
+		public bool FitToPage 
 		{
-			get {  return mIsVisible;}
-			set {mIsVisible = value;}
+			get {  return mFitToPage;}
+			set {mFitToPage = value;}
 		}
 	}
 }

@@ -289,10 +289,10 @@ namespace ProtoTypeGant1
 		}
 
 		/// <summary>
-		/// Hides Form.Scale. The landscape radio maps to Compact and portrait to Detailed; any
+		/// The landscape radio maps to Compact and portrait to Detailed; any
 		/// value other than Detailed selects landscape.
 		/// </summary>
-		public new GanttViewMode Scale
+		public GanttViewMode Mode
 		{
 			get
 			{
@@ -375,7 +375,7 @@ namespace ProtoTypeGant1
 		/// <summary>
 		/// Backed by the "Fit To Page" checkbox.
 		/// </summary>
-		public bool ReverseOrder
+		public bool FitToPage
 		{
 			get
 			{

@@ -18,15 +18,15 @@ namespace ProtoTypeGant1
 		private System.Windows.Forms.Button btnNextPage;
 		private System.Drawing.Printing.PrintDocument pd;
 		private Evverio.Evverio parent;
-		private GantControl gantview;
-		private IGanttGridRenderer leftview;
-		private GanttChartControl contentview;
+		private GantControl chart;
+		private IGanttGridRenderer renderer;
+		private GanttChartControl grid;
 		private GanttGridBase model;
 	
 		public System.Windows.Forms.PageSetupDialog pageSetupDialog;
 
 		public System.Windows.Forms.PrintDialog printDialog;
-		private System.Drawing.RectangleF m_rect;
+		private System.Drawing.RectangleF printArea;
 		private GanttLayout pgSettings;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.ComboBox comboBox1;
@@ -39,8 +39,8 @@ namespace ProtoTypeGant1
 		/// The enum values are the index codes passed to this function.
 		/// </summary>
 		[DllImport("gdi32.dll")] private static extern int GetDeviceCaps(IntPtr hdc, DeviceCapability index);
-		private int pageCntDwn = 0;
-		private int pageCntRow = 0;
+		private int pageColumn = 0;
+		private int pageRow = 0;
 		private bool firstSelected=true;
 		/// <summary>
 		/// Required designer variable.
@@ -54,17 +54,17 @@ namespace ProtoTypeGant1
 			//
 			InitializeComponent();
 		}
-		public PrintPreviewForm(Evverio.Evverio parent, GantControl gantviewcontrol,  IGanttGridRenderer gantView, GanttChartControl grid, GanttGridBase model):
+		public PrintPreviewForm(Evverio.Evverio parent, GantControl chart,  IGanttGridRenderer renderer, GanttChartControl grid, GanttGridBase model):
 			this()
 		{
-			this.gantview = gantviewcontrol;
-			this.leftview = gantView;
-			this.contentview = grid;
+			this.chart = chart;
+			this.renderer = renderer;
+			this.grid = grid;
 			this.model = model;
 			this.parent = parent;
 
-			pgSettings = new GanttLayout( gantview.DayBarHeight, gantview.CaptionHeight, gantview.RowHeight, 0 );
-			contentview.Layout = pgSettings;
+			pgSettings = new GanttLayout( chart.DayBarHeight, chart.CaptionHeight, chart.RowHeight, 0 );
+			grid.Layout = pgSettings;
 			printPreviewControl1.Zoom = 1;
 			comboBox1.SelectedItem = "100";
 			// Printing needs a licence level above zero; DrawPage checks this again for real
@@ -301,10 +301,10 @@ namespace ProtoTypeGant1
 
 		private void nextpage_Click(object sender, System.EventArgs e)
 		{
-			pageCntDwn = pageCntDwn - 1;
-			if( pageCntDwn < 0 )
+			pageColumn = pageColumn - 1;
+			if( pageColumn < 0 )
 			{
-				pageCntDwn = 0;
+				pageColumn = 0;
 				return;
 			}
 			printPreviewControl1.InvalidatePreview();
@@ -312,10 +312,10 @@ namespace ProtoTypeGant1
 		
 		private void prevpage_Click(object sender, System.EventArgs e)
 		{
-			pageCntDwn = pageCntDwn + 1;
-			if( pageCntDwn > pgSettings.ZoomLevel-1 )
+			pageColumn = pageColumn + 1;
+			if( pageColumn > pgSettings.PagesAcross-1 )
 			{
-				pageCntDwn = pgSettings.ZoomLevel-1;
+				pageColumn = pgSettings.PagesAcross-1;
 				return;
 			}
 			printPreviewControl1.InvalidatePreview();
@@ -323,10 +323,10 @@ namespace ProtoTypeGant1
 
 		private void priorpage_Click(object sender, System.EventArgs e)
 		{
-			pageCntRow = pageCntRow - 1;
-			if( pageCntRow < 0 )
+			pageRow = pageRow - 1;
+			if( pageRow < 0 )
 			{
-				pageCntRow = 0;
+				pageRow = 0;
 				return;
 			}
 			printPreviewControl1.InvalidatePreview();
@@ -335,10 +335,10 @@ namespace ProtoTypeGant1
 		
 		private void btnNextPage_Click(object sender, System.EventArgs e)
 		{
-			pageCntRow = pageCntRow + 1;
-			if( pageCntRow > pgSettings.DayWidthUnits-1 )
+			pageRow = pageRow + 1;
+			if( pageRow > pgSettings.PagesDown-1 )
 			{
-				pageCntRow = pgSettings.DayWidthUnits-1;
+				pageRow = pgSettings.PagesDown-1;
 				return;
 			}
 			printPreviewControl1.InvalidatePreview();
@@ -346,10 +346,10 @@ namespace ProtoTypeGant1
 
 		private void UpdateButtons()
 		{	
-			priorpage.Enabled = pageCntRow > 0;
-			btnNextPage.Enabled = pageCntRow < pgSettings.DayWidthUnits - 1;
-			nextpage.Enabled = pageCntDwn > 0;
-			prevpage.Enabled = pageCntDwn < pgSettings.ZoomLevel - 1;
+			priorpage.Enabled = pageRow > 0;
+			btnNextPage.Enabled = pageRow < pgSettings.PagesDown - 1;
+			nextpage.Enabled = pageColumn > 0;
+			prevpage.Enabled = pageColumn < pgSettings.PagesAcross - 1;
 		}
 
 		/// <summary>
@@ -362,15 +362,15 @@ namespace ProtoTypeGant1
 			{
 				if( pd.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages )
 				{
-					if( pd.PrinterSettings.ToPage > pgSettings.DayWidthUnits * pgSettings.ZoomLevel )
-						pd.PrinterSettings.ToPage = pgSettings.DayWidthUnits * pgSettings.ZoomLevel;
-					pageCntDwn = (pd.PrinterSettings.FromPage - 1) % pgSettings.ZoomLevel;
-					pageCntRow = (pd.PrinterSettings.FromPage - 1) / pgSettings.ZoomLevel;
-					if( pageCntRow < pgSettings.DayWidthUnits )
+					if( pd.PrinterSettings.ToPage > pgSettings.PagesDown * pgSettings.PagesAcross )
+						pd.PrinterSettings.ToPage = pgSettings.PagesDown * pgSettings.PagesAcross;
+					pageColumn = (pd.PrinterSettings.FromPage - 1) % pgSettings.PagesAcross;
+					pageRow = (pd.PrinterSettings.FromPage - 1) / pgSettings.PagesAcross;
+					if( pageRow < pgSettings.PagesDown )
 						return;
 				}
-				pageCntDwn = 0;
-				pageCntRow = 0;
+				pageColumn = 0;
+				pageRow = 0;
 			}
 		}
 
@@ -381,8 +381,8 @@ namespace ProtoTypeGant1
 		{
 			if(!firstSelected)
 			{
-				pageCntDwn = 0;
-				pageCntRow = 0;
+				pageColumn = 0;
+				pageRow = 0;
 			}
 		}
 
@@ -392,9 +392,8 @@ namespace ProtoTypeGant1
 		}
 		
 		/// <summary>
-		/// Page order runs across first: page number = pageCntDwn + pageCntRow * ZoomLevel + 1,
-		/// where ZoomLevel is pages across and DayWidthUnits is pages down. For example, 3 across
-		/// by 2 down gives 6 pages, and column 1, row 1 is page 5.
+		/// Page order runs across first: page number = pageColumn + pageRow * PagesAcross + 1.
+		/// For example, 3 across by 2 down gives 6 pages, and column 1, row 1 is page 5.
 		/// </summary>
 		public void DrawPage( System.Drawing.Printing.PrintPageEventArgs ev, bool firstsel, int license)
 		{	
@@ -408,52 +407,52 @@ namespace ProtoTypeGant1
 			}
 			System.Drawing.RectangleF rect = GetMargins(ev, firstsel);
 			rect = GanttView.ClipArea(grph, System.Drawing.Rectangle.Truncate(rect));
-			m_rect = rect;
-			pgSettings.GridSectionWidth = contentview.ComputeTotalWidth();
+			printArea = rect;
+			pgSettings.GridSectionWidth = grid.ComputeTotalWidth();
 			if( pgSettings.Mode == GanttViewMode.Compact )
 			{
-				float width = (float)pgSettings.GridSectionWidth + (float)gantview.GetTotalWidth();
+				float width = (float)pgSettings.GridSectionWidth + (float)chart.GetTotalWidth();
 				width = width * pgSettings.ScaleX;
 				// Compact (overview) mode derives the page counts from the fixed scale. For example,
 				// a scaled width of 2500 on a 1000-wide area gives Ceiling(2.5) = 3 pages across.
-				if( width > m_rect.Width )
+				if( width > printArea.Width )
 				{
-					double pt = System.Math.Ceiling((double)(width / m_rect.Width));
-					pgSettings.ZoomLevel = int.Parse(pt.ToString());
+					double pt = System.Math.Ceiling((double)(width / printArea.Width));
+					pgSettings.PagesAcross = int.Parse(pt.ToString());
 				}
 				else
 				{
-					pgSettings.ZoomLevel = 1;
+					pgSettings.PagesAcross = 1;
 				}
 				float gheight = pgSettings.CaptionHeight + pgSettings.DayBarHeight + model.VisibleList.Count * pgSettings.DataRowHeight;
 				gheight = gheight * pgSettings.ScaleY;
-				if( gheight > m_rect.Height )
+				if( gheight > printArea.Height )
 				{
-					double pt = System.Math.Ceiling((double)(gheight / m_rect.Height));
-					pgSettings.DayWidthUnits = int.Parse(pt.ToString());
+					double pt = System.Math.Ceiling((double)(gheight / printArea.Height));
+					pgSettings.PagesDown = int.Parse(pt.ToString());
 				}
 				else
 				{
-					pgSettings.DayWidthUnits = 1;
+					pgSettings.PagesDown = 1;
 				}
 			}
 			else
 			{
 				// Detailed mode derives the scale from the chosen page counts. For example, 2
 				// columns on a 1000-wide area with a 4000-wide chart gives ScaleX = 0.5.
-				float totalWidth = (float)pgSettings.GridSectionWidth + (float)gantview.GetTotalWidth();
-				float scale = pgSettings.ZoomLevel * m_rect.Width / totalWidth;
+				float totalWidth = (float)pgSettings.GridSectionWidth + (float)chart.GetTotalWidth();
+				float scale = pgSettings.PagesAcross * printArea.Width / totalWidth;
 				pgSettings.ScaleX = scale;
 				// When set ("Fit To Page"), ScaleY equals ScaleX so the aspect ratio is kept;
-				// otherwise the height is stretched to fill DayWidthUnits pages.
-				if( pgSettings.IsVisible )
+				// otherwise the height is stretched to fill PagesDown pages.
+				if( pgSettings.FitToPage )
 				{
 					pgSettings.ScaleY = scale;
 				}
 				else
 				{
 					float totalHeight = pgSettings.CaptionHeight + pgSettings.DayBarHeight + model.VisibleList.Count * pgSettings.DataRowHeight;
-					pgSettings.ScaleY = pgSettings.DayWidthUnits * m_rect.Height / totalHeight;
+					pgSettings.ScaleY = pgSettings.PagesDown * printArea.Height / totalHeight;
 				}
 			}
 
@@ -464,21 +463,21 @@ namespace ProtoTypeGant1
 				grph.SetClip(rect);
 			grph.TranslateTransform(rect.X, rect.Y);
 			System.Drawing.Rectangle bounds = new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height);
-			label3.Text = string.Format("{0} by {1}", pgSettings.ZoomLevel, pgSettings.DayWidthUnits);
+			label3.Text = string.Format("{0} by {1}", pgSettings.PagesAcross, pgSettings.PagesDown);
 			if( firstsel )
 			{
-				this.Text = string.Format("Print Preview - Page {0} of {1}", pageCntDwn + pageCntRow * pgSettings.ZoomLevel + 1, pgSettings.ZoomLevel * pgSettings.DayWidthUnits);
+				this.Text = string.Format("Print Preview - Page {0} of {1}", pageColumn + pageRow * pgSettings.PagesAcross + 1, pgSettings.PagesAcross * pgSettings.PagesDown);
 				UpdateButtons();
 			}
 			// The container confines the scale and the grid-width shift to this page, so drawing
 			// the outline and the next page is not affected.
 			System.Drawing.Drawing2D.GraphicsContainer container = grph.BeginContainer();
 			grph.ScaleTransform(pgSettings.ScaleX, pgSettings.ScaleY);
-			contentview.PaintPage(ref grph, pageCntDwn, pageCntRow, bounds, gantview.StartDate, gantview.EndDate);
+			grid.PaintPage(ref grph, pageColumn, pageRow, bounds, chart.StartDate, chart.EndDate);
 			// The chart part is drawn to the right of the grid, shifted by the unscaled grid
 			// width, because the scale is already applied.
 			grph.TranslateTransform(pgSettings.GridSectionWidth, 0);
-			leftview.PrintDrawGant(gantview, pgSettings, ref grph, bounds, pgSettings.DataRowHeight, pgSettings.DayBarHeight, pgSettings.CaptionHeight, pageCntDwn, pageCntRow, gantview.StartDate, gantview.EndDate, gantview.DayWidth);
+			renderer.PrintDrawGant(chart, pgSettings, ref grph, bounds, pgSettings.DataRowHeight, pgSettings.DayBarHeight, pgSettings.CaptionHeight, pageColumn, pageRow, chart.StartDate, chart.EndDate, chart.DayWidth);
 			grph.EndContainer(container);
 
 			// A preview render shows only the current page; stepping through pages is done with
@@ -489,13 +488,13 @@ namespace ProtoTypeGant1
 				return;
 			}
 			// Advances across first, then wraps to the next row down.
-			pageCntDwn = pageCntDwn + 1;
-			if( pageCntDwn >= pgSettings.ZoomLevel )
+			pageColumn = pageColumn + 1;
+			if( pageColumn >= pgSettings.PagesAcross )
 			{
-				pageCntDwn = 0;
-				pageCntRow = pageCntRow + 1;
+				pageColumn = 0;
+				pageRow = pageRow + 1;
 			}
-			if( pageCntRow >= pgSettings.DayWidthUnits )
+			if( pageRow >= pgSettings.PagesDown )
 			{
 				ev.HasMorePages = false;
 				return;
@@ -503,7 +502,7 @@ namespace ProtoTypeGant1
 			// ToPage is 1-based while the index here is 0-based, so index >= ToPage means the page
 			// after ToPage.
 			if( pd.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages
-				&& pageCntDwn + pgSettings.ZoomLevel * pageCntRow >= pd.PrinterSettings.ToPage )
+				&& pageColumn + pgSettings.PagesAcross * pageRow >= pd.PrinterSettings.ToPage )
 			{
 				ev.HasMorePages = false;
 				return;
@@ -578,32 +577,32 @@ namespace ProtoTypeGant1
 		private void btnSetup_Click(object sender, System.EventArgs e)
 		{
 			PrintOptionsForm psd = new PrintOptionsForm(this, pd);
-			psd.Scale = pgSettings.Mode;
+			psd.Mode = pgSettings.Mode;
 			if( pgSettings.Mode == GanttViewMode.Compact )
 			{
 				psd.ScalePercent = (int)(pgSettings.ScaleX * 100);
 			}
 			else
 			{
-				psd.Columns = pgSettings.ZoomLevel;
-				psd.Rows = pgSettings.DayWidthUnits;
+				psd.Columns = pgSettings.PagesAcross;
+				psd.Rows = pgSettings.PagesDown;
 			}
-			psd.ReverseOrder = pgSettings.IsVisible;
+			psd.FitToPage = pgSettings.FitToPage;
 			if( psd.ShowDialog() != DialogResult.Cancel)
 			{
 				// The percentage is stored first and divided by 100 below. For example, 75 becomes
 				// 0.75.
 				pgSettings.ScaleX = psd.ScalePercent;
 				pgSettings.ScaleY = psd.ScalePercent;
-				pgSettings.Mode = psd.Scale;
-				pgSettings.ZoomLevel = psd.Columns;
-				pgSettings.DayWidthUnits = psd.Rows;
-				pgSettings.IsVisible = psd.ReverseOrder;
+				pgSettings.Mode = psd.Mode;
+				pgSettings.PagesAcross = psd.Columns;
+				pgSettings.PagesDown = psd.Rows;
+				pgSettings.FitToPage = psd.FitToPage;
 				pgSettings.ScaleY = pgSettings.ScaleY/100;
 				pgSettings.ScaleX = pgSettings.ScaleX/100;
-				pageCntDwn = 0;
-				pageCntRow = 0;
-				pgSettings.IsVisible = psd.ReverseOrder;
+				pageColumn = 0;
+				pageRow = 0;
+				pgSettings.FitToPage = psd.FitToPage;
 
 				printPreviewControl1.InvalidatePreview();
 			}
@@ -618,7 +617,7 @@ namespace ProtoTypeGant1
 				pd.PrinterSettings.MinimumPage = 1;
 				pd.PrinterSettings.FromPage = pd.PrinterSettings.MinimumPage;
 				// The maximum page is columns times rows, taken from the last layout calculated.
-				pd.PrinterSettings.MaximumPage = pgSettings.ZoomLevel * pgSettings.DayWidthUnits;
+				pd.PrinterSettings.MaximumPage = pgSettings.PagesAcross * pgSettings.PagesDown;
 				pd.PrinterSettings.ToPage = pd.PrinterSettings.MaximumPage;
 				if( printDialog.ShowDialog() == DialogResult.OK)
 				{ 
@@ -644,11 +643,11 @@ namespace ProtoTypeGant1
 			}
 		}
 
-		public IGanttGridRenderer GantView
+		public IGanttGridRenderer Renderer
 		{
 			set
 			{
-				leftview = value;
+				renderer = value;
 			}
 		}
 
