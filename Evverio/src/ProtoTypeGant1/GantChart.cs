@@ -734,16 +734,16 @@ namespace ProtoTypeGant1
 			
 			foreach(ITaskRelation link in projectData.Links) 
 			{
-				int yBuffer = 5;
+				int gap = 5;
 				Pen pen = Pens.Blue;
 
-				ItemPlacement From;
+				ItemPlacement fromItem;
 				// Skips a link unless both ends were laid out in this pass.
-				if((From=tasks.FindByKey(link.Task1UniqueID))==null)
+				if((fromItem=tasks.FindByKey(link.Task1UniqueID))==null)
 					continue;
 
-				ItemPlacement To;
-				if((To=tasks.FindByKey(link.Task2UniqueID))==null)
+				ItemPlacement toItem;
+				if((toItem=tasks.FindByKey(link.Task2UniqueID))==null)
 					continue;
 
 				// The link type picks how the connector is routed. Inline links are drawn with
@@ -751,129 +751,129 @@ namespace ProtoTypeGant1
 				switch(link.Type)
 				{
 					case ItemType.Standard:
-						DrawTaskRelationLink(g, pen, From, To, yBuffer);
+						DrawFinishToFinishLink(g, pen, fromItem, toItem, gap);
 						break;
 					case ItemType.Summary:
-						DrawGantToGantLine(g, pen, From, To, yBuffer);
+						DrawFinishToStartLink(g, pen, fromItem, toItem, gap);
 						break;
 					case ItemType.Blank:
-						DrawResourceRelationLink(g, pen, From, To, yBuffer);
+						DrawStartToFinishLink(g, pen, fromItem, toItem, gap);
 						break;
 					case ItemType.Inline:
-						DrawMileToGantLine(g, pen, From, To, yBuffer+5);
+						DrawStartToStartLink(g, pen, fromItem, toItem, gap+5);
 						break;
 				}
 			}
 		}
 
-		void DrawResourceRelationLink(Graphics g, Pen pen, ItemPlacement FromGantObject, ItemPlacement ToGantObject, int yBuffer) 
+		void DrawStartToFinishLink(Graphics g, Pen pen, ItemPlacement fromItem, ItemPlacement toItem, int gap) 
 		{
-			// The line leaves the source bar from its left edge, 2 * yBuffer px out.
-			int offset = 2*yBuffer;
-			int xMagnifier = 0;
+			// The line leaves the source bar from its left edge, 2 * gap px out.
+			int offset = 2*gap;
+			int rightOffset = 0;
 			int yGap = 5;
-			// The return leg runs at least 2 * yBuffer px to the right of the target's right edge.
-			// For example, at yBuffer 5 with target.Right - source.Right = 30, xMagnifier = 40.
-			if(ToGantObject.Bounds.Right - FromGantObject.Bounds.Right < 2*yBuffer)
-				xMagnifier = 2*yBuffer;
+			// The return leg runs at least 2 * gap px to the right of the target's right edge.
+			// For example, at gap 5 with target.Right - source.Right = 30, rightOffset = 40.
+			if(toItem.Bounds.Right - fromItem.Bounds.Right < 2*gap)
+				rightOffset = 2*gap;
 			else
-				xMagnifier = ToGantObject.Bounds.Right - FromGantObject.Bounds.Right + 2*yBuffer;
+				rightOffset = toItem.Bounds.Right - fromItem.Bounds.Right + 2*gap;
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Left-offset,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Left,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Left-offset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left-offset,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Left-offset,ToGantObject.Bounds.Top-yGap));
+				new Point(fromItem.Bounds.Left-offset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Left-offset,toItem.Bounds.Top-yGap));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left-offset,ToGantObject.Bounds.Top-yGap),
-				new Point(ToGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Top-yGap));
+				new Point(fromItem.Bounds.Left-offset,toItem.Bounds.Top-yGap),
+				new Point(toItem.Bounds.Right+rightOffset,toItem.Bounds.Top-yGap));
 
 			g.DrawLine(pen,
-				new Point(ToGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Top-yGap),
-				new Point(ToGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(toItem.Bounds.Right+rightOffset,toItem.Bounds.Top-yGap),
+				new Point(toItem.Bounds.Right+rightOffset,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(ToGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2),
-				new Point(ToGantObject.Bounds.Right,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(toItem.Bounds.Right+rightOffset,toItem.Bounds.Bottom-toItem.Bounds.Height/2),
+				new Point(toItem.Bounds.Right,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
-			DrawArrowLeft(g, new Point(ToGantObject.Bounds.Right,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2), pen.Color);
+			DrawArrowLeft(g, new Point(toItem.Bounds.Right,toItem.Bounds.Bottom-toItem.Bounds.Height/2), pen.Color);
 		}
 
-		void DrawTaskRelationLink(Graphics g, Pen pen, ItemPlacement FromGantObject, ItemPlacement ToGantObject, int yBuffer) 
+		void DrawFinishToFinishLink(Graphics g, Pen pen, ItemPlacement fromItem, ItemPlacement toItem, int gap) 
 		{
-			int xMagnifier = 0;
-			// The vertical leg stays at least 2 * yBuffer px to the right of the source's right
+			int rightOffset = 0;
+			// The vertical leg stays at least 2 * gap px to the right of the source's right
 			// edge, so it does not run along the bar's end. It is then widened by how far the
 			// target extends further right.
-			if(ToGantObject.Bounds.Right - FromGantObject.Bounds.Right < 2*yBuffer)
-				xMagnifier = 2*yBuffer;
+			if(toItem.Bounds.Right - fromItem.Bounds.Right < 2*gap)
+				rightOffset = 2*gap;
 			else
-				xMagnifier = ToGantObject.Bounds.Right - FromGantObject.Bounds.Right + 2*yBuffer;
+				rightOffset = toItem.Bounds.Right - fromItem.Bounds.Right + 2*gap;
 
 			// Goes right from the source's middle, down or up to the target's middle, then back
 			// left to the target's right edge.
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Right,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Right+xMagnifier,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Right,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Right+rightOffset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Right+xMagnifier,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Right+rightOffset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Right+rightOffset,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2),
-				new Point(ToGantObject.Bounds.Right,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Right+rightOffset,toItem.Bounds.Bottom-toItem.Bounds.Height/2),
+				new Point(toItem.Bounds.Right,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
-			DrawArrowLeft(g, new Point(ToGantObject.Bounds.Right,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2), pen.Color);
+			DrawArrowLeft(g, new Point(toItem.Bounds.Right,toItem.Bounds.Bottom-toItem.Bounds.Height/2), pen.Color);
 		}
 
 		/// <summary>
 		/// Draws a line from the end of one task down to the top of the next one.
 		/// </summary>
-		void DrawGantToGantLine(Graphics g, Pen pen, ItemPlacement FromGantObject, ItemPlacement ToGantObject, int yBuffer) 
+		void DrawFinishToStartLink(Graphics g, Pen pen, ItemPlacement fromItem, ItemPlacement toItem, int gap) 
 		{
-			int xMagnifier = 0;
-			// The drop is at least yBuffer px right of the source's end. When the target starts
+			int rightOffset = 0;
+			// The drop is at least gap px right of the source's end. When the target starts
 			// further right than that, the drop lands at the target's left edge.
-			if(ToGantObject.Bounds.Left - FromGantObject.Bounds.Right < yBuffer)
-				xMagnifier = yBuffer;
+			if(toItem.Bounds.Left - fromItem.Bounds.Right < gap)
+				rightOffset = gap;
 			else
-				xMagnifier = ToGantObject.Bounds.Left - FromGantObject.Bounds.Right;
+				rightOffset = toItem.Bounds.Left - fromItem.Bounds.Right;
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Right,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Right+xMagnifier,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Right,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Right+rightOffset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Right+xMagnifier,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Top));
+				new Point(fromItem.Bounds.Right+rightOffset,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Right+rightOffset,toItem.Bounds.Top));
 
-			DrawArrowDown(g, new Point(FromGantObject.Bounds.Right+xMagnifier,ToGantObject.Bounds.Top), pen.Color);
+			DrawArrowDown(g, new Point(fromItem.Bounds.Right+rightOffset,toItem.Bounds.Top), pen.Color);
 		}
 
 		/// <summary>
 		/// Draws a line from the start of one item to the start of another.
 		/// </summary>
-		void DrawMileToGantLine(Graphics g, Pen pen, ItemPlacement FromGantObject, ItemPlacement ToGantObject, int yBuffer) 
+		void DrawStartToStartLink(Graphics g, Pen pen, ItemPlacement fromItem, ItemPlacement toItem, int gap) 
 		{
-			// Goes left from the source's start by yBuffer px, across to the target's row, then
+			// Goes left from the source's start by gap px, across to the target's row, then
 			// right into the target's start.
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Left-yBuffer,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Left,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Left-gap,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left-yBuffer,FromGantObject.Bounds.Bottom-FromGantObject.Bounds.Height/2),
-				new Point(FromGantObject.Bounds.Left-yBuffer,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Left-gap,fromItem.Bounds.Bottom-fromItem.Bounds.Height/2),
+				new Point(fromItem.Bounds.Left-gap,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
 			g.DrawLine(pen,
-				new Point(FromGantObject.Bounds.Left-yBuffer,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2),
-				new Point(ToGantObject.Bounds.Left,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2));
+				new Point(fromItem.Bounds.Left-gap,toItem.Bounds.Bottom-toItem.Bounds.Height/2),
+				new Point(toItem.Bounds.Left,toItem.Bounds.Bottom-toItem.Bounds.Height/2));
 
-			DrawArrowRight(g, new Point(ToGantObject.Bounds.Left,ToGantObject.Bounds.Bottom-ToGantObject.Bounds.Height/2), pen.Color);
+			DrawArrowRight(g, new Point(toItem.Bounds.Left,toItem.Bounds.Bottom-toItem.Bounds.Height/2), pen.Color);
 		}
 
 		void DrawArrowDown(Graphics g, Point tip, Color color) 
