@@ -880,42 +880,42 @@ namespace ProtoTypeGant1
 		{
 			// Every arrowhead is a 12 px wide triangle, 6 px deep, with its tip on the given
 			// point.
-			int tipOffset = 6;
-			int bottomOffset = 6;
+			int halfWidth = 6;
+			int length = 6;
 
 			Point[] pts=
 			{
 				new Point(tip.X, tip.Y),
-				new Point(tip.X-tipOffset, tip.Y-bottomOffset),
-				new Point(tip.X+tipOffset, tip.Y-bottomOffset)
+				new Point(tip.X-halfWidth, tip.Y-length),
+				new Point(tip.X+halfWidth, tip.Y-length)
 			};
 			g.FillPolygon(new SolidBrush(color),pts);
 		}
 
 		void DrawArrowRight(Graphics g, Point tip, Color color) 
 		{
-			int tipOffset = 6;
-			int bottomOffset = 6;
+			int halfWidth = 6;
+			int length = 6;
 
 			Point[] pts=
 			{
 				new Point(tip.X, tip.Y),
-				new Point(tip.X-bottomOffset, tip.Y-tipOffset),
-				new Point(tip.X-bottomOffset, tip.Y+bottomOffset)
+				new Point(tip.X-length, tip.Y-halfWidth),
+				new Point(tip.X-length, tip.Y+length)
 			};
 			g.FillPolygon(new SolidBrush(color),pts);
 		}
 
 		void DrawArrowLeft(Graphics g, Point tip, Color color) 
 		{
-			int tipOffset = 6;
-			int bottomOffset = 6;
+			int halfWidth = 6;
+			int length = 6;
 
 			Point[] pts=
 			{
 				new Point(tip.X, tip.Y),
-				new Point(tip.X+bottomOffset, tip.Y-tipOffset),
-				new Point(tip.X+bottomOffset, tip.Y+bottomOffset)
+				new Point(tip.X+length, tip.Y-halfWidth),
+				new Point(tip.X+length, tip.Y+length)
 			};
 			g.FillPolygon(new SolidBrush(color),pts);
 		}
