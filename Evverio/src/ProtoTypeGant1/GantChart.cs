@@ -197,8 +197,8 @@ namespace ProtoTypeGant1
 
 			GraphicsContainer container = g.BeginContainer();
 			g.TranslateTransform(-hScrollBar1.Value, 0);
-			DrawWaitPanel(g, rectangle);
-			DrawClippedRender(g, rectangle, rows * dataRowHeight, visibleStart, visibleEnd, rows);
+			ClearBackground(g, rectangle);
+			DrawDayGrid(g, rectangle, rows * dataRowHeight, visibleStart, visibleEnd, rows);
 			DrawGantts(g, rectangle);
 			DrawLinks(g, rectangle);
 			DrawDayCaptions(g, rectangle, visibleStart, visibleEnd);
@@ -600,7 +600,7 @@ namespace ProtoTypeGant1
 		/// <param name="g"></param>
 		/// <param name="x"></param>
 		/// <param name="dt"></param>
-		void DrawMyText(Graphics g, int x, DateTime dt) 
+		void DrawDayCaption(Graphics g, int x, DateTime dt) 
 		{
 			// Maps the world origin to device space, so the caption stays at the top when the
 			// graphics are translated.
@@ -663,7 +663,7 @@ namespace ProtoTypeGant1
 			while(dt <= dtMax) 
 			{
 				renderedDays = renderedDays + 1;
-				DrawMyText(g, x, dt);
+				DrawDayCaption(g, x, dt);
 				x += dayWidth * 4;
 				dt = dt.AddDays(1);
 			}
@@ -688,7 +688,7 @@ namespace ProtoTypeGant1
 		/// <summary>
 		/// Draws the row backgrounds and day columns from dt up to dtMax.
 		/// </summary>
-		void DrawClippedRender(Graphics g, Rectangle rectangle, int chartHeight, DateTime dt, DateTime dtMax, int rows) 
+		void DrawDayGrid(Graphics g, Rectangle rectangle, int chartHeight, DateTime dt, DateTime dtMax, int rows) 
 		{
 			TimeSpan span = dt.Subtract(startDate);
 			int x = (int)span.TotalDays * dayWidth * 4;
@@ -945,7 +945,7 @@ namespace ProtoTypeGant1
 		/// </summary>
 		/// <param name="g"></param>
 		/// <param name="rectangle"></param>
-		void DrawWaitPanel(Graphics g, Rectangle rectangle) 
+		void ClearBackground(Graphics g, Rectangle rectangle) 
 		{
 			PointF p = TransformPoint(g, new PointF(0,0));
 			g.FillRectangle(new SolidBrush(controlBackColor), p.X, p.Y , base.Width, base.Height);
@@ -1061,7 +1061,7 @@ namespace ProtoTypeGant1
 		/// </summary>
 		/// <param name="g"></param>
 		/// <param name="rectangle"></param>
-		void DrawClip(Graphics g, Rectangle rectangle) 
+		void DrawWeekGrid(Graphics g, Rectangle rectangle) 
 		{
 			// Clip to the window
 			g.SetClip(rectangle);
