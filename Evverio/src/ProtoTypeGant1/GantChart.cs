@@ -477,28 +477,28 @@ namespace ProtoTypeGant1
 				{
 					g.FillRectangle(new SolidBrush(Color.Black), placement.Bounds);
 
-					// Recovers the margin used at layout time. The bracket size n depends on
-					// dayBarHeight, not on the bar itself.
+					// Recovers the margin used at layout time. The bracket size capSize depends
+					// on dayBarHeight, not on the bar itself.
 					int margin = (dataRowHeight - placement.Bounds.Height) / 2;
-					int n = dayBarHeight - margin - 5;
+					int capSize = dayBarHeight - margin - 5;
 
 					Rectangle rect = placement.Bounds;
 
 					// Bracket end on the left
 					Point leftBottom = new Point(rect.X, rect.Bottom);
-					// The triangle is 2n wide and points n px down from the bar's bottom edge. The
-					// rectangle above it joins the triangle to the bar.
-					Point p1 = new Point(leftBottom.X - n, rect.Bottom);
-					Point p2 = new Point(leftBottom.X + n, rect.Bottom);
-					Point p3 = new Point(leftBottom.X, rect.Bottom + n);
+					// The triangle is 2 * capSize wide and points capSize px down from the bar's
+					// bottom edge. The rectangle above it joins the triangle to the bar.
+					Point p1 = new Point(leftBottom.X - capSize, rect.Bottom);
+					Point p2 = new Point(leftBottom.X + capSize, rect.Bottom);
+					Point p3 = new Point(leftBottom.X, rect.Bottom + capSize);
 					g.FillPolygon(new SolidBrush(Color.Black), new Point[] { p1, p2, p3 });
 					g.FillRectangle(new SolidBrush(Color.Black), p1.X, rect.Y, p2.X - p1.X, rect.Height);
 
 					// Bracket end on the right
 					Point rightBottom = new Point(rect.Right, rect.Bottom);
-					Point p4 = new Point(rightBottom.X - n, rect.Bottom);
-					Point p5 = new Point(rightBottom.X + n, rect.Bottom);
-					Point p6 = new Point(rightBottom.X, rect.Bottom + n);
+					Point p4 = new Point(rightBottom.X - capSize, rect.Bottom);
+					Point p5 = new Point(rightBottom.X + capSize, rect.Bottom);
+					Point p6 = new Point(rightBottom.X, rect.Bottom + capSize);
 					g.FillPolygon(new SolidBrush(Color.Black), new Point[] { p4, p5, p6 });
 					g.FillRectangle(new SolidBrush(Color.Black), p4.X, rect.Y, p5.X - p4.X, rect.Height);
 				}
@@ -551,21 +551,21 @@ namespace ProtoTypeGant1
 					g.FillRectangle(new SolidBrush(Color.Black), placement.Bounds);
 
 					int margin = (dataRowHeight - placement.Bounds.Height) / 2;
-					int n = dayBarHeight - margin - 5;
+					int capSize = dayBarHeight - margin - 5;
 
 					Rectangle rect = placement.Bounds;
 
 					Point leftBottom = new Point(rect.X, rect.Bottom);
-					Point p1 = new Point(leftBottom.X - n, rect.Bottom);
-					Point p2 = new Point(leftBottom.X + n, rect.Bottom);
-					Point p3 = new Point(leftBottom.X, rect.Bottom + n);
+					Point p1 = new Point(leftBottom.X - capSize, rect.Bottom);
+					Point p2 = new Point(leftBottom.X + capSize, rect.Bottom);
+					Point p3 = new Point(leftBottom.X, rect.Bottom + capSize);
 					g.FillPolygon(new SolidBrush(Color.Black), new Point[] { p1, p2, p3 });
 					g.FillRectangle(new SolidBrush(Color.Black), p1.X, rect.Y, p2.X - p1.X, rect.Height);
 
 					Point rightBottom = new Point(rect.Right, rect.Bottom);
-					Point p4 = new Point(rightBottom.X - n, rect.Bottom);
-					Point p5 = new Point(rightBottom.X + n, rect.Bottom);
-					Point p6 = new Point(rightBottom.X, rect.Bottom + n);
+					Point p4 = new Point(rightBottom.X - capSize, rect.Bottom);
+					Point p5 = new Point(rightBottom.X + capSize, rect.Bottom);
+					Point p6 = new Point(rightBottom.X, rect.Bottom + capSize);
 					g.FillPolygon(new SolidBrush(Color.Black), new Point[] { p4, p5, p6 });
 					g.FillRectangle(new SolidBrush(Color.Black), p4.X, rect.Y, p5.X - p4.X, rect.Height);
 				}
@@ -620,23 +620,23 @@ namespace ProtoTypeGant1
 			int offset = 0;
 			for(int i = 0; i < quarters; i++)
 			{
-				string xstring = "";
+				string hourText = "";
 				switch(i)
 				{
 					case 0:
-						xstring = "0";
+						hourText = "0";
 						offset = 0;
 						break;
 					case 1:
-						xstring = "6";
+						hourText = "6";
 						offset = dayWidth;
 						break;
 					case 2:
-						xstring = "12";
+						hourText = "12";
 						offset = dayWidth*2;
 						break;
 					case 3:
-						xstring = "18";
+						hourText = "18";
 						offset = dayWidth*3;
 						break;
 				}
@@ -644,7 +644,7 @@ namespace ProtoTypeGant1
 				g.FillRectangle(new SolidBrush(captionBackColor), x+offset, y+captionHeight, dayWidth, dayBarHeight);
 				g.DrawRectangle(captionPen, x+offset, y+captionHeight, dayWidth, dayBarHeight);
 				// The hour marks are drawn in wheat; the shared textBrush keeps the caption text color.
-				g.DrawString(xstring, new Font("Tahoma",8,FontStyle.Bold), Brushes.Wheat, new RectangleF(x+offset, y+captionHeight, dayWidth, dayBarHeight), sf);
+				g.DrawString(hourText, new Font("Tahoma",8,FontStyle.Bold), Brushes.Wheat, new RectangleF(x+offset, y+captionHeight, dayWidth, dayBarHeight), sf);
 			}
 		}
 
@@ -1011,42 +1011,42 @@ namespace ProtoTypeGant1
 				int offset = 0;
 				for(int i = 0; i < 7; i++)
 				{
-					string xstring = "";
+					string dayLetter = "";
 					switch(i)
 					{
 						case 0:
-							xstring = "M";
+							dayLetter = "M";
 							offset = 0;
 							break;
 						case 1:
-							xstring = "T";
+							dayLetter = "T";
 							offset = dayWidth;
 							break;
 						case 2:
-							xstring = "W";
+							dayLetter = "W";
 							offset = dayWidth*2;
 							break;
 						case 3:
-							xstring = "T";
+							dayLetter = "T";
 							offset = dayWidth*3;
 							break;
 						case 4:
-							xstring = "F";
+							dayLetter = "F";
 							offset = dayWidth*4;
 							break;
 						case 5:
-							xstring = "S";
+							dayLetter = "S";
 							offset = dayWidth*5;
 							break;
 						case 6:
-							xstring = "S";
+							dayLetter = "S";
 							offset = dayWidth*6;
 							break;
 					}
 
 					g.FillRectangle(new SolidBrush(captionBackColor), x+offset, captionHeight, dayWidth, dayBarHeight);
 					g.DrawRectangle(captionPen, x+offset, captionHeight, dayWidth, dayBarHeight);
-					g.DrawString(xstring, font, textBrush, new RectangleF(x+offset, captionHeight, dayWidth, dayBarHeight), sf);
+					g.DrawString(dayLetter, font, textBrush, new RectangleF(x+offset, captionHeight, dayWidth, dayBarHeight), sf);
 				}
 				font.Dispose();
 				sf.Dispose();
@@ -1068,23 +1068,23 @@ namespace ProtoTypeGant1
 
 			int x = 0;
 
-			int xmaxloc;
+			int rowCount;
 			try 
 			{
 				// Reading RowCount with no bound data falls back to zero rows.
-				xmaxloc = projectData.RowCount;
+				rowCount = projectData.RowCount;
 			} 
 			catch 
 			{
-				xmaxloc = 0;
+				rowCount = 0;
 			}
 
 			// The total height of all rows, whether or not they fit in the control.
-			int chartHeight = xmaxloc * dataRowHeight;
+			int chartHeight = rowCount * dataRowHeight;
 			DateTime day = visibleStart;
 
 			// Fill the rows in alternating colors
-			for(int i = 0; i < xmaxloc; i++)
+			for(int i = 0; i < rowCount; i++)
 			{
 				if(i % 2 == 0)
 					g.FillRectangle(new SolidBrush(chartBackColor), 0, captionHeight+dayBarHeight+1+dataRowHeight*i, base.Width, dataRowHeight);
@@ -1121,7 +1121,7 @@ namespace ProtoTypeGant1
 			}
 
 			// Draw my horizontal lines
-			for(int i = 0; i < xmaxloc; i++)
+			for(int i = 0; i < rowCount; i++)
 			{
 				if(showRowLines)
 					g.DrawLine(linePen, 0, captionHeight+dayBarHeight+1+dataRowHeight*i, base.Width, captionHeight+dayBarHeight+1+dataRowHeight*i);
@@ -1134,28 +1134,28 @@ namespace ProtoTypeGant1
 
 		void WriteDebugInfo(Graphics g, Rectangle rectangle) 
 		{
-			StringBuilder a = new StringBuilder();
-			SolidBrush s = new SolidBrush(Color.Black);
+			StringBuilder metricsText = new StringBuilder();
+			SolidBrush brush = new SolidBrush(Color.Black);
 
-			a.Append(string.Concat("Metrics\r\nClient Window :  ", base.Width.ToString(), ",", base.Height.ToString(), "\r\n"));
-			a.Append(string.Concat("              Horiz. Scoll Pos. = ", this.hScrollBar1.Value, "\r\n"));
-			a.Append(string.Concat("              Clipped Start Date  = ", this.visibleStart.ToString("dd-MMM-yyyy"), "\r\n"));
-			a.Append(string.Concat("              Clipped End Date  = ", this.visibleEnd.ToString("dd-MMM-yyyy"), "\r\n"));
-			a.Append(string.Concat("            Weeks Rendered  = ", this.renderedDays.ToString(), "\r\n"));
-			a.Append(string.Concat("              Y-OffSet = ", yOffset.ToString(), "\r\n"));
-			a.Append(string.Concat("              Mouse (x,y) = ", mouseX.ToString(), ",", mouseY.ToString(), "\r\n"));
-			a.Append(string.Concat("              this (height,width) = ", base.Height.ToString(), ",", base.Width.ToString(), "\r\n"));
-			a.Append("               VScroll H,max,val,lch,smch = "+this.vScrollBar1.Height.ToString()+","+this.vScrollBar1.Maximum.ToString()+","+this.vScrollBar1.Value.ToString()+","+this.vScrollBar1.LargeChange.ToString()+","+this.vScrollBar1.SmallChange.ToString()+"\r\n");
+			metricsText.Append(string.Concat("Metrics\r\nClient Window :  ", base.Width.ToString(), ",", base.Height.ToString(), "\r\n"));
+			metricsText.Append(string.Concat("              Horiz. Scoll Pos. = ", this.hScrollBar1.Value, "\r\n"));
+			metricsText.Append(string.Concat("              Clipped Start Date  = ", this.visibleStart.ToString("dd-MMM-yyyy"), "\r\n"));
+			metricsText.Append(string.Concat("              Clipped End Date  = ", this.visibleEnd.ToString("dd-MMM-yyyy"), "\r\n"));
+			metricsText.Append(string.Concat("            Weeks Rendered  = ", this.renderedDays.ToString(), "\r\n"));
+			metricsText.Append(string.Concat("              Y-OffSet = ", yOffset.ToString(), "\r\n"));
+			metricsText.Append(string.Concat("              Mouse (x,y) = ", mouseX.ToString(), ",", mouseY.ToString(), "\r\n"));
+			metricsText.Append(string.Concat("              this (height,width) = ", base.Height.ToString(), ",", base.Width.ToString(), "\r\n"));
+			metricsText.Append("               VScroll H,max,val,lch,smch = "+this.vScrollBar1.Height.ToString()+","+this.vScrollBar1.Maximum.ToString()+","+this.vScrollBar1.Value.ToString()+","+this.vScrollBar1.LargeChange.ToString()+","+this.vScrollBar1.SmallChange.ToString()+"\r\n");
 			// Needs bound data; projectData is read here without a null check.
-			a.Append(string.Concat("               Visible/Rendered = ", projectData.VisibleList.Count, "/", tasks.Count, "\r\n"));
+			metricsText.Append(string.Concat("               Visible/Rendered = ", projectData.VisibleList.Count, "/", tasks.Count, "\r\n"));
 
 			PointF p = TransformPoint(g, new PointF(100,100));
-			g.DrawString(a.ToString(),new Font("Tahoma",8,FontStyle.Bold),s,p); 
+			g.DrawString(metricsText.ToString(),new Font("Tahoma",8,FontStyle.Bold),brush,p); 
 		}
 
-		public PointF TransformPoint(Graphics g, PointF px) 
+		public PointF TransformPoint(Graphics g, PointF point) 
 		{
-			PointF[] points = {px};
+			PointF[] points = {point};
 			// Converts world coordinates to device coordinates through the current transform.
 			GanttView.DeviceToWorld(g, points);
 			return points[0];
