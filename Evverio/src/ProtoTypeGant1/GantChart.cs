@@ -602,7 +602,7 @@ namespace ProtoTypeGant1
 		/// <param name="dt"></param>
 		void DrawDayCaption(Graphics g, int x, DateTime dt) 
 		{
-			// Maps the world origin to device space, so the caption stays at the top when the
+			// Maps the device origin to world space, so the caption stays at the top when the
 			// graphics are translated.
 			PointF p = TransformPoint(g, new PointF(0,0));
 			int y = (int)p.Y;
@@ -1156,7 +1156,7 @@ namespace ProtoTypeGant1
 		public PointF TransformPoint(Graphics g, PointF point) 
 		{
 			PointF[] points = {point};
-			// Converts world coordinates to device coordinates through the current transform.
+			// Converts device coordinates to world coordinates through the current transform.
 			GanttView.DeviceToWorld(g, points);
 			return points[0];
 		}
