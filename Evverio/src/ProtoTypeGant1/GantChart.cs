@@ -387,7 +387,6 @@ namespace ProtoTypeGant1
 					continue;
 
 				StringBuilder sb = new StringBuilder();
-				Brush solidBrush=Brushes.Black;
 
 				if(placement.Task.Type == RowKind.MileStone) 
 					sb.Append("Milestone\r\n");
@@ -416,7 +415,7 @@ namespace ProtoTypeGant1
 					box.Inflate(2,2);
 					g.FillRectangle(Brushes.Cornsilk,box);
 					g.DrawRectangle(Pens.Black,box);
-					g.DrawString(sb.ToString(), tooltipFont, solidBrush, new Point(mouseX+20,mouseY+20));
+					g.DrawString(sb.ToString(), tooltipFont, Brushes.Black, new Point(mouseX+20,mouseY+20));
 					break;
 				}
 
@@ -429,7 +428,7 @@ namespace ProtoTypeGant1
 					box.Inflate(2,2);
 					g.FillRectangle(Brushes.Cornsilk,box);
 					g.DrawRectangle(Pens.Black,box);
-					g.DrawString(sb.ToString(), tooltipFont, solidBrush, new Point(mouseX-width-20,mouseY-height-20));
+					g.DrawString(sb.ToString(), tooltipFont, Brushes.Black, new Point(mouseX-width-20,mouseY-height-20));
 				}
 				// Stops after the first hit, whether or not a tooltip was drawn.
 				break;
