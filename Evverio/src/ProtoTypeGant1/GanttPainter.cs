@@ -14,38 +14,35 @@ namespace ProtoTypeGant1
 		public void SetGridDivisions() {}
 		public float GetGridDivisions()
 		{
-			// Kept equal to _gridDivisions, the four six-hour blocks per day.
-			return 4;
+			return _gridDivisions;
 		}
 		public void DrawCaptionItem(System.Drawing.Graphics g,int xoffset,System.DateTime currentDay,Pen gridPen,int gridWidth,
 				int captionHeight,int dayBarHeight,Color captionBackColor,Color captionBackColor2,SolidBrush textBrush)
 		{
 			try
 			{
-				Graphics g2 = g;
-
 				float capXOffset = 0; 
 				float capYOffset = 0;
 
 				// Maps the device top-left into world coordinates, so the caption keeps to the
 				// visible top when the view is scrolled vertically.
-				PointF captionOffset = TranslateScreenToLogical(g2,new PointF(capXOffset,capYOffset));
+				PointF captionOffset = TranslateScreenToLogical(g,new PointF(capXOffset,capYOffset));
 				int y = (int)captionOffset.Y;
 
-				LinearGradientBrush myb = new LinearGradientBrush(new Rectangle(0,y,gridWidth * _gridDivisions,captionHeight),                    
+				LinearGradientBrush captionBrush = new LinearGradientBrush(new Rectangle(0,y,gridWidth * _gridDivisions,captionHeight),                    
 					captionBackColor,captionBackColor2,90.0f,true);
-				g.FillRectangle(myb,xoffset,y ,gridWidth * _gridDivisions,captionHeight);
-				myb.Dispose();
+				g.FillRectangle(captionBrush,xoffset,y ,gridWidth * _gridDivisions,captionHeight);
+				captionBrush.Dispose();
 
 				g.DrawRectangle(gridPen,xoffset,y ,gridWidth * _gridDivisions,captionHeight);
-				StringFormat e = new StringFormat(StringFormatFlags.NoWrap);
-				e.Alignment = StringAlignment.Center;
-				e.LineAlignment = StringAlignment.Center;
+				StringFormat centerFormat = new StringFormat(StringFormatFlags.NoWrap);
+				centerFormat.Alignment = StringAlignment.Center;
+				centerFormat.LineAlignment = StringAlignment.Center;
 				Font captionFont = new Font("Tahoma", 8, FontStyle.Bold);
 				SolidBrush backBrush = new SolidBrush(captionBackColor);
 				g.DrawString(currentDay.ToString("ddd dd MMM"),
 					captionFont,
-					textBrush,new RectangleF(xoffset,y,gridWidth * _gridDivisions,captionHeight),e);
+					textBrush,new RectangleF(xoffset,y,gridWidth * _gridDivisions,captionHeight),centerFormat);
 
 				int startPos = 0;
 				for(int i = 0; i < _gridDivisions; i++)
@@ -76,11 +73,11 @@ namespace ProtoTypeGant1
 					g.DrawRectangle(gridPen,xoffset + startPos,y + captionHeight,gridWidth,dayBarHeight);
 				
 					g.DrawString(drawText,captionFont, textBrush,new RectangleF(xoffset + startPos,y + captionHeight,
-						gridWidth,dayBarHeight),e);
+						gridWidth,dayBarHeight),centerFormat);
 				}
 				captionFont.Dispose();
 				backBrush.Dispose();
-				e.Dispose();
+				centerFormat.Dispose();
 			}
 			catch(Exception)
 			{
@@ -97,7 +94,6 @@ namespace ProtoTypeGant1
 		// The day count is truncated to whole days before scaling. Each day cell is gridWidth × 4
 		// wide, for example 25 × 4 = 100 px.
 		xoffset=(int)daysPassed * gridWidth * _gridDivisions;
-		weekGridPen = Pens.Black;
 		while(currentDay <= endDay)
 		{
 			DrawCaptionItem(g,xoffset,currentDay,gridPen,gridWidth,captionHeight,dayBarHeight,captionBackColor,
@@ -194,48 +190,48 @@ namespace ProtoTypeGant1
 			int dayBarHeight)
 		{
 			int j = 0;
-			foreach(ItemPlacement yy in myModel.VisibleList)
+			foreach(ItemPlacement item in myModel.VisibleList)
 			{
-				if (yy.Task != null)
+				if (item.Task != null)
 				{
 					// Counts whole days only, plus one so that a same-day task still spans one day
 					// cell. The width is recomputed from minutes further down for headers and
 					// tasks.
-					int daySpan = yy.Task.Finish.Subtract(yy.Task.Start).Days + 1;
-					TimeSpan xoffset = yy.Task.Start.Subtract(startRange);
-					int daysFromStart = xoffset.Days;
+					int daySpan = item.Task.Finish.Subtract(item.Task.Start).Days + 1;
+					TimeSpan sinceStart = item.Task.Start.Subtract(startRange);
+					int daysFromStart = sinceStart.Days;
 
 					Rectangle drawRect;
 					int barHeight;
 					int barTop;
-					float dividePerHour;
+					float pixelsPerMinute;
 					TimeSpan duration;
 
-					if (yy.Task.Type == RowKind.MileStone)
+					if (item.Task.Type == RowKind.MileStone)
 					{
 						barHeight = (dataRowHeight*80)/100;
 						barTop = (dataRowHeight - barHeight)/2;
 						drawRect = new Rectangle(daysFromStart * gridWidth * _gridDivisions,
 							captionHeight + dayBarHeight + j * dataRowHeight + barTop,barHeight,barHeight);
-						// This is pixels per minute: one block of gridWidth covers 6 hours, which
-						// is 360 minutes. With gridWidth 30 that gives 30/360 ≈ 0.083 px per
-						// minute, so a 09:30 start (570 min) moves the bar 47 px into its day.
-						dividePerHour = (float)gridWidth/6/60;
-						drawRect.X += (int)((yy.Task.Start.Hour * 60 + yy.Task.Start.Minute) * dividePerHour);
+						// One block of gridWidth covers 6 hours, which is 360 minutes. With
+						// gridWidth 30 that gives 30/360 ≈ 0.083 px per minute, so a 09:30 start
+						// (570 min) moves the bar 47 px into its day.
+						pixelsPerMinute = (float)gridWidth/6/60;
+						drawRect.X += (int)((item.Task.Start.Hour * 60 + item.Task.Start.Minute) * pixelsPerMinute);
 					}
-					else if (yy.Task.Type == RowKind.Header)
+					else if (item.Task.Type == RowKind.Header)
 					{
 						barHeight = (dataRowHeight*30)/100;
 						barTop = (dataRowHeight - barHeight)/2;
 						drawRect = new Rectangle(daysFromStart * gridWidth * _gridDivisions,
 							captionHeight + dayBarHeight + j * dataRowHeight + barTop,
 							daySpan * gridWidth * _gridDivisions,barHeight);
-						dividePerHour = (float)gridWidth/6/60;
-						drawRect.X += (int)((yy.Task.Start.Hour * 60 + yy.Task.Start.Minute) * dividePerHour);
-						duration = yy.Task.Finish.Subtract(yy.Task.Start);
+						pixelsPerMinute = (float)gridWidth/6/60;
+						drawRect.X += (int)((item.Task.Start.Hour * 60 + item.Task.Start.Minute) * pixelsPerMinute);
+						duration = item.Task.Finish.Subtract(item.Task.Start);
 						// Width comes from the exact minute duration. A 1 day 12 hour header at
 						// gridWidth 30 is 2160 min × 0.083 = 180 px.
-						drawRect.Width = (int)((duration.Days * 24 * 60 + duration.Hours * 60 + duration.Minutes) * dividePerHour);
+						drawRect.Width = (int)((duration.Days * 24 * 60 + duration.Hours * 60 + duration.Minutes) * pixelsPerMinute);
 					}
 					else
 					{
@@ -244,10 +240,10 @@ namespace ProtoTypeGant1
 						drawRect = new Rectangle(daysFromStart * gridWidth * _gridDivisions,
 							captionHeight + dayBarHeight + j * dataRowHeight + barTop,
 							daySpan * gridWidth * _gridDivisions,barHeight);
-						dividePerHour = (float)gridWidth/6/60;
-						drawRect.X += (int)((yy.Task.Start.Hour * 60 + yy.Task.Start.Minute) * dividePerHour);
-						duration = yy.Task.Finish.Subtract(yy.Task.Start);
-						drawRect.Width = (int)((duration.Days * 24 * 60 + duration.Hours * 60 + duration.Minutes) * dividePerHour);
+						pixelsPerMinute = (float)gridWidth/6/60;
+						drawRect.X += (int)((item.Task.Start.Hour * 60 + item.Task.Start.Minute) * pixelsPerMinute);
+						duration = item.Task.Finish.Subtract(item.Task.Start);
+						drawRect.Width = (int)((duration.Days * 24 * 60 + duration.Hours * 60 + duration.Minutes) * pixelsPerMinute);
 
 						// A task whose start equals its finish would get zero width, so it is kept
 						// at 1 px to stay visible.
@@ -257,8 +253,8 @@ namespace ProtoTypeGant1
 
 					// These bounds are what DrawPrintTasks paints, so UpdateView must have run
 					// before printing.
-					yy.Bounds = drawRect;
-					renderList.Add(yy);
+					item.Bounds = drawRect;
+					renderList.Add(item);
 				}
 				// The row counter advances even for items without a task, so every bar stays on
 				// the same row as its entry in VisibleList.
@@ -278,17 +274,17 @@ namespace ProtoTypeGant1
 		{
 			// The number of whole days that fit in the client area, for example (800/25)/4 = 8
 			// days.
-			int xclipstart = (clientWidth/gridWidth) /_gridDivisions ;
-			return clipDate.AddDays(xclipstart);
+			int visibleDays = (clientWidth/gridWidth) /_gridDivisions ;
+			return clipDate.AddDays(visibleDays);
 		}
 
 		public System.Drawing.PointF TranslateScreenToLogical(System.Drawing.Graphics g, System.Drawing.PointF pt)
 		{
-			System.Drawing.PointF[] mousePts = new System.Drawing.PointF[1];
-			mousePts[0] = pt;
+			System.Drawing.PointF[] points = new System.Drawing.PointF[1];
+			points[0] = pt;
 			// Converts from device to world space, the reverse of the current Graphics transform.
-			GanttView.DeviceToWorld(g, mousePts);
-			return mousePts[0];
+			GanttView.DeviceToWorld(g, points);
+			return points[0];
 		}
 
 		public int GetPagesAcross(System.Drawing.Rectangle clipRect,int gridWidth,int gridSectionWidth,
@@ -301,16 +297,15 @@ namespace ProtoTypeGant1
 			//Make sure enddate is set to a monday
 			while(endDateVis.DayOfWeek != DayOfWeek.Monday)
 			{
-				double addx = 1; 
-				endDateVis = endDateVis.AddDays(addx);
+				endDateVis = endDateVis.AddDays(1);
 			}
 
-			TimeSpan tois= endDateVis.Subtract(startRange);
-			int vxoffset= (tois.Days * gridWidth * _gridDivisions);
+			TimeSpan span= endDateVis.Subtract(startRange);
+			int chartWidth= (span.Days * gridWidth * _gridDivisions);
 
 			// For example, gridSectionWidth 200, 14 days at gridWidth 25 (1400 px) and a 700 px
 			// clip width give 1600/700 = 2.29, which rounds up to 3 pages across.
-			float totalPageWidth = (float)(gridSectionWidth + vxoffset)/clipRect.Width;
+			float totalPageWidth = (float)(gridSectionWidth + chartWidth)/clipRect.Width;
 			double ceilingx = Math.Ceiling(totalPageWidth);
 
 			totalPagesX = (int)ceilingx;
@@ -343,12 +338,12 @@ namespace ProtoTypeGant1
 			int dataRowHeight,int dayBarHeight,int captionHeight,int pageX, int pageY,
 			System.DateTime startRange,System.DateTime endRange,int gridWidth)
 		{
-			GraphicsUnit gu = g.PageUnit;
-			GraphicsContainer cont = g.BeginContainer();
+			GraphicsUnit pageUnit = g.PageUnit;
+			GraphicsContainer container = g.BeginContainer();
 
 			// The page unit is set again inside the new container so that the translation below is
 			// measured in the caller's units.
-			g.PageUnit = gu;
+			g.PageUnit = pageUnit;
 
 			//Shift drawing area to the current page
 			g.TranslateTransform(-1 * pageX * clipRect.Width,-1 * (clipRect.Height - dayBarHeight - captionHeight) * pageY,	
@@ -367,10 +362,10 @@ namespace ProtoTypeGant1
 			// Tasks and constraints are painted after the grid so they sit on top of it.
 			DrawPrintTasks(parent,ref g,clipRect,captionHeight,dayBarHeight,dataRowHeight,startRange,endRange,gridWidth);
 			parent.DrawConstraints(g,clipRect);
-			g.EndContainer(cont);                
+			g.EndContainer(container);                
 
-			cont = g.BeginContainer();
-			g.PageUnit = gu;
+			container = g.BeginContainer();
+			g.PageUnit = pageUnit;
 
 			// This shift is horizontal only, so the caption stays at the top of every printed
 			// page. It is drawn last, over any bars that scroll under it.
@@ -378,7 +373,7 @@ namespace ProtoTypeGant1
 				
 			//Draw the caption area
 			DrawPrintCaption(ref g,clipRect,startRange,endRange,gridWidth,captionHeight,dayBarHeight);
-			g.EndContainer(cont);                
+			g.EndContainer(container);                
 
 		}
 
@@ -387,53 +382,53 @@ namespace ProtoTypeGant1
 		{
 			int yOffset = 0;
 
-			using (Font boldFont = new Font("Arial",8))
+			using (Font captionFont = new Font("Arial",8))
 			{
-				using (SolidBrush btext = new SolidBrush(Color.Black))
+				using (SolidBrush textBrush = new SolidBrush(Color.Black))
 				{
-					int dayntimeoffset = 0;
+					int dayOffset = 0;
 					DateTime day = startDay;
 					while(day < endDay)
 					{
 						// Render the day header
-						Rectangle r = new Rectangle(dayntimeoffset,yOffset,_gridDivisions * gridWidth,captionHeight);
+						Rectangle r = new Rectangle(dayOffset,yOffset,_gridDivisions * gridWidth,captionHeight);
 						g.FillRectangle(Brushes.Beige,r);
 						g.DrawRectangle(Pens.Black,r);
 						StringFormat drawFormat = new StringFormat(StringFormatFlags.NoWrap);
 						drawFormat.Trimming = StringTrimming.Character;
 						drawFormat.Alignment = StringAlignment.Center;
 						drawFormat.LineAlignment = StringAlignment.Center;
-						g.DrawString(day.ToString("ddd dd MMM"),boldFont,btext,r,drawFormat);
+						g.DrawString(day.ToString("ddd dd MMM"),captionFont,textBrush,r,drawFormat);
 
 						// Render the hour blocks of the day bar
 						for (int i = 0;i < _gridDivisions;i++)
 						{
-							string sd = "";
+							string hourText = "";
 							switch(i)
 							{	case 0:
-									sd = "0";
+									hourText = "0";
 									break;
 								case 1:
-									sd = "6";
+									hourText = "6";
 									break;
 								case 2:
-									sd = "12";
+									hourText = "12";
 									break;
 								case 3:
-									sd = "18";
+									hourText = "18";
 									break;
 								default:
 									break;
 							}
-							Rectangle hourRect = new Rectangle(dayntimeoffset + (i*gridWidth),yOffset + captionHeight,gridWidth,dayBarHeight);
+							Rectangle hourRect = new Rectangle(dayOffset + (i*gridWidth),yOffset + captionHeight,gridWidth,dayBarHeight);
 							g.FillRectangle(Brushes.Beige,hourRect);
 							g.DrawRectangle(Pens.Black,hourRect);
-							g.DrawString(sd,boldFont,btext,hourRect,drawFormat);
+							g.DrawString(hourText,captionFont,textBrush,hourRect,drawFormat);
 						}
 						drawFormat.Dispose();
 
 						// advance date and offset
-						dayntimeoffset = dayntimeoffset + (gridWidth * _gridDivisions);
+						dayOffset = dayOffset + (gridWidth * _gridDivisions);
 						day = day.AddDays(1);
 					}
 				}
@@ -443,25 +438,25 @@ namespace ProtoTypeGant1
 		private void DrawPrintTasks(GantControl parent,ref Graphics g,Rectangle clipRect,int captionHeight,
 			int dayBarHeight,int dataRowHeight,DateTime startRange,DateTime endRange,int gridWidth)
 		{
-			foreach(ItemPlacement yy in parent.ProjectData.VisibleList)
+			foreach(ItemPlacement item in parent.ProjectData.VisibleList)
 			{
 				// Items lying entirely outside the printed range are skipped; items that only
 				// partly overlap it are still drawn.
-				if (yy.Task.Start > endRange)
+				if (item.Task.Start > endRange)
 					continue;
-				if (yy.Task.Finish < startRange)
+				if (item.Task.Finish < startRange)
 					continue;
 
-				switch(yy.Task.Type)
+				switch(item.Task.Type)
 				{
 					case RowKind.MileStone:
-						parent.DrawMilestone(g,yy.Bounds,false);
+						parent.DrawMilestone(g,item.Bounds,false);
 						break;
 					case RowKind.Header:
-						parent.DrawSummaryBar(g,yy,false);
+						parent.DrawSummaryBar(g,item,false);
 						break;
 					case RowKind.Task:
-						parent.DrawTask(g,yy,false);
+						parent.DrawTask(g,item,false);
 						break;
 					default:
 						break;
