@@ -48,14 +48,14 @@ namespace ProtoTypeGant1
                
                 // Draws one extra week past endDay so the caption still covers the right edge when
                 // the view ends mid-week.
-                while (currentDay <= endDay.AddDays(7))
+                while (currentDay <= endDay.AddDays(daysInWeek))
                 {
                     DrawCaptionItem(g, xoffset, currentDay, gridPen, gridWidth, 
                                     captionHeight, dayBarHeight, captionBackColor, 
                                     captionBackColor2, textBrush);
 
                     xoffset += gridWidth * daysInWeek;
-                    currentDay = currentDay.AddDays(7);
+                    currentDay = currentDay.AddDays(daysInWeek);
                 }
         }
 
@@ -64,11 +64,10 @@ namespace ProtoTypeGant1
                        Color captionBackColor, Color captionBackColor2, 
                        SolidBrush textBrush)
         {
-            Graphics gSide = g;
             PointF mapPoint;
             // The caption is pinned to the top of the visible area: the device origin mapped into
             // world space gives the current scrolled Y.
-            mapPoint = TranslateScreenToLogical(gSide, new PointF(0,0));
+            mapPoint = TranslateScreenToLogical(g, new PointF(0,0));
 
             //fill colour
             LinearGradientBrush captionBrush =
@@ -173,9 +172,7 @@ namespace ProtoTypeGant1
             Color horizontalLine, bool renderWeekEnds, Color gantWeekEndColor,
             Color verticalLine, Pen weekGridPen)
         {
-            DateTime origin = startRange;
-
-            TimeSpan dayDiff = currentDay.Subtract(origin);
+            TimeSpan dayDiff = currentDay.Subtract(startRange);
 
             // Pads the end forward to the next Monday so the last partial week still gets its full
             // seven day column; a Monday end is left as is.
@@ -228,7 +225,7 @@ namespace ProtoTypeGant1
                              dayBarHeight, gridWidth, verticalLine, weekGridPen);
 
                 xoffset += gridWidth * daysInWeek;
-                currentDay = currentDay.AddDays(7);
+                currentDay = currentDay.AddDays(daysInWeek);
             }
                     
             // Horizontal lines are drawn a second time after the weekend fills so the shading does
@@ -297,9 +294,9 @@ namespace ProtoTypeGant1
             // One vertical line per week, at its right edge seven cells from xoffset.
             using (Pen weekPen = new Pen(verticalLine))
                 g.DrawLine(weekPen, 
-                       xoffset + gridWidth * 7, 
+                       xoffset + gridWidth * daysInWeek, 
                        captionHeight + dayBarHeight, 
-                       xoffset + gridWidth * 7, 
+                       xoffset + gridWidth * daysInWeek, 
                        captionHeight + dayBarHeight + gridHeight);
         }
 
@@ -318,31 +315,31 @@ namespace ProtoTypeGant1
             {
                 if (ganttItem.Task != null)
                 {
-                    TimeSpan tsSpan = ganttItem.Task.Finish.Subtract(ganttItem.Task.Start);
+                    TimeSpan taskSpan = ganttItem.Task.Finish.Subtract(ganttItem.Task.Start);
                     // Whole days only, plus one so a same-day task still covers a cell; Days
                     // truncates, so 1 day 23 hours counts as 2.
-                    int dayCount = tsSpan.Days + 1;
+                    int dayCount = taskSpan.Days + 1;
 
                     TimeSpan daysSinceStart = ganttItem.Task.Start.Subtract(startRange);
                     // Days truncates toward zero, so a start less than a day before startRange
                     // maps to cell 0 rather than -1.
-                    int daysInt = daysSinceStart.Days;
+                    int daysFromStart = daysSinceStart.Days;
 
-                    Rectangle rct;
-                    int rh;
-                    int rhMin;
+                    Rectangle barRect;
+                    int barHeight;
+                    int barMargin;
 
                     if (ganttItem.Task.Type == RowKind.MileStone)
                     {
-                        // Milestones are square: 80 percent of the row height on both sides,
-                        // centred vertically by rhMin; e.g. row 20 gives 16 with a 2 pixel margin.
-                        rh = (dataRowHeight * 80) / 100;
-                        rhMin = (dataRowHeight - rh) / 2;
+                        // Milestones are square: 80 percent of the row height on both sides, centred
+                        // vertically by barMargin; e.g. row 20 gives 16 with a 2 pixel margin.
+                        barHeight = (dataRowHeight * 80) / 100;
+                        barMargin = (dataRowHeight - barHeight) / 2;
 
-                        rct = new Rectangle(daysInt * gridWidth,
-                                            captionHeight + dayBarHeight + rowCount * dataRowHeight + rhMin,
-                                            rh,
-                                            rh);
+                        barRect = new Rectangle(daysFromStart * gridWidth,
+                                                captionHeight + dayBarHeight + rowCount * dataRowHeight + barMargin,
+                                                barHeight,
+                                                barHeight);
 
                         // Float division keeps sub-pixel scale; with integer division gridWidth /
                         // 24 / 60 would be zero for any gridWidth under 1440.
@@ -351,23 +348,23 @@ namespace ProtoTypeGant1
                         // Shifts the milestone right by its start time of day: one grid cell is 24
                         // * 60 minutes, so with gridWidth 20 a 12:00 start adds 720 * 20 / 1440 =
                         // 10 pixels.
-                        rct.X = rct.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
+                        barRect.X = barRect.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
                     }
                     else if (ganttItem.Task.Type == RowKind.Header)
                     {
                         // Summary bars are drawn thinner than tasks, at 30 percent of the row
                         // height, centred in the row.
-                        rh = (dataRowHeight * 30) / 100;
-                        rhMin = (dataRowHeight - rh) / 2;
+                        barHeight = (dataRowHeight * 30) / 100;
+                        barMargin = (dataRowHeight - barHeight) / 2;
 
-                        rct = new Rectangle(daysInt * gridWidth,
-                                            captionHeight + dayBarHeight + rowCount * dataRowHeight + rhMin,
-                                            dayCount * gridWidth,
-                                            rh);
+                        barRect = new Rectangle(daysFromStart * gridWidth,
+                                                captionHeight + dayBarHeight + rowCount * dataRowHeight + barMargin,
+                                                dayCount * gridWidth,
+                                                barHeight);
 
                         float pixelsPerMinute = gridWidth / 24f / 60f;
 
-                        rct.X = rct.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
+                        barRect.X = barRect.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
 
                         TimeSpan duration = ganttItem.Task.Finish.Subtract(ganttItem.Task.Start);
                         // Total minutes span whole days plus hours and minutes; seconds are
@@ -376,41 +373,41 @@ namespace ProtoTypeGant1
 
                         // Replaces the whole-day width set above with a time-accurate one; e.g.
                         // gridWidth 20 and a 36 hour span gives 2160 * 20 / 1440 = 30 pixels.
-                        rct.Width = (int)(minutes * pixelsPerMinute);
+                        barRect.Width = (int)(minutes * pixelsPerMinute);
                     }
                     else
                     {
                         //task height
-                        rh = (dataRowHeight * 60) / 100;
-                        rhMin = (dataRowHeight - rh) / 2;
+                        barHeight = (dataRowHeight * 60) / 100;
+                        barMargin = (dataRowHeight - barHeight) / 2;
 
-                        int yPos = captionHeight + dayBarHeight + (rowCount * dataRowHeight) + rhMin;
+                        int yPos = captionHeight + dayBarHeight + (rowCount * dataRowHeight) + barMargin;
 
-                        rct = new Rectangle(daysInt * gridWidth,
-                                            yPos,
-                                            dayCount * gridWidth * daysInWeek,
-                                            rh);
+                        barRect = new Rectangle(daysFromStart * gridWidth,
+                                                yPos,
+                                                dayCount * gridWidth * daysInWeek,
+                                                barHeight);
 
                         float pixelsPerMinute = gridWidth / 24f / 60f;
 
-                        rct.X = rct.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
+                        barRect.X = barRect.X + (int)((ganttItem.Task.Start.Hour * 60 + ganttItem.Task.Start.Minute) * pixelsPerMinute);
 
                         TimeSpan duration = ganttItem.Task.Finish.Subtract(ganttItem.Task.Start);
                         int minutes = duration.Days * 24 * 60 + duration.Hours * 60 + duration.Minutes;
 
                         // This overwrites the provisional width from the constructor, so the
                         // dayCount based width above never reaches Bounds.
-                        rct.Width = (int)(minutes * pixelsPerMinute);
+                        barRect.Width = (int)(minutes * pixelsPerMinute);
 
                         // A task whose start and finish fall in the same minute would get zero
                         // width, so it is kept one pixel wide to stay drawable and hittable.
-                        if (rct.Width == 0)
+                        if (barRect.Width == 0)
                         { 
-                            rct.Width = 1; 
+                            barRect.Width = 1; 
                         }
                     }
 
-                    ganttItem.Bounds = rct;
+                    ganttItem.Bounds = barRect;
                     renderList.Add(ganttItem);
                 }
 
@@ -476,9 +473,7 @@ namespace ProtoTypeGant1
   
             // Float division then Ceiling counts a partial page as a full page; e.g. 2500 wide on
             // an 800 page gives 4.
-            float test2 = ((float)totalWidth / clipRect.Width);
-            double test = System.Math.Ceiling(test2);
-            totalPagesX = (int)test;
+            totalPagesX = (int)System.Math.Ceiling((float)totalWidth / clipRect.Width);
 
             // Uses the totalPagesY value passed in, so GetPagesDown must have set it for the total
             // to be right.
@@ -494,13 +489,9 @@ namespace ProtoTypeGant1
              int rowCount = renderList.Count;
              int totalHeight = rowCount * dataRowHeight;
 
-             float test2 = totalHeight;
              // Every page repeats the caption and day bar, so only the remaining height holds
              // rows.
-             float test3 = (clipRect.Height- (captionHeight + dayBarHeight));
-             float test = (test2 / test3);
-             double test4 = System.Math.Ceiling(test);
-             totalPagesY = (int)test4;
+             totalPagesY = (int)System.Math.Ceiling((float)totalHeight / (float)(clipRect.Height - (captionHeight + dayBarHeight)));
 
              // Depends on totalPagesX already being set by GetPagesAcross.
              totalPages = totalPagesX * totalPagesY;
@@ -508,7 +499,7 @@ namespace ProtoTypeGant1
             return totalPagesY;
         }
 
-        public void PrintDrawGant(GantControl parent, GanttLayout v, ref Graphics g, 
+        public void PrintDrawGant(GantControl parent, GanttLayout layout, ref Graphics g, 
                    Rectangle clipRect, int dataRowHeight, int dayBarHeight,
                    int captionHeight, int pageX, int pageY, DateTime startRange, 
                    DateTime endRange, int gridWidth)
@@ -519,7 +510,7 @@ namespace ProtoTypeGant1
 
             // Shifts the world so this page's slice lands at the origin: X in page widths divided
             // by the horizontal scale, Y in page heights minus the repeated caption.
-            g.TranslateTransform(-1 * pageX * clipRect.Width * (1f / v.ScaleX),
+            g.TranslateTransform(-1 * pageX * clipRect.Width * (1f / layout.ScaleX),
                                  -1 * (clipRect.Height - dayBarHeight - captionHeight) * pageY);
 
             int xoffset = 0;
@@ -540,7 +531,7 @@ namespace ProtoTypeGant1
                              Color.Silver, Pens.WhiteSmoke);
 
                 xoffset = xoffset + gridWidth * daysInWeek;
-                currentDay = currentDay.AddDays(7);
+                currentDay = currentDay.AddDays(daysInWeek);
             }
 
             DrawPrintTasks(parent, ref g, clipRect, captionHeight, dayBarHeight, dataRowHeight,
@@ -556,7 +547,7 @@ namespace ProtoTypeGant1
 
             g.PageUnit = GraphicsUnit.Display;
 
-            g.TranslateTransform(-1 * pageX * clipRect.Width * (1f / v.ScaleX), 0);
+            g.TranslateTransform(-1 * pageX * clipRect.Width * (1f / layout.ScaleX), 0);
 
             DrawPrintCaption(ref g, clipRect, startRange, endRange, gridWidth, captionHeight, dayBarHeight);
 
@@ -567,8 +558,8 @@ namespace ProtoTypeGant1
         {
             int top = 0;
 
-            Font lt = new Font("Arial", 8);
-            SolidBrush mx = new SolidBrush(Color.Black);
+            Font captionFont = new Font("Arial", 8);
+            SolidBrush textBrush = new SolidBrush(Color.Black);
 
             int xoffset = 0;
             DateTime currentDay = startRange;
@@ -585,7 +576,7 @@ namespace ProtoTypeGant1
                 sf.LineAlignment = StringAlignment.Center;
                 sf.Alignment = StringAlignment.Center;
 
-                g.DrawString(currentDay.ToString("dd MMM yyyy"), lt, mx, weekRect, sf);
+                g.DrawString(currentDay.ToString("dd MMM yyyy"), captionFont, textBrush, weekRect, sf);
 
                 string day ="";
 
@@ -626,42 +617,42 @@ namespace ProtoTypeGant1
                     g.FillRectangle(Brushes.Beige, dayRect);
                     g.DrawRectangle(Pens.Black, dayRect);
 
-                    g.DrawString(day, lt, mx, dayRect, sf);
+                    g.DrawString(day, captionFont, textBrush, dayRect, sf);
                 }
                 sf.Dispose();
 
                 xoffset = xoffset + gridWidth * daysInWeek;
-                currentDay = currentDay.AddDays(7);
+                currentDay = currentDay.AddDays(daysInWeek);
             }
             // The font and brush made here are released once every week has been drawn; each
             // week's string format is released after its days.
-            lt.Dispose();
-            mx.Dispose();
+            captionFont.Dispose();
+            textBrush.Dispose();
         }
 
         private void DrawPrintTasks(GantControl parent, ref Graphics g, Rectangle clipRect, 
                         int captionHeight, int dayBarHeight, int dataRowHeight, DateTime startRange, DateTime endRange, int gridWidth)
         {
-            foreach (ItemPlacement nt in parent.ProjectData.VisibleList)
+            foreach (ItemPlacement item in parent.ProjectData.VisibleList)
             {
                 // Only items overlapping startRange..endRange are drawn; they use the Bounds set
                 // by UpdateView, which must have run first.
-                if (nt.Task.Start <= endRange)
+                if (item.Task.Start <= endRange)
                 {
-                    if (nt.Task.Finish >= startRange)
+                    if (item.Task.Finish >= startRange)
                     {
                         //render the item by its kind
-                        if (nt.Task.Type == RowKind.MileStone)
+                        if (item.Task.Type == RowKind.MileStone)
                         {
-                            parent.DrawMilestone(g, nt.Bounds, false);
+                            parent.DrawMilestone(g, item.Bounds, false);
                         }
-                        else if (nt.Task.Type == RowKind.Header)
+                        else if (item.Task.Type == RowKind.Header)
                         {
-                            parent.DrawSummaryBar(g, nt, false);
+                            parent.DrawSummaryBar(g, item, false);
                         }
-                        else if (nt.Task.Type == RowKind.Task)
+                        else if (item.Task.Type == RowKind.Task)
                         {
-                            parent.DrawTask(g, nt, false);
+                            parent.DrawTask(g, item, false);
                         }
                     }
                 }

@@ -40,7 +40,7 @@ namespace ProtoTypeGant1
 		void DrawGrid( Graphics g, Rectangle clipRect, int gridHeight, DateTime currentDay, 
 			DateTime endDay, int rowCount, DateTime startRange, int gridWidth, Color rowColor, int captionHeight, int dayBarHeight, 
 			Color altRowColor, int dataRowHeight, int clientWidth, bool renderHorizLines, Color horizontalLine, bool renderWeekEnds, Color gantWeekEndColor, 
-			Color VerticalLine, Pen weekGridPen);
+			Color verticalLine, Pen weekGridPen);
 		/// <summary>
 		/// Draws a single day's column at xoffset. endOfGantt is passed so the last column can be
 		/// told apart from the others.
@@ -83,7 +83,7 @@ namespace ProtoTypeGant1
 		/// Draws the page at (pageX, pageY). Graphics is passed by ref, so the caller's variable
 		/// may point to a different instance afterwards.
 		/// </summary>
-		void PrintDrawGant(GantControl parent, GanttLayout v, ref Graphics g, Rectangle clipRect, int dataRowHeight, int dayBarHeight, int captionHeight,
+		void PrintDrawGant(GantControl parent, GanttLayout layout, ref Graphics g, Rectangle clipRect, int dataRowHeight, int dayBarHeight, int captionHeight,
 			int pageX, int pageY,DateTime startRange, DateTime endRange, int gridWidth);
 	}
 
