@@ -26,8 +26,7 @@ namespace ProtoTypeGant1 {
 
 		public float GetGridDivisions() {
 			// Divides Scroller page width by 7 days for each grid line
-			float gridInterval = 1f / 7f;
-			return gridInterval;
+			return 1f / 7f;
 		}
 
 // =====================================================================
@@ -58,11 +57,10 @@ namespace ProtoTypeGant1 {
 			// Find start of the week Monday
 			for (; currentDay.DayOfWeek != DayOfWeek.Monday; currentDay = currentDay.AddDays(-1)) {
 			}
-			// tempDate keeps the Monday at or before startRange, so week captions and month
+			// firstMonday keeps the Monday at or before startRange, so week captions and month
 			// captions start at the same x of 0.
-			DateTime tempDate = currentDay;
+			DateTime firstMonday = currentDay;
 
-			TimeSpan diff = currentDay.Subtract(startRange);
 			float startX = 0;
 			float monthWidth;
 			int datesInMonth;
@@ -74,11 +72,11 @@ namespace ProtoTypeGant1 {
 				// Determine number of dates starting with Monday that have been skipped to this point
 				if (startX == 0) {
 					// Grab any starting dates
-					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
+					int daysInMonth = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 					// On the first caption only the rest of the month from the Monday onward is
 					// counted, the Monday itself included, so the first month caption is narrower
 					// and a Monday falling on the month's last day gives 1.
-					datesInMonth = MonthCurr - currentDay.Day + 1;
+					datesInMonth = daysInMonth - currentDay.Day + 1;
 
 					if (datesInMonth == 0) {
 						datesInMonth = 1;
@@ -89,7 +87,7 @@ namespace ProtoTypeGant1 {
 
 				// Days are scaled to pixels with gridWidth per 7 days. Example: 31 days at
 				// gridWidth 70 is 310 pixels.
-				monthWidth = (float)((float)datesInMonth * (float)gridWidth);
+				monthWidth = (float)datesInMonth * (float)gridWidth;
 
 				// Calcualte new month caption width;
 				monthWidth = monthWidth / 7.0f;
@@ -117,7 +115,7 @@ namespace ProtoTypeGant1 {
 			Font dateFont = new System.Drawing.Font("Tahoma", 8.0F, FontStyle.Bold);
 
 			// One caption for each week
-			for (DateTime ddate = tempDate; ddate <= endDay; ddate = ddate.AddDays(7.0)) {
+			for (DateTime ddate = firstMonday; ddate <= endDay; ddate = ddate.AddDays(7.0)) {
 				// Draw Background Shade of Dates Row
 				g.FillRectangle(backBrush, startX, top + captionHeight, gridWidth, dayBarHeight);
 
@@ -195,8 +193,6 @@ namespace ProtoTypeGant1 {
 			Color verticalLine,
 			Pen weekGridPen) {
 				
-			TimeSpan diff = currentDay.Subtract(startRange);
-
 			int clientLeft =(int) TranslateScreenToLogical(g, new PointF(0, 0)).X;
 
 			// Calculate starting position
@@ -367,10 +363,8 @@ namespace ProtoTypeGant1 {
 
 			DateTime currentDay = startRange.AddDays(days);
 
-			int curYear = currentDay.Year;
-
 			// Start from the first Monday of that month
-			currentDay = new DateTime(curYear, currentDay.Month, 1);
+			currentDay = new DateTime(currentDay.Year, currentDay.Month, 1);
 
 			while (currentDay.DayOfWeek != DayOfWeek.Monday) {
 				currentDay = currentDay.AddDays(1);
@@ -392,14 +386,14 @@ namespace ProtoTypeGant1 {
 		}
 
 		public PointF TranslateScreenToLogical(Graphics g, PointF pt) {
-			PointF[] tempPt = new PointF[1];
-			tempPt[0] = pt;
+			PointF[] points = new PointF[1];
+			points[0] = pt;
 
 			// Converts a device point to world coordinates, so with a scroll transform on g the
 			// screen origin maps to the visible logical top-left.
-			GanttView.DeviceToWorld(g, tempPt);
+			GanttView.DeviceToWorld(g, points);
 
-			return tempPt[0];
+			return points[0];
 		}
 
 		public int GetPagesAcross(
@@ -413,27 +407,27 @@ namespace ProtoTypeGant1 {
 			ref int totalPagesY) {
 
 			TimeSpan diff;
-			int wid = 0;
+			int chartWidth = 0;
 
-			DateTime da = endRange;
+			DateTime paddedEnd = endRange;
 
 			// endRange is rounded forward to a Monday so the last partial week counts as a full
 			// grid column on the printout.
-			for (; da.DayOfWeek != DayOfWeek.Monday; da = da.AddDays(1))
+			for (; paddedEnd.DayOfWeek != DayOfWeek.Monday; paddedEnd = paddedEnd.AddDays(1))
 			{
 			}
 
-			diff = da.Subtract(startRange);
+			diff = paddedEnd.Subtract(startRange);
 
 			// Example: 56 days at gridWidth 70 gives 560 pixels; with gridSectionWidth 200 and a
 			// 500 wide page, 760/500 rounds up to 2 pages across.
-			wid = diff.Days * gridWidth / 7;
+			chartWidth = diff.Days * gridWidth / 7;
 
-			float totalHoriz = gridSectionWidth + wid;
+			float totalHoriz = gridSectionWidth + chartWidth;
 
-			float items = totalHoriz / (float)clipRect.Width;
+			float exactPagesX = totalHoriz / (float)clipRect.Width;
 
-			totalPagesX = (int)Math.Ceiling(items);
+			totalPagesX = (int)Math.Ceiling(exactPagesX);
 
 			// totalPages uses the totalPagesY passed in, so GetPagesDown must also run for the
 			// total to be right; the same holds in reverse.
@@ -457,9 +451,9 @@ namespace ProtoTypeGant1 {
 			// Each page loses captionHeight + dayBarHeight to the repeated caption; if that equals
 			// the page height this divides by zero, and the ceiling of infinity cannot be used as
 			// a page count.
-			float items = totalVertic / (clipRect.Height - (captionHeight + dayBarHeight));
+			float exactPagesY = totalVertic / (clipRect.Height - (captionHeight + dayBarHeight));
 
-			totalPagesY = (int)Math.Ceiling(items);
+			totalPagesY = (int)Math.Ceiling(exactPagesY);
 
 			totalPages = totalPagesX * totalPagesY;
 
@@ -514,9 +508,8 @@ namespace ProtoTypeGant1 {
 			for (; currentDay.DayOfWeek != DayOfWeek.Monday; currentDay = currentDay.AddDays(-1))
 			{
 			}
-			DateTime tempDate = currentDay;
+			DateTime firstMonday = currentDay;
 
-			TimeSpan diff = currentDay.Subtract(startRange);
 			float startX = 0;
 			float monthWidth;
 			int datesInMonth;
@@ -529,8 +522,8 @@ namespace ProtoTypeGant1 {
 				// Determine number of dates starting with Monday that have been skipped to this point
 				if (startX == 0) {
 					// Grab any starting dates
-					int MonthCurr = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
-					datesInMonth = MonthCurr - currentDay.Day + 1;
+					int daysInMonth = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
+					datesInMonth = daysInMonth - currentDay.Day + 1;
 				} else {
 					datesInMonth = System.DateTime.DaysInMonth(currentDay.Year, currentDay.Month);
 				}
@@ -539,7 +532,7 @@ namespace ProtoTypeGant1 {
 					datesInMonth = 1;
 				}
 
-				monthWidth = (float)((float)datesInMonth * (float)gridWidth);
+				monthWidth = (float)datesInMonth * (float)gridWidth;
 
 				// Calcualte new month caption width;
 				monthWidth = monthWidth / 7.0f;
@@ -571,7 +564,7 @@ namespace ProtoTypeGant1 {
 
 			// One caption for each week
 			Font dateFont = new System.Drawing.Font("Tahoma", 8.0F);
-			for (DateTime ddate = tempDate; ddate <= lastDay; ddate = ddate.AddDays(7))
+			for (DateTime ddate = firstMonday; ddate <= lastDay; ddate = ddate.AddDays(7))
 			{
 				// Draw Background Shade of Dates Row
 				g.FillRectangle(Brushes.Beige, startX, top + captionHeight, gridWidth, dayBarHeight);
@@ -628,9 +621,6 @@ namespace ProtoTypeGant1 {
 
 		#endregion
 		private void DrawPrintChart(GantControl parent, ref Graphics g, Rectangle clipRect, int captionHeight, int dayBarHeight, int dataRowHeight, DateTime startRange, DateTime endRange, int gridWidth) {
-			Font fnt = new Font("Arial", 8F);
-			SolidBrush sbTextColor = new SolidBrush(Color.Black);
-			
 			// Find chart items from Model
 			foreach (ItemPlacement currentItem in parent.ProjectData.VisibleList) {
 				// Items with a null Task are not skipped here as they are in UpdateView, so every
@@ -656,8 +646,6 @@ namespace ProtoTypeGant1 {
 						break;
 				}
 			}
-			fnt.Dispose();
-			sbTextColor.Dispose();
 		}
 	} // end class
 
