@@ -83,18 +83,19 @@ namespace ProtoTypeGant1
         // For Printing
         // current x offset from where every thing is
         private int printOffsetX = 0;
-        // one page is representes this may x offset
-        // first page to print , reset to 0 
-        public int PagesAcross = 0;
-        public int CurrentPageRow = 0;
+        // Number of pages to print, pages across times pages down; GetPagesAcross and
+        // GetPagesDown set it.
+        public int TotalPages = 0;
+        // The page that PrintPage prints next: its column (counted across) and its row (counted
+        // down), both from 0; reset to 0 before the first page.
         public int CurrentPageColumn = 0;
+        public int CurrentPageRow = 0;
 
 
-        // display one offset that fit into page
-        private int pageRowLimit=0;
-        //gantt units to scroll vertical to get one
-        // more page , like 6 weeks of gantt
-        private int pageColumnLimit = 0;
+        // Number of pages across, set by GetPagesAcross.
+        private int pagesAcross=0;
+        // Number of pages down, set by GetPagesDown.
+        private int pagesDown = 0;
         private System.ComponentModel.Container components;
         protected Button ActionButton;
         private IGanttGridRenderer renderer;
@@ -749,23 +750,23 @@ namespace ProtoTypeGant1
         public void PrintPage(Graphics c, GanttLayout e, Rectangle logiClip, int rowHgt)
         {
             // 1st define a clip with the header and task list
-            DrawPageFrame(c, CurrentPageRow, CurrentPageColumn, logiClip);
+            DrawPageFrame(c, CurrentPageColumn, CurrentPageRow, logiClip);
 
             // move past the task list
             c.TranslateTransform(printOffsetX, 0);
 
-            renderer.PrintDrawGant(this, e, ref c, logiClip, RowBandHeight, DayBandHeight, CaptionBandHeight, CurrentPageRow, CurrentPageColumn, ViewStartDate, ViewEndDate, DayBandWidth);
+            renderer.PrintDrawGant(this, e, ref c, logiClip, RowBandHeight, DayBandHeight, CaptionBandHeight, CurrentPageColumn, CurrentPageRow, ViewStartDate, ViewEndDate, DayBandWidth);
 
-            // Pages advance across first; after pageRowLimit pages across the row count wraps to 0
-            // and the next page down begins.
-            CurrentPageRow++;
+            // Pages advance across first; after pagesAcross pages the column index wraps to 0 and
+            // the next page down begins.
+            CurrentPageColumn++;
 
             // we print as many pages across as needed, then
             // move on to the next page down
-            if (CurrentPageRow >= pageRowLimit)
+            if (CurrentPageColumn >= pagesAcross)
             {
-                CurrentPageRow = 0;
-                CurrentPageColumn++;
+                CurrentPageColumn = 0;
+                CurrentPageRow++;
             }
         }
         private void DrawPageFrame(Graphics c, int pageAcross, int pageDown, Rectangle logiClip)
@@ -1433,7 +1434,7 @@ namespace ProtoTypeGant1
         /// <returns></returns>
         public int GetPagesAcross(Rectangle printArea)
         {
-            return renderer.GetPagesAcross(printArea, DayBandWidth, printOffsetX, ViewStartDate, ViewEndDate,ref PagesAcross, ref pageRowLimit, ref pageColumnLimit);
+            return renderer.GetPagesAcross(printArea, DayBandWidth, printOffsetX, ViewStartDate, ViewEndDate,ref TotalPages, ref pagesAcross, ref pagesDown);
 
         }
 
@@ -1445,7 +1446,7 @@ namespace ProtoTypeGant1
         /// <returns></returns>
         public int GetPagesDown(Rectangle printArea)
         {
-            return renderer.GetPagesDown(printArea, Tasks, RowBandHeight, CaptionBandHeight, DayBandHeight, ref PagesAcross, ref pageRowLimit, ref pageColumnLimit);
+            return renderer.GetPagesDown(printArea, Tasks, RowBandHeight, CaptionBandHeight, DayBandHeight, ref TotalPages, ref pagesAcross, ref pagesDown);
 
         }
 
