@@ -349,7 +349,6 @@ namespace ProtoTypeGant1
 
         protected virtual void DrawToolTip(Graphics g, Rectangle logClip)
         {
-            // step 1 get gant
             ItemPlacement item = null;
 
             // Only the first item under the mouse is described when bars overlap.
@@ -378,8 +377,6 @@ namespace ProtoTypeGant1
                 
                 StringBuilder sb = new StringBuilder();
                 Brush b = Brushes.Black;
-                StringFormat format = new StringFormat();
-                format.Alignment = StringAlignment.Center;
 
 
                 switch (item.Task.Type)
@@ -433,7 +430,6 @@ namespace ProtoTypeGant1
                     }
                 }
 
-                format.Dispose();
                 g.EndContainer(container);
         }
 
@@ -674,8 +670,8 @@ namespace ProtoTypeGant1
 
 
             // invert location of y since x,y are on the lower left
-            PointF ptf = TransformPoint(g, new PointF(Width - WatermarkImage.Width, Height - WatermarkImage.Height));
-            g.DrawImage(WatermarkImage, ptf.X, ptf.Y, WatermarkImage.Width, WatermarkImage.Height);
+            PointF watermarkPoint = TransformPoint(g, new PointF(Width - WatermarkImage.Width, Height - WatermarkImage.Height));
+            g.DrawImage(WatermarkImage, watermarkPoint.X, watermarkPoint.Y, WatermarkImage.Width, WatermarkImage.Height);
 
         }
 
@@ -691,16 +687,13 @@ namespace ProtoTypeGant1
             //Print Metrics on components to help find errors
             try
             {
-                PointF ptf = TransformPoint(g, new PointF(100, 100));
+                PointF metricsPoint = TransformPoint(g, new PointF(100, 100));
 
                 // Draws the text built on the previous call before rebuilding it, so the figures
                 // shown lag one paint behind; the first call throws on a null builder and the
                 // catch swallows it.
-                g.DrawString(metricsText.ToString(), new Font("Tahoma", 8, FontStyle.Bold), new SolidBrush(Color.White), ptf);
+                g.DrawString(metricsText.ToString(), new Font("Tahoma", 8, FontStyle.Bold), new SolidBrush(Color.White), metricsPoint);
                 metricsText = new StringBuilder();
-
-                StringFormat format = new StringFormat();
-                format.Alignment = StringAlignment.Center;
 
                 metricsText.Append("Metrics\r\nClient Window :  " + Width + "," + Height + "\r\n");
                 metricsText.Append("     Start Date  = " + ProjectSource.WeekStart.ToString("dd-MMM-yyyy") + "\r\n");
@@ -741,13 +734,13 @@ namespace ProtoTypeGant1
                 metricsText.Append("     Total Rows = " + ProjectSource.VisibleList.Count + "\r\n");
 
 
-                g.DrawString(metricsText.ToString(), new Font("Tahoma", 8, FontStyle.Bold), MetricsBrush, ptf);
+                g.DrawString(metricsText.ToString(), new Font("Tahoma", 8, FontStyle.Bold), MetricsBrush, metricsPoint);
             }
             catch (System.Exception)
             {
             }
         }
-        public void PrintPage(Graphics c, GanttLayout e, Rectangle logiClip, int rowHgt)
+        public void PrintPage(Graphics c, GanttLayout layout, Rectangle logiClip, int rowHgt)
         {
             // 1st define a clip with the header and task list
             DrawPageFrame(c, CurrentPageColumn, CurrentPageRow, logiClip);
@@ -755,7 +748,7 @@ namespace ProtoTypeGant1
             // move past the task list
             c.TranslateTransform(printOffsetX, 0);
 
-            renderer.PrintDrawGant(this, e, ref c, logiClip, RowBandHeight, DayBandHeight, CaptionBandHeight, CurrentPageColumn, CurrentPageRow, ViewStartDate, ViewEndDate, DayBandWidth);
+            renderer.PrintDrawGant(this, layout, ref c, logiClip, RowBandHeight, DayBandHeight, CaptionBandHeight, CurrentPageColumn, CurrentPageRow, ViewStartDate, ViewEndDate, DayBandWidth);
 
             // Pages advance across first; after pagesAcross pages the column index wraps to 0 and
             // the next page down begins.
@@ -773,10 +766,10 @@ namespace ProtoTypeGant1
         {
             // 1st page 1,1 , 2nd page 1,2
 
-            GraphicsUnit craPageUnit = c.PageUnit;
+            GraphicsUnit pageUnit = c.PageUnit;
 
             GraphicsContainer dataContainer = c.BeginContainer();
-            c.PageUnit = craPageUnit;
+            c.PageUnit = pageUnit;
             // Shifts the task list left by whole page widths and up by the usable height below the
             // two header bands, so each page shows its own slice of rows.
             c.TranslateTransform((-1) * pageAcross * logiClip.Width, (-1) * (logiClip.Height - DayBandHeight - CaptionBandHeight) * pageDown);
@@ -786,7 +779,7 @@ namespace ProtoTypeGant1
             GraphicsContainer headerContainer = c.BeginContainer();
             // PageUnit is restored inside each container so the transforms use the same units as
             // the caller.
-            c.PageUnit = craPageUnit;
+            c.PageUnit = pageUnit;
             // The header shifts only horizontally so it repeats at the top of every page down.
             c.TranslateTransform((-1) * pageAcross * logiClip.Width, 0);
             DrawPageHeader(c, logiClip);
@@ -843,7 +836,7 @@ namespace ProtoTypeGant1
             int top = DayBandHeight + CaptionBandHeight;
             int x = 0;
 
-            int rec = 0;
+            int row = 0;
 
             foreach (ItemPlacement item in Tasks)
             {
@@ -852,7 +845,7 @@ namespace ProtoTypeGant1
                 Rectangle rc = new Rectangle(x, top, 20, RowBandHeight);
 
                 // Rows alternate white and beige, starting with white for the first task.
-                if (rec % 2 == 0)
+                if (row % 2 == 0)
                     g.FillRectangle(Brushes.White, rc);
                 else
                     g.FillRectangle(Brushes.Beige, rc);
@@ -866,7 +859,7 @@ namespace ProtoTypeGant1
 
                 rc = new Rectangle(x, top, 70, RowBandHeight);
 
-                if (rec % 2 == 0)
+                if (row % 2 == 0)
                     g.FillRectangle(Brushes.White, rc);
                 else
                     g.FillRectangle(Brushes.Beige, rc);
@@ -879,7 +872,7 @@ namespace ProtoTypeGant1
                 x = 20 + 70;
                 rc = new Rectangle(x, top, 100, RowBandHeight);
 
-                if (rec % 2 == 0)
+                if (row % 2 == 0)
                     g.FillRectangle(Brushes.White, rc);
                 else
                     g.FillRectangle(Brushes.Beige, rc);
@@ -893,7 +886,7 @@ namespace ProtoTypeGant1
 
                 rc = new Rectangle(x, top, 100, RowBandHeight);
 
-                if (rec % 2 == 0)
+                if (row % 2 == 0)
                     g.FillRectangle(Brushes.White, rc);
                 else
                     g.FillRectangle(Brushes.Beige, rc);
@@ -901,7 +894,7 @@ namespace ProtoTypeGant1
 
                 g.DrawString(item.Task.Finish.ToString("dd-MMM-yyyy HH:mm:ss"), font, brush, rc);
                 top += RowBandHeight;
-                rec++;
+                row++;
 
             }
             font.Dispose();
@@ -1332,10 +1325,10 @@ namespace ProtoTypeGant1
             // Round-trips the ints through their text form to get floats; MouseY is offset by
             // whole rows (VerticalScrollBar.Value * RowBandHeight), so with row height 15 and
             // scroll value 4 a mouse Y of 30 becomes 90.
-            PointF ptf = new PointF(float.Parse(x.ToString()), float.Parse(y.ToString()));            
-            PointF ptf2 = TransformPoint(g, ptf);
+            PointF chartPoint = new PointF(float.Parse(x.ToString()), float.Parse(y.ToString()));            
+            PointF worldPoint = TransformPoint(g, chartPoint);
 
-            int previouseVisible = VisibleTasks.Count;
+            int previousVisible = VisibleTasks.Count;
 
             VisibleTasks.Clear();
 
@@ -1344,7 +1337,7 @@ namespace ProtoTypeGant1
                 // int.Parse on the float's text throws a FormatException if the transformed
                 // coordinate has a fractional part, so this hit test only works while the
                 // device-to-world transform keeps coordinates whole.
-                if (item.Bounds.Contains(int.Parse(ptf2.X.ToString()), int.Parse(ptf2.Y.ToString())))
+                if (item.Bounds.Contains(int.Parse(worldPoint.X.ToString()), int.Parse(worldPoint.Y.ToString())))
                 {
                     VisibleTasks.Add(item);
                 }
@@ -1356,7 +1349,7 @@ namespace ProtoTypeGant1
             // Repaints unless nothing was under the mouse before and nothing is now, so the
             // tooltip is drawn on entry, redrawn while moving over a bar and erased when the
             // pointer leaves it.
-            if ((thisVisible <= 0) && (thisVisible == previouseVisible))
+            if ((thisVisible <= 0) && (thisVisible == previousVisible))
             { }
             else
                 Invalidate();
@@ -1467,11 +1460,7 @@ namespace ProtoTypeGant1
             float total = ts.Days * renderer.GetGridDivisions();
 
 
-            float wid = DayWidth;
-            float len = total * wid; 
-           
-
-            return (Int32)len;
+            return (Int32)(total * DayWidth);
         }
 
 
@@ -1518,21 +1507,21 @@ namespace ProtoTypeGant1
         /// <summary>
         /// For the mouse wheel on the gant .
         /// </summary>
-        /// <param name="c"></param>
-        public void ScrollRows(int c)
+        /// <param name="rows"></param>
+        public void ScrollRows(int rows)
         {
             // Positive counts move toward the top; the result is clamped to Minimum and to Maximum
             // - LargeChange + 1, the highest value the scroll bar reaches through user
             // interaction.
-            int ne = VerticalScrollBar.Value - c;
+            int requested = VerticalScrollBar.Value - rows;
 
-            int p;
-            if (ne < VerticalScrollBar.Minimum)
-                p = VerticalScrollBar.Minimum;
+            int clamped;
+            if (requested < VerticalScrollBar.Minimum)
+                clamped = VerticalScrollBar.Minimum;
             else
-                p = Math.Min(ne, VerticalScrollBar.Maximum - VerticalScrollBar.LargeChange + 1);
+                clamped = Math.Min(requested, VerticalScrollBar.Maximum - VerticalScrollBar.LargeChange + 1);
 
-            TopRow = p;
+            TopRow = clamped;
             Invalidate();
         }
 
@@ -1541,9 +1530,9 @@ namespace ProtoTypeGant1
             // One wheel notch reports a Delta of 120, so with three scroll lines per notch a
             // single notch moves 3 rows; a negative delta moves down because ScrollRows subtracts
             // it from the current value.
-            int culLines = e.Delta * SystemInformation.MouseWheelScrollLines / 120; 
+            int rows = e.Delta * SystemInformation.MouseWheelScrollLines / 120; 
 
-            ScrollRows(culLines);
+            ScrollRows(rows);
             
             // Raises the scroll event by hand so subscribers such as the task grid follow the
             // wheel, since setting Value does not fire Scroll.
