@@ -8,18 +8,18 @@ using System.Windows.Forms;
 namespace ProtoTypeGant1 
 	{
 	/// <summary>
-	/// Read-only column whose cell value is a string array: nesting level, loosened flag, visible
-	/// flag, then task name. The image drawn depends on the loosened flag and on whether this row
+	/// Read-only column whose cell value is a string array: nesting level, expanded flag, header
+	/// flag, then task name. The image drawn depends on the expanded flag and on whether this row
 	/// is currently pressed.
 	/// </summary>
 	public class GanttBarColumn : DataGridColumnStyle 
 		{
-		public event GanttEventHandler BarClicked;
+		public event GanttEventHandler ToggleClicked;
 		/// <summary>
 		/// -1 means no press is in progress; MouseDown sets it to a row and MouseUp resets it.
 		/// </summary>
-		private int loosenBoxClicked_currentRow = -1;
-		private int loosenBoxClicked_tableColumn = -1;
+		private int pressedRow_ = -1;
+		private int pressedColumn_ = -1;
 
 		public GanttBarColumn()
 		{
@@ -31,73 +31,73 @@ namespace ProtoTypeGant1
 			}
 		}
 		private DataGrid dataGrid_;
-		private string bannerName_;
-		private string secondaryBannerName_;
-		private string headerName_;
+		private string expandImageName_;
+		private string expandPressedImageName_;
+		private string contractPressedImageName_;
 		
-		private string taskName_;
-		private System.Drawing.Bitmap bannerImage_;
-		private System.Drawing.Bitmap secondaryBannerImage_;
-		private System.Drawing.Bitmap headerImage_;
-		private System.Drawing.Bitmap taskImage_;
+		private string contractImageName_;
+		private System.Drawing.Bitmap expandImage_;
+		private System.Drawing.Bitmap expandPressedImage_;
+		private System.Drawing.Bitmap contractPressedImage_;
+		private System.Drawing.Bitmap contractImage_;
 		private int height_;
 		
-		/// <summary>manifest resource name of the start image [state vector example: 5,True,True,name]</summary>
-		public string StartImageResource {
-			get {return bannerName_;}
+		/// <summary>manifest resource name of the expand image [state vector example: 5,True,True,name]</summary>
+		public string ExpandImageResource {
+			get {return expandImageName_;}
 			set
 				{
-				bannerName_ = value;
+				expandImageName_ = value;
 				// The resource is looked up in the assembly of the runtime type, so a subclass in
 				// another assembly must embed the image there. The cell height then follows this
 				// image alone.
 				System.IO.Stream imageStream = base.GetType().Assembly.GetManifestResourceStream(value);
-				bannerImage_ = new Bitmap(imageStream);
-				height_ = bannerImage_.Height;
+				expandImage_ = new Bitmap(imageStream);
+				height_ = expandImage_.Height;
 				}
 		}
 		
-		/// <summary>manifest resource name of the end image</summary>
-		public string EndImageResource {
-			get {return secondaryBannerName_;}
+		/// <summary>manifest resource name of the pressed expand image</summary>
+		public string ExpandPressedImageResource {
+			get {return expandPressedImageName_;}
 			set
 				{
-				secondaryBannerName_ = value;
+				expandPressedImageName_ = value;
 				System.IO.Stream imageStream = base.GetType().Assembly.GetManifestResourceStream(value);
-				secondaryBannerImage_ = new Bitmap(imageStream);
-				height_ = secondaryBannerImage_.Height;
+				expandPressedImage_ = new Bitmap(imageStream);
+				height_ = expandPressedImage_.Height;
 				}
 		}
 		
-		/// <summary>manifest resource name of the middle image</summary>
-		public string MiddleImageResource {
-			get {return taskName_;}
+		/// <summary>manifest resource name of the contract image</summary>
+		public string ContractImageResource {
+			get {return contractImageName_;}
 			set
 				{
-				taskName_ = value;
+				contractImageName_ = value;
 				System.IO.Stream imageStream = base.GetType().Assembly.GetManifestResourceStream(value);
-				taskImage_ = new Bitmap(imageStream);
-				// The overlay and middle images are both drawn for loosened rows, so the cell
+				contractImage_ = new Bitmap(imageStream);
+				// The contract images, pressed or not, are drawn for expanded rows, so the cell
 				// height covers whichever of them is taller.
-				if (headerImage_ != null)
-					height_ = System.Math.Max(taskImage_.Height, headerImage_.Height);
+				if (contractPressedImage_ != null)
+					height_ = System.Math.Max(contractImage_.Height, contractPressedImage_.Height);
 				else
-					height_ = taskImage_.Height;
+					height_ = contractImage_.Height;
 				}
 		}
 		
-		/// <summary>manifest resource name of the overlay image</summary>
-		public string OverlayImageResource {
-			get {return headerName_;}
+		/// <summary>manifest resource name of the pressed contract image</summary>
+		public string ContractPressedImageResource {
+			get {return contractPressedImageName_;}
 			set
 				{
-				headerName_ = value;
+				contractPressedImageName_ = value;
 				System.IO.Stream imageStream = base.GetType().Assembly.GetManifestResourceStream(value);
-				headerImage_ = new Bitmap(imageStream);
-				if (taskImage_ != null)
-					height_ = System.Math.Max(taskImage_.Height, headerImage_.Height);
+				contractPressedImage_ = new Bitmap(imageStream);
+				if (contractImage_ != null)
+					height_ = System.Math.Max(contractImage_.Height, contractPressedImage_.Height);
 				else
-					height_ = headerImage_.Height;
+					height_ = contractPressedImage_.Height;
 				}
 		}
 		
@@ -136,8 +136,8 @@ namespace ProtoTypeGant1
 			if (stateVector == null)
 				return;
 			int nestingLevel = int.Parse(stateVector[0]);
-			bool loosened = bool.Parse(stateVector[1]);
-			bool visible = bool.Parse(stateVector[2]);
+			bool expanded = bool.Parse(stateVector[1]);
+			bool isHeader = bool.Parse(stateVector[2]);
 			string taskName = stateVector[3];
 			Brush backBrush = new SolidBrush(DataGridTableStyle.BackColor);
 			Brush foreBrush = new SolidBrush(DataGridTableStyle.ForeColor);
@@ -152,40 +152,40 @@ namespace ProtoTypeGant1
 			Rectangle imageBounds = bounds;
 			imageBounds.X = bounds.X + 20 * nestingLevel;
 			imageBounds.Y = imageBounds.Y + 2;
-			// The name is drawn even for rows that are not visible; only the image is skipped.
+			// The name is drawn even for rows that are not headers; only the image is skipped.
 			g.DrawString(taskName, DataGridTableStyle.DataGrid.Font, foreBrush, textBounds, format);
 			backBrush.Dispose();
 			foreBrush.Dispose();
 			format.Dispose();
-			if (!visible)
+			if (!isHeader)
 				{
 				return;
 				}
-			if (loosened)
+			if (expanded)
 				{
-				// While the button is held on this row's box, the overlay image replaces the
-				// middle one. For rows that are not loosened, the end image replaces the start
-				// one.
-				if (loosenBoxClicked_currentRow == rowNum)
+				// While the button is held on this row's box, the pressed contract image replaces
+				// the contract one. For rows that are not expanded, the pressed expand image replaces
+				// the expand one.
+				if (pressedRow_ == rowNum)
 					{
-					if (headerImage_ != null)
-						g.DrawImage(headerImage_, imageBounds.Left, imageBounds.Y);
+					if (contractPressedImage_ != null)
+						g.DrawImage(contractPressedImage_, imageBounds.Left, imageBounds.Y);
 					}
-				else if (taskImage_ != null)
+				else if (contractImage_ != null)
 					{
-					g.DrawImage(taskImage_, imageBounds.Left, imageBounds.Y);
+					g.DrawImage(contractImage_, imageBounds.Left, imageBounds.Y);
 					}
 				}
 			else
 				{
-				if (loosenBoxClicked_currentRow == rowNum)
+				if (pressedRow_ == rowNum)
 					{
-					if (secondaryBannerImage_ != null)
-						g.DrawImage(secondaryBannerImage_, imageBounds.Left, imageBounds.Y);
+					if (expandPressedImage_ != null)
+						g.DrawImage(expandPressedImage_, imageBounds.Left, imageBounds.Y);
 					}
-				else if (bannerImage_ != null)
+				else if (expandImage_ != null)
 					{
-					g.DrawImage(bannerImage_, imageBounds.Left, imageBounds.Y);
+					g.DrawImage(expandImage_, imageBounds.Left, imageBounds.Y);
 					}
 				}
 			}
@@ -216,28 +216,28 @@ namespace ProtoTypeGant1
 			if (grid != dataGrid_ && dataGrid_ != null)
 			{
 				ColumnHeaderClickGrid oldGrid = (ColumnHeaderClickGrid) dataGrid_;
-				oldGrid.ColumnHeaderMouseDown -= new MouseEventHandler(this.dataGridx_MouseDown);
-				oldGrid.MouseUp -= new MouseEventHandler(this.dataGridx_MouseUp);
+				oldGrid.ColumnHeaderMouseDown -= new MouseEventHandler(this.dataGrid_MouseDown);
+				oldGrid.MouseUp -= new MouseEventHandler(this.dataGrid_MouseUp);
 				dataGrid_ = null;
 			}
 
 			if (grid != dataGrid_ && grid != null)
 			{
 				ColumnHeaderClickGrid newGrid = (ColumnHeaderClickGrid) grid;
-				newGrid.ColumnHeaderMouseDown += new MouseEventHandler(this.dataGridx_MouseDown);
-				newGrid.MouseUp += new MouseEventHandler(this.dataGridx_MouseUp);
+				newGrid.ColumnHeaderMouseDown += new MouseEventHandler(this.dataGrid_MouseDown);
+				newGrid.MouseUp += new MouseEventHandler(this.dataGrid_MouseUp);
 			}
 
 			dataGrid_ = grid;
 			}
 
-		private void dataGridx_MouseDown(object sender, MouseEventArgs e)
+		private void dataGrid_MouseDown(object sender, MouseEventArgs e)
 		{
 			System.Windows.Forms.DataGrid grid = this.dataGrid_;
 			System.Windows.Forms.DataGrid.HitTestInfo hitInfo = grid.HitTest(new System.Drawing.Point(e.X, e.Y));
 			// Presses in any other column are ignored.
-			loosenBoxClicked_tableColumn = DataGridTableStyle.GridColumnStyles.IndexOf(this);
-			if (hitInfo.Column != loosenBoxClicked_tableColumn)
+			pressedColumn_ = DataGridTableStyle.GridColumnStyles.IndexOf(this);
+			if (hitInfo.Column != pressedColumn_)
 			{
 				return;
 			}
@@ -249,45 +249,45 @@ namespace ProtoTypeGant1
 			System.Windows.Forms.CurrencyManager source = (System.Windows.Forms.CurrencyManager)dataGrid_.BindingContext[dataGrid_.DataSource, dataGrid_.DataMember];
 			string[] stateVector = (string[])GetColumnValueAtRow(source, hitInfo.Row);
 			int nestingLevel = int.Parse(stateVector[0]);
-			bool visible = bool.Parse(stateVector[2]);
-			if (!visible)
+			bool isHeader = bool.Parse(stateVector[2]);
+			if (!isHeader)
 			{
 				return;
 			}
 			System.Drawing.Rectangle cellBounds = this.dataGrid_.GetCellBounds(hitInfo.Row, hitInfo.Column);
-			// The box runs from the cell's left edge to the start image's right edge plus the
-			// indentation. A 16-pixel image at level 2 gives cellLeft+56. The start image must be
+			// The box runs from the cell's left edge to the expand image's right edge plus the
+			// indentation. A 16-pixel image at level 2 gives cellLeft+56. The expand image must be
 			// set, or this throws.
-			int boxRight = cellBounds.Left + bannerImage_.Width + nestingLevel * 20;
+			int boxRight = cellBounds.Left + expandImage_.Width + nestingLevel * 20;
 			if (e.X > boxRight)
 			{
 				return;
 			}
-			loosenBoxClicked_currentRow = hitInfo.Row;
+			pressedRow_ = hitInfo.Row;
 			dataGrid_.Invalidate(cellBounds);
 			// Capture keeps MouseUp coming to the grid even if the button is released outside it.
 			dataGrid_.Capture = true;
 			}
-		private void dataGridx_MouseUp(object sender, MouseEventArgs e)
+		private void dataGrid_MouseUp(object sender, MouseEventArgs e)
 		{
-			if (loosenBoxClicked_currentRow == -1)
+			if (pressedRow_ == -1)
 			{
 				return;
 			}
 			dataGrid_.Capture = false;
-			System.Drawing.Rectangle cellBounds = dataGrid_.GetCellBounds(loosenBoxClicked_currentRow, loosenBoxClicked_tableColumn);
+			System.Drawing.Rectangle cellBounds = dataGrid_.GetCellBounds(pressedRow_, pressedColumn_);
 			System.Windows.Forms.CurrencyManager source = (System.Windows.Forms.CurrencyManager) dataGrid_.BindingContext[ dataGrid_.DataSource, dataGrid_.DataMember ];
-			string[] stateVector = (string[])GetColumnValueAtRow(source, loosenBoxClicked_currentRow);
+			string[] stateVector = (string[])GetColumnValueAtRow(source, pressedRow_);
 			int nestingLevel = int.Parse(stateVector[0]);
-			int boxRight = nestingLevel * 20 + cellBounds.Left + bannerImage_.Width;
+			int boxRight = nestingLevel * 20 + cellBounds.Left + expandImage_.Width;
 			System.Windows.Forms.DataGrid.HitTestInfo hitInfo = dataGrid_.HitTest(new System.Drawing.Point(e.X, e.Y));
-			// BarClicked fires only if the release lands in the same cell and inside the same box
+			// ToggleClicked fires only if the release lands in the same cell and inside the same box
 			// as the press.
-			if (hitInfo.Column == loosenBoxClicked_tableColumn && hitInfo.Row == loosenBoxClicked_currentRow && e.X <= boxRight && BarClicked != null)
+			if (hitInfo.Column == pressedColumn_ && hitInfo.Row == pressedRow_ && e.X <= boxRight && ToggleClicked != null)
 			{
-				BarClicked(this, new CellEventArgs(loosenBoxClicked_currentRow, loosenBoxClicked_tableColumn));
+				ToggleClicked(this, new CellEventArgs(pressedRow_, pressedColumn_));
 			}
-			loosenBoxClicked_currentRow = -1;
+			pressedRow_ = -1;
 			dataGrid_.Invalidate(cellBounds);
 		}
 		}

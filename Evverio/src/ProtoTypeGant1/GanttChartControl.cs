@@ -161,12 +161,12 @@ namespace ProtoTypeGant1 {
             GanttBarColumn taskNameColumn = new GanttBarColumn();
             taskNameColumn.HeaderText = "Task Name";
             taskNameColumn.MappingName = "Details";
-            taskNameColumn.StartImageResource = "Evverio.Gant.expand.bmp";
-            taskNameColumn.EndImageResource = "Evverio.Gant.expand.bmp";
-            taskNameColumn.MiddleImageResource = "Evverio.Gant.contract.bmp";
-            taskNameColumn.OverlayImageResource = "Evverio.Gant.contract.bmp";
+            taskNameColumn.ExpandImageResource = "Evverio.Gant.expand.bmp";
+            taskNameColumn.ExpandPressedImageResource = "Evverio.Gant.expand.bmp";
+            taskNameColumn.ContractImageResource = "Evverio.Gant.contract.bmp";
+            taskNameColumn.ContractPressedImageResource = "Evverio.Gant.contract.bmp";
             taskNameColumn.Width = 300;
-            taskNameColumn.BarClicked += new GanttEventHandler(this.OnNodeToggled);
+            taskNameColumn.ToggleClicked += new GanttEventHandler(this.OnNodeToggled);
             tableStyle.GridColumnStyles.Add(taskNameColumn);
             DataGridTextBoxColumn column = new DataGridTextBoxColumn();
             column.HeaderText = "Type";
