@@ -8,7 +8,7 @@ namespace ProtoTypeGant1
 	{
 		#region Fields
 
-		public event System.Windows.Forms.MouseEventHandler ColumnHeaderMouseDown;
+		public event System.Windows.Forms.MouseEventHandler CellMouseDown;
 		#endregion
 
 
@@ -45,8 +45,8 @@ namespace ProtoTypeGant1
 				//
 				//The event has been handled, do not pass it on to the base class
 				//
-        if (this.ColumnHeaderMouseDown != null)
-          this.ColumnHeaderMouseDown(this, e);
+        if (this.CellMouseDown != null)
+          this.CellMouseDown(this, e);
       }
 			else
 				base.OnMouseDown(e);

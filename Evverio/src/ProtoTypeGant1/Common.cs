@@ -17,10 +17,7 @@ namespace ProtoTypeGant1
     public enum ItemType { Standard, Summary, Blank, Inline }
     public enum RowKind { MileStone, Header, Task }
 
-    /// <summary>
-    /// Despite the name, this handler carries column event data.
-    /// </summary>
-    public delegate void NodeEventHandler(object sender, ColumnEventArgs e);
+    public delegate void ColumnEventHandler(object sender, ColumnEventArgs e);
     public delegate void TaskEventHandler(object sender, TaskEventArgs e);
 
     /// <summary>

@@ -216,7 +216,7 @@ namespace ProtoTypeGant1
 			if (grid != dataGrid_ && dataGrid_ != null)
 			{
 				ColumnHeaderClickGrid oldGrid = (ColumnHeaderClickGrid) dataGrid_;
-				oldGrid.ColumnHeaderMouseDown -= new MouseEventHandler(this.dataGrid_MouseDown);
+				oldGrid.CellMouseDown -= new MouseEventHandler(this.dataGrid_MouseDown);
 				oldGrid.MouseUp -= new MouseEventHandler(this.dataGrid_MouseUp);
 				dataGrid_ = null;
 			}
@@ -224,7 +224,7 @@ namespace ProtoTypeGant1
 			if (grid != dataGrid_ && grid != null)
 			{
 				ColumnHeaderClickGrid newGrid = (ColumnHeaderClickGrid) grid;
-				newGrid.ColumnHeaderMouseDown += new MouseEventHandler(this.dataGrid_MouseDown);
+				newGrid.CellMouseDown += new MouseEventHandler(this.dataGrid_MouseDown);
 				newGrid.MouseUp += new MouseEventHandler(this.dataGrid_MouseUp);
 			}
 

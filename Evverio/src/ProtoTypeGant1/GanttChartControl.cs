@@ -156,7 +156,7 @@ namespace ProtoTypeGant1 {
             stream.Close();
             // Handlers are attached here once per control, so building the columns again would add
             // a second handler.
-            iconColumn.CellDoubleClicked += new NodeEventHandler(this.OnIconClicked);
+            iconColumn.CellDoubleClicked += new ColumnEventHandler(this.OnIconClicked);
             tableStyle.GridColumnStyles.Add(iconColumn);
             GanttBarColumn taskNameColumn = new GanttBarColumn();
             taskNameColumn.HeaderText = "Task Name";

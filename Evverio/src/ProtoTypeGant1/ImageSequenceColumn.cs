@@ -12,7 +12,7 @@ namespace ProtoTypeGant1
 		/// ImageSequenceColumn: The cell value is a comma-separated list of integer ids, each drawn
 		/// left to right with the bitmap registered for it through AddBitmap.
 		/// </summary>
-		private NodeEventHandler cellDoubleClicked;
+		private ColumnEventHandler cellDoubleClicked;
 
 		private TaskEventHandler cellHovered;
 
@@ -22,7 +22,7 @@ namespace ProtoTypeGant1
 		/// </summary>
 		private Hashtable images;
 
-		public event NodeEventHandler CellDoubleClicked {
+		public event ColumnEventHandler CellDoubleClicked {
 			add {
 				cellDoubleClicked += value;
 				}
@@ -53,7 +53,7 @@ namespace ProtoTypeGant1
 		/// gives the first id, 130 the second and 140 gives -1. An empty value splits into one
 		/// empty entry and yields -1. Non-numeric ids throw.
 		/// </summary>
-		private int GetImageIndexAtPoint()
+		private int GetImageIdAtPoint()
 		{
 			BindingContext bindingContext = this.dataGrid.BindingContext;
 			object dataSource = this.dataGrid.DataSource;
@@ -218,13 +218,13 @@ namespace ProtoTypeGant1
 				return;
 			}
 
-			int sum = GetImageIndexAtPoint();
-			if (sum == -1)
+			int imageId = GetImageIdAtPoint();
+			if (imageId == -1)
 			{
 				return;
 			}
 
-			cellHovered(this, new TaskEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
+			cellHovered(this, new TaskEventArgs(hitTestInfo.Row, hitTestInfo.Column, imageId));
 		}
 
 		private void dataGrid_DoubleClick(object sender, EventArgs e)
@@ -235,18 +235,18 @@ namespace ProtoTypeGant1
 			}
 			if (this.cellDoubleClicked!=null)
 			{
-				int sum = GetImageIndexAtPoint();
-				if (sum!=-1)
+				int imageId = GetImageIdAtPoint();
+				if (imageId!=-1)
 				{
-					cellDoubleClicked(this, new ColumnEventArgs(hitTestInfo.Row, hitTestInfo.Column, sum));
+					cellDoubleClicked(this, new ColumnEventArgs(hitTestInfo.Row, hitTestInfo.Column, imageId));
 				}
 			}
 			}
 
-		public void AddBitmap(int num, System.Drawing.Bitmap b)
+		public void AddBitmap(int id, System.Drawing.Bitmap image)
 		{
 			// Replaces any bitmap already stored under the same id.
-			images[num]=b;
+			images[id]=image;
 		}
 		}
 	}
