@@ -142,9 +142,7 @@ namespace Common
             }
             else if (sectionbuilder.Length > 0)
             {
-              int length = sectionbuilder.Length;
-
-              sectionbuilder.Length = length - (reader.LocalName.Length + 1);             
+              sectionbuilder.Length = sectionbuilder.Length - (reader.LocalName.Length + 1);             
             }
 
             reader.Read();

@@ -287,8 +287,7 @@ public class GanttDataSource : GanttGridBase
       int comp = -1 ;
       foreach (  GanttRow t in allRows )
       {
-         Hashtable  hashNodes = this.Tree.Nodes;
-         TreeNode node = (TreeNode)hashNodes[t.Record.Id.ToString()];
+         TreeNode node = (TreeNode)this.Tree.Nodes[t.Record.Id.ToString()];
          // The header flag is copied before the skip test, so hidden rows are marked as well.
          if ( node.IsHeader )
             t.IsHeader = true ;
@@ -638,14 +637,14 @@ public class GanttRow : IGanttTask
    {
       // Codes above 30 are elapsed units. 32 is subtracted and "?" appended, so code 39 formats
       // like code 7 plus "?".
-      bool elapsed = d > (short)( 30 );
+      bool elapsed = d > 30;
       if( elapsed == false )
       {
          return this.formatDurationValue( time , d );
       }
       else 
       {
-         return this.formatDurationValue( time , (short) ( d - (short)(32)) ) + "?";
+         return this.formatDurationValue( time , (short) ( d - 32) ) + "?";
       }
    }
    private string formatDurationValue( int time , short d ) 
@@ -830,8 +829,7 @@ public partial class GanttView : System.Windows.Forms.UserControl
    {
       dataSource = m;
       this.Grid.SetModel( ref m);
-      GanttDataSource copy = m;
-      this.Chart.SetProjectData(ref copy);
+      this.Chart.SetProjectData(ref m);
    }
 
    /// <summary>
@@ -871,13 +869,13 @@ public partial class GanttView : System.Windows.Forms.UserControl
       Chart.UseAlternateRenderer();
       ResetScrollPosition( null , null );
    }
-   public void SetCellText(string i , bool b)
+   public void SetCellText(string columnName , bool shown)
    {
-      this.SetCellText(i, b, true );
+      this.SetCellText(columnName, shown, true );
    }
-   public void SetCellText(string i , bool b, bool AllRows)
+   public void SetCellText(string columnName , bool shown, bool applyWidths)
    {
-      this.Grid.SetColumnHidden( i, b , AllRows);
+      this.Grid.SetColumnHidden( columnName, shown , applyWidths);
    }
 
 

@@ -27,7 +27,7 @@ namespace TreeModel
 
         #endregion
 
-        #region DynamicsRef
+        #region Indexer
 
         ///<summary>
         /// Gets the child at the specified position.
